@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Brinofen
+{
+    public interface Bullet
+    {
+        //子弹移动
+        void Move(Vector2 Direction,int hp);
+        bool GetMoveState();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Brinofen
+{
+    public interface Prop
+    {
+        void Event(GameObject obj,MxCamp camp);
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ExpSlider : MonoBehaviour
+{
+    public void SetLength(float length)
+    {
+        GetComponent<Image>().fillAmount = length;
+    }
+}

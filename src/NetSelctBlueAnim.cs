@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class NetSelctBlueAnim : MonoBehaviour
+{
+
+    /// <summary>
+    /// 降1点蓝
+    /// </summary>
+    public void OpenSe()
+    {
+        NetSelect.instance.ReduceBlue();
+    }
+}

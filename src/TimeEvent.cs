@@ -1,0 +1,13 @@
+using UnityEngine;
+using Wuxia;
+
+public class TimeEvent : MonoBehaviour {
+
+    /// <summary>
+    /// 切换场景
+    /// </summary>
+    public void TimeOutEvent()
+    {
+        NetSelect.instance.Ready();
+    }
+}
