@@ -1,5 +1,4 @@
 using UnityEngine;
-using calbelix;
 
 public class AddBullet : Prop 
 {

@@ -103,7 +103,7 @@ public class AudioManager : MonoBehaviour {
         }
     }
 
-    public void PlayAudio(AudioClip aud, float value)
+    public void PlayAudio(AudioClip aud, float value = 1f)
     {
         //当正在播放相同的音效时不再播放
         if (audName.Contains(aud.name))

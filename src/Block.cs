@@ -840,7 +840,7 @@ public class Block : MonoBehaviour, IDamageHandler, IOverRound,IRecieveFromServe
 
         }
         yield return 0;
-        if (GameManger.instance.gamemode != GameMode.PVAI)
+        if (GameManger.instance.gamemode != GameMode.Single)
         {
             GameManger.instance.DestroyAllBlock(camp);
             Instantiate(baozha, transform.position + transform.forward, Quaternion.identity);

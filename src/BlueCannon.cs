@@ -9,7 +9,7 @@ public class BlueCannon : Brinofen.ElasticCannon
     // Use this for initialization
     void Start()
     {
-        camp = Brinofen.MxCamp.CAMP_BLUE;
+        camp = MxCamp.CAMP_BLUE;
         initAngle = Quaternion.Euler(0, 0, 0);
         SetClickPos(Vector3.zero, Vector3.zero);
         //上阵后角色改变 传入角色 后台给的角色传入

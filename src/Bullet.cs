@@ -1,11 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-public interface INetSyncHandler
-{
-    void OnSync(string state, TransferMessage im);
-}
-
 public class Bullet : MonoBehaviour, INetSyncHandler
 {
     public int syncMode = 0;

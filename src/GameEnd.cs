@@ -43,6 +43,10 @@ public class GameEnd : State, IEventHandler
        
     }
 
+    public void OnEvent()
+    {
+    }
+
     public void OnEvent(string type, object data)
     {
     }

@@ -64,6 +64,10 @@ public class GameIng : State, IEventHandler
         }
     }
     //统筹谁先手 并赋值
+    public void OnEvent()
+    {
+    }
+
     public void OnEvent(string type, object data)
     {
         // A message whose role matches neither player still updates the round number but switches

@@ -591,7 +591,7 @@ public class GameManger : MonoBehaviour,IRecieveFromServer
 			overmsg.loser_Id = GlobleData.onlineGame.redA.roleId;
 			overmsg.winner_Id = GlobleData.onlineGame.blueB.roleId;
 		}
-		if (GlobleData.computer == Competitor.Double) {
+		if (GlobleData.computer == Computer.Computer_null) {
 
 				overmsg.roomType ="1v1";
 		} else {

@@ -39,6 +39,10 @@ public class GameStart : State, IEventHandler {
         NewGameManger.instance.insideMsg.RemoveEventListener("ready");
     }
 
+    public void OnEvent()
+    {
+    }
+
     public void OnEvent(string type, object data)
     {
         // A malformed reply is logged and ignored, and the timer keeps requesting another.

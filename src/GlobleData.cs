@@ -14,50 +14,6 @@ using System.Collections.Generic;
 using LitJson;
 
 /// <summary>
-/// Heroine types chosen by name in SetCharacter; None matches no case in the portrait getters, so
-/// they leave their ref arguments untouched.
-/// </summary>
-public enum Character
-{
-	Tsundere,
-	Natural,
-	Yandere,
-	Scheming,
-	Reticence,
-	Sister,
-	None
-}
-
-/// <summary>
-/// Stake rooms; each member's numeric value is the room index that ObjTagat returns and that
-/// GetCtData, GetGameMap and GetPoolInitRound switch on.
-/// </summary>
-public enum GoldSite
-{
-	Zreo=0,
-	One =1,
-	Two = 2,
-	Three=3,
-    Four =4,
-	Five =5,
-	Six =6,
-    Seven=7,
-	Eight=8
-}
-
-/// <summary>
-/// Opponent kind, set by GetOnlineGameData from the room type: Computer_idiot for "Single",
-/// Computer_null for "1V1".
-/// </summary>
-public enum Computer
-{
-	Computer_idiot,  //弱智
-	Computer_zg,     // 正常
-	Computer_zbq,    // 增压器
-	Computer_null    //不是人机
-}
-
-/// <summary>
 /// Static only, so every field lives for the whole process and is shared by all scenes until
 /// InitData or a setter changes it.
 /// </summary>

@@ -229,7 +229,7 @@ public class InputManager : MonoBehaviour, IRecieveFromServer
         {
             Vector2 v = finalDir.normalized;
             redCannon.ThrowBalls(v, power);
-            if(GlobleData.netMode == 1 && GlobleData.computer != ComputerMode.Computer)
+            if(GlobleData.netMode == 1 && GlobleData.computer != Computer.Computer_idiot)
             {
                 GameManger.instance.redClock.enabled = false;
             }

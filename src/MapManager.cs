@@ -99,7 +99,7 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
 
         }
         //玩家游戏，需要去掉一行场景
-        if (GameManger.instance.gamemode==GameMode.SinglePlayer)
+        if (GameManger.instance.gamemode==GameMode.Single)
         {
             for (int i = -3; i < 4; i++)
             {
@@ -474,7 +474,7 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
 
         }
 
-        if (GameManger.instance.gamemode == GameMode.SinglePlayer)
+        if (GameManger.instance.gamemode == GameMode.Single)
         {
             if (usePoints.Count > 0)
             {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using cn.SMSSDK.Unity;
-using cn.SMSSDK.IOS;
-using cn.SMSSDK.Android;
 using System;
 using LitJson;
 

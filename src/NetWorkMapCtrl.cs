@@ -1,5 +1,4 @@
 using UnityEngine;
-using calbelix;
 using System.Collections;
 using System.Collections.Generic;
 

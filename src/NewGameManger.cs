@@ -1488,7 +1488,7 @@ public class NewGameManger : MonoBehaviour,IRecieveFromServer
     public void SoldierPoolInit()
     {
         //获取对象池方块池
-        spawnPool = PoolManager.Pools["GameObj"];
+        spawnPool = PathologicalGames.PoolManager.Pools["GameObj"];
         //初始化红方列表
         redSoldier = new List<Soldier>();
         //初始化蓝方列表

@@ -891,6 +891,4 @@ public class NewRank : MonoBehaviour,IRecieveFromServer
 #endregion
 
 #region Delegate
-public delegate void CheckFirstGetHandler();
-public delegate void CheckTimeoutHandler();
 #endregion

@@ -5,7 +5,7 @@ using UnityEngine;
 /// 炮弹类
 /// </summary>
 
-public class NoviceGuidanceBullet : MonoBehaviour,Bullet
+public class NoviceGuidanceBullet : MonoBehaviour,Brinofen.Bullet
 {
     /// <summary>
     /// 炮弹阵营
@@ -123,7 +123,7 @@ public class NoviceGuidanceBullet : MonoBehaviour,Bullet
     {
         if (hit.collider.CompareTag("Prop"))
         {
-            Prop prop = hit.collider.GetComponent<Prop>();
+            Brinofen.Prop prop = hit.collider.GetComponent<Brinofen.Prop>();
             prop.Event(gameObject,camp);
             return true;
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// 射击次数加一道具
 /// </summary>
-public class NoviceGuidanceBulletAddBulletProp : MonoBehaviour,Prop
+public class NoviceGuidanceBulletAddBulletProp : MonoBehaviour,Brinofen.Prop
 {
     /// <summary>
     /// 道具碰撞事件

@@ -226,7 +226,7 @@ public class NoviceGuidanceCannon : MonoBehaviour
             for (int i = 0; i < list.Count; i++)
             {
                 GameObject obj = list[i];
-                if (obj.GetComponent<Bullet>().GetMoveState()==false)
+                if (obj.GetComponent<Brinofen.Bullet>().GetMoveState()==false)
                 {
                     NoviceGuidanceManager.instance.RecoveryPrefab(obj.transform);
                     listBullet.Remove(obj);

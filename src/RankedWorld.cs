@@ -4,7 +4,6 @@ using System.IO;
 using UnityEngine.UI;
 using LitJson;
 using UnityEngine;
-using Wuxia;
 
 public class RankedWorld : MonoBehaviour,IRecieveFromServer {
     public Dictionary<string, GameObject> pt ;

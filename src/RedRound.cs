@@ -112,6 +112,10 @@ public class RedRound : State, IRecieveFromServer, IEventHandler
     /// <summary>
     /// 接收服务器消息
     /// </summary>
+    public void OnEvent()
+    {
+    }
+
     public void OnEvent(string type, object data)
     {
         // A message with a recordName field is stored under that name, and a query is answered at
@@ -120,7 +124,7 @@ public class RedRound : State, IRecieveFromServer, IEventHandler
         try
         {
             JsonData jd = JsonMapper.ToObject(data.ToString());
-            if (jd.Contains("recordName"))
+            if (jd.ContainsKey("recordName"))
             {
                 RecordEvent(jd["recordName"].ToString(), data.ToString());
                 return;

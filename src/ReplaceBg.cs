@@ -1,5 +1,4 @@
 using UnityEngine;
-using calbelix;
 using UnityEngine.UI;
 
 public class ReplaceBg : MonoBehaviour {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using Wuxia;
 /// <summary>
 /// ranklist请求
 /// </summary>

@@ -132,7 +132,7 @@ public class RoleManager : MonoBehaviour, Role {
         int roundNumber = NewGameManger.instance.currentRoundNumber;
         while (true)
         {
-            if ((NewGameManger.instance.currentRoundNumber - roundNumber) >= 1 && NewGameManger.instance.GetGameState() != (int)GameState.GAME_END)
+            if ((NewGameManger.instance.currentRoundNumber - roundNumber) >= 1 && NewGameManger.instance.GetGameState() != (int)GameStateId.GAME_END)
             {
                 Normal();
             }

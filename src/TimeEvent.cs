@@ -1,5 +1,4 @@
 using UnityEngine;
-using Wuxia;
 
 public class TimeEvent : MonoBehaviour {
 

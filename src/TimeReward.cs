@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using calbelix;
 using LitJson;
 using UnityEngine.UI;
 using System;

@@ -4,7 +4,6 @@ using UnityEngine;
 using LitJson;
 using System.IO;
 using System;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 using System.Text;
 using System.Timers;

@@ -138,6 +138,7 @@ public enum Computer
     Computer_idiot,//弱智
     Computer_clever,//智障
     Computer_powerful,//智商中
+    Network = Computer_null,//网络对手
        
 }
 #endregion

@@ -148,7 +148,7 @@ namespace Brinofen
         /// </summary>
         public void SetCannonPos()
         {
-            if(GlobleData.computer == ComputerState.CLIENT)
+            if(GlobleData.computer == Computer.Computer_null)
             {
                 
                 if(camp == MxCamp.CAMP_BLUE)

@@ -208,7 +208,7 @@ namespace Brinofen
         public void SendPos()
         {
             // Only a client streams aim.
-            if(GlobleData.computer != ComputerState.CLIENT)
+            if(GlobleData.computer != Computer.Computer_null)
             {
                 return;
             }
@@ -274,7 +274,7 @@ namespace Brinofen
         /// </summary>
         public void NetSendCannonData(string state,Vector3 pst,Vector3 dir)
         {
-            if(GlobleData.computer != ComputerState.CLIENT)
+            if(GlobleData.computer != Computer.Computer_null)
             {
                 return;
             }

@@ -11,7 +11,7 @@ public class RedCannon : Brinofen.ElasticCannon
     // Use this for initialization
     void Start()
     {
-        camp = Brinofen.MxCamp.CAMP_RED;
+        camp = MxCamp.CAMP_RED;
         initAngle = Quaternion.Euler(0, 0, 180);
         SetClickPos(new Vector3(0, 0, 180), Vector3.zero);
         //上阵后角色改变 传入角色 后台给的角色传入
