@@ -376,7 +376,15 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
         while (true)
         {
             recvData = new byte[1024 * 30];
-            recvLen = socket.Receive(recvData);
+            try
+            {
+                recvLen = socket.Receive(recvData);
+            }
+            catch (Exception)
+            {
+                // The socket was closed: this receive thread ends (on .NET an exception leaving a thread ends the process).
+                return;
+            }
             if (recvLen == 0)
             {
                 SocketConnet();
@@ -495,7 +503,6 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
         if (connectThread != null)
         {
             connectThread.Interrupt();
-            connectThread.Abort();
             connectThread = null;
         }
 

@@ -508,6 +508,7 @@ namespace UnityEngine
                 else Run(FrameTime);
             }
             Print("[quit]");
+            Environment.Exit(0);
         }
 
         static readonly char[] space = { ' ' };
@@ -548,7 +549,7 @@ namespace UnityEngine
                     Run(FrameTime);
                     break;
                 case "wait": Run(F(1)); break;
-                case "show": Print(Screen.Show()); break;
+                case "show": Print(Screen.Show() + "\n[/screen]"); break;
                 case "quit": Quit(); break;
                 default: Print("unknown command: " + a[0]); break;
             }
