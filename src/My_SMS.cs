@@ -164,7 +164,7 @@ public class My_SMS : MonoBehaviour,SMSSDKHandler
             }
             else if (codeState == "blind")
             {
-                m_LoginManager.VerifyBlindSuccess();
+                m_LoginManager.VerifyBlindFail();
             }
 
 			result = resp.ToString();

@@ -25,10 +25,6 @@ public static partial class Boot
         Obj<TextInit>("TextInit");
 
         App app = Obj<App>("App");
-        GameObject fail = Obj("connetFail", app.gameObject, false);
-        app.connetFail = fail;
-        app.reConnet = Btn("reConnet", fail);
-        app.offLine = Btn("offLine", fail);
         app.tipGameObject = Obj("tipGameObject", app.gameObject, false);
         app.tip_Update_Button = Btn("tip_Update_Button", app.tipGameObject, app.OnclickUpdateVersion).gameObject;
 

@@ -31,7 +31,7 @@ namespace cn.SMSSDK.Unity
                 Answer(false, ActionType.GetCode, "{\"status\":603,\"description\":\"invalid phone number\"}");
                 return;
             }
-            codes[phone] = Random.Range(1000, 10000).ToString();
+            codes[phone] = Random.Range(100000, 1000000).ToString();
             Debug.Log("[SMS to +" + zone + " " + phone + "] your verification code is " + codes[phone]);
             Answer(true, ActionType.GetCode, "true");
         }
