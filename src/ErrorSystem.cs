@@ -55,6 +55,7 @@ public class ErrorSystem : MonoBehaviour {
             else
                 text += ", " + objs[i].ToString();
         }
+        lines.Enqueue(text);
     }
 
     void OnGUI()

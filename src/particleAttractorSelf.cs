@@ -28,7 +28,7 @@ public class particleAttractorSelf : MonoBehaviour {
 
 		float step = speed * Time.deltaTime;
 
-		for (int i = 0; i < numParticlesAlive; i++) {
+		for (int i = 0; i < numParticlesAlive - 1; i++) {
 
 			// SlerpUnclamped treats both positions as vectors from the origin and blends direction
 			// and length by step, so particles follow curved paths rather than straight lines.

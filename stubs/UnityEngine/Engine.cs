@@ -96,6 +96,12 @@ namespace UnityEngine
                 if (c is InputField f) sb.Append(" [input: ").Append(f.text).Append(']');
                 if (c is Button b) sb.Append(b.interactable && b.enabled ? " [button]" : " [button off]");
                 if (c is Image im && im.sprite != null && !string.IsNullOrEmpty(im.sprite.name)) sb.Append(" <").Append(im.sprite.name).Append('>');
+                if (c is ParticleSystem ps)
+                {
+                    var p = new ParticleSystem.Particle[ps.maxParticles];
+                    int n = ps.GetParticles(p);
+                    if (n > 0) sb.Append(FormattableString.Invariant($" [{n} particles at ({p.Take(n).Average(x => x.position.x):0.00}, {p.Take(n).Average(x => x.position.y):0.00})]"));
+                }
             }
             sb.Append('\n');
             foreach (Transform c in t.children) if (c.gameObject.activeSelf) Describe(c, depth + 1, sb);

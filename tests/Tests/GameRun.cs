@@ -4,6 +4,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using GameServer;
 using Xunit;
@@ -29,8 +30,9 @@ public sealed class GameRun : IDisposable
     int mark;
     public readonly string DataDir;
 
-    /// <summary>Starts the game against the server; a run given the data folder of an earlier one keeps its PlayerPrefs and files.</summary>
-    public GameRun(TestServer server, string dataDir = null, double speed = 10)
+    /// <summary>Starts the game against the server; a run given the data folder of an earlier one keeps its PlayerPrefs and files.
+    /// Settings are harness settings (GAME_SCENE, GAME_TOOLS).</summary>
+    public GameRun(TestServer server, string dataDir = null, double speed = 10, params (string name, string value)[] settings)
     {
         DataDir = dataDir ?? Directory.CreateTempSubdirectory("game-").FullName;
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Harness.dll"))
@@ -40,6 +42,7 @@ public sealed class GameRun : IDisposable
         start.Environment["GAME_DATA"] = DataDir;
         start.Environment["GAME_SPEED"] = speed.ToString(System.Globalization.CultureInfo.InvariantCulture);
         start.Environment["http_proxy"] = server.Proxy;
+        foreach (var (name, value) in settings) start.Environment[name] = value;
         process = Process.Start(start);
         process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.Append(e.Data).Append('\n'); };
         process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.Append(e.Data).Append('\n'); };
@@ -75,6 +78,20 @@ public sealed class GameRun : IDisposable
             Thread.Sleep(20);
         }
         throw new Xunit.Sdk.XunitException("never saw \"" + text + "\"; output since the last step:\n" + Tail(Output.Substring(mark)));
+    }
+
+    /// <summary>Waits for a line matching the pattern printed since the last wait.</summary>
+    public Match WaitForMatch(string pattern, double seconds = 60)
+    {
+        var clock = Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < seconds)
+        {
+            string all = Output;
+            Match m = new Regex(pattern).Match(all, mark);
+            if (m.Success) { mark = m.Index + m.Length; return m; }
+            Thread.Sleep(20);
+        }
+        throw new Xunit.Sdk.XunitException("never saw /" + pattern + "/; output since the last step:\n" + Tail(Output.Substring(mark)));
     }
 
     /// <summary>Shows the screen and returns it.</summary>
