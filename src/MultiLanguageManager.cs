@@ -78,6 +78,7 @@ public class MultiLanguageManager : MonoBehaviour, EventMachine<IEventHandler>
 		public void SwitchLanguage(string type)
 		{
 			ReadLanguageData(type);
+			PlayerPrefs.SetString("Language", type);
 		}
 
 		public string GetFileUrl()
@@ -128,8 +129,8 @@ public class MultiLanguageManager : MonoBehaviour, EventMachine<IEventHandler>
 			// Loads the text asset at the Resources root named by the code, such as ch or en.
 			string json = Resources.Load(type).ToString();
 			data = JsonMapper.ToObject<TextMultilingualData>(json);
-			DispachAllEvent();
 			currentLanguage = type;
+			DispachAllEvent();
 		}
 
 		public string LoadFile(string path)

@@ -371,6 +371,7 @@ public class WWWCharacter : MonoBehaviour
     public Dictionary<int, Sprite> GetLocalImage(string path)
     {
         string[] filenames = Directory.GetFiles(path, "*.png");//获取路径下的所有png图片文件
+        Array.Sort(filenames);
         Dictionary<int, Sprite> localImageList = new Dictionary<int, Sprite>();
         foreach (string filesname in filenames) //遍历图片并返回对应功能
         {

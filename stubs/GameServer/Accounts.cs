@@ -18,6 +18,7 @@ namespace GameServer
         public int Gold, Diamond, Level = 1, Exp;
         public int TotalPlay, TotalWin, WeeklyPlay, WeeklyWin, WeeklyGold;
         public int HighScore, HighRound, WeekEndlessScore, WeekEndlessRound;
+        public int RankReward, LastRankNum;   // a rank reward not shown yet, and the place it was for
         public List<int> Avatars = new List<int> { 1001 };
         public List<int> Balls = new List<int> { 2001 };
         public List<int> Cannons = new List<int> { 4001 };
@@ -106,7 +107,7 @@ namespace GameServer
             return new JsonObject
             {
                 ["todayBenefit"] = u.BenefitDay != Today,
-                ["showRankReward"] = false,
+                ["showRankReward"] = u.RankReward > 0,
                 ["nickyName"] = u.NickName,
                 ["roleId"] = u.RoleId,
                 ["diamond"] = u.Diamond,
@@ -125,9 +126,9 @@ namespace GameServer
                 ["weekly_play"] = u.WeeklyPlay,
                 ["weekly_win_rate"] = Rate(u.WeeklyWin, u.WeeklyPlay),
                 ["total_win_rate"] = Rate(u.TotalWin, u.TotalPlay),
-                ["icon"] = "",
-                ["rankRewardMoney"] = 0,
-                ["lastRankNum"] = 0,
+                ["icon"] = Settings.Icon,
+                ["rankRewardMoney"] = u.RankReward,
+                ["lastRankNum"] = u.LastRankNum,
                 ["onlineRewardTime"] = OnlineRewardLeft(u),
                 ["winCountList"] = Arr(u.WinCount),
                 ["winNeedCountList"] = Arr(Settings.WinNeedCount),
@@ -190,6 +191,7 @@ namespace GameServer
             p["firstLogin"] = first;
             p["todayShare"] = false;
             p["blindPhone"] = blindPhone;
+            u.RankReward = 0;
             Send(c, "login_rsp", p);
         }
 
@@ -344,10 +346,11 @@ namespace GameServer
             if (packs.Count == 0) packs.Add(new User[0]);
             for (int i = 0; i < packs.Count; i++)
             {
+                int no = Settings.RankPacksReversed ? packs.Count - i : i + 1;
                 Send(c, "rank_rsp", new JsonObject
                 {
-                    ["err"] = "ok", ["roleId"] = c.User.RoleId, ["rankType"] = type, ["packNum"] = packs.Count, ["No"] = i + 1,
-                    ["rankList"] = new JsonArray(packs[i].Select(x => (JsonNode)new JsonObject
+                    ["err"] = "ok", ["roleId"] = c.User.RoleId, ["rankType"] = type, ["packNum"] = packs.Count, ["No"] = no,
+                    ["rankList"] = new JsonArray(packs[no - 1].Select(x => (JsonNode)new JsonObject
                     {
                         ["roleId"] = x.RoleId, ["nickyName"] = x.NickName, ["goldPerWeek"] = x.WeeklyGold, ["level"] = x.Level,
                         ["icon"] = "", ["maxScore"] = x.WeekEndlessScore, ["maxRound"] = x.WeekEndlessRound,

@@ -27,8 +27,10 @@ namespace GameServer
         public double OnlineRewardSeconds = 60;
         public int OnlineReward = 200;
         public int SendSpacingMs = 60;
+        public int LostRelays = 0;   // battle steps the relay loses on the way to the opponent (a bad network), counted down
         public int StartGold = 10000;
         public int StartDiamond = 100;
+        public string Icon = "";
         public int[] Stakes = { 500, 1000, 5000, 25000, 100000, 500000, 1000000, 2500000, 5000000 };
         public int[] WinNeedCount = { 3, 5, 8, 10, 15, 0, 0, 0, 0 };
         public int[] BenefitGold = { 50, 500, 1000, 3000, 10000, 20000 };
@@ -40,6 +42,7 @@ namespace GameServer
         public int ExpPerLevel = 100;
         public int RankPackSize = 30;
         public int RankBoardSize = 100;
+        public bool RankPacksReversed = false;
         public List<Notice> Notices = new List<Notice> { new Notice("Welcome", "This is the local stand-in server.", "2024-01-01") };
         public List<Notice> Activities = new List<Notice> { new Notice("Weekly board", "Win matches to climb the weekly gold board.", "2024-01-01") };
     }

@@ -86,11 +86,12 @@ namespace UnityEngine
             {
                 if (transform is RectTransform rt) return rt;
                 var r = new RectTransform();
-                r.CopyTransform(transform);
+                Transform old = transform;
+                r.CopyTransform(old);
                 components[0] = r;
                 r.gameObject = this;
                 foreach (Transform c in r.children) c.parentT = r;
-                if (r.parentT != null) r.parentT.children[r.parentT.children.IndexOf(transform)] = r;
+                if (r.parentT != null) r.parentT.children[r.parentT.children.IndexOf(old)] = r;
                 return r;
             }
             var comp = (Component)Activator.CreateInstance(t, true);

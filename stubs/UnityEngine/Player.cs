@@ -397,7 +397,7 @@ namespace UnityEngine
         }
 
         // ---- finding ----
-        internal static GameObject Find(string path)
+        internal static GameObject Find(string path, int nth = 1)
         {
             string[] parts = path.TrimStart('/').Split('/');
             var live = objects.Where(o => !o.asset && !o.destroyed && o.activeInHierarchy && o.name == parts[parts.Length - 1]);
@@ -406,7 +406,7 @@ namespace UnityEngine
                 Transform t = go.transform;
                 int i = parts.Length - 1;
                 while (i > 0 && t.parent != null && t.parent.name == parts[i - 1]) { t = t.parent; i--; }
-                if (i == 0 && (!path.StartsWith("/") || t.parent == null)) return go;
+                if (i == 0 && (!path.StartsWith("/") || t.parent == null) && --nth == 0) return go;
             }
             return null;
         }
@@ -521,7 +521,9 @@ namespace UnityEngine
             switch (a[0])
             {
                 case "click":
-                    GameObject b = Find(line.Trim().Substring(6).Trim());
+                    string target = line.Trim().Substring(6).Trim();
+                    int hash = target.LastIndexOf('#');
+                    GameObject b = hash > 0 && int.TryParse(target.Substring(hash + 1), out int n) ? Find(target.Substring(0, hash), n) : Find(target);
                     Button btn = b?.GetComponent<Button>();
                     if (btn == null) Print("no active button " + line.Trim().Substring(6));
                     else if (!btn.interactable || !btn.enabled) Print("button not interactable");
