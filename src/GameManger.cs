@@ -683,14 +683,6 @@ public class GameManger : MonoBehaviour,IRecieveFromServer
 
 			} catch {
 			}
-			if (gamemode == GameMode.Single) {
-				//存储最好单机
-				if (!PlayerPrefs.HasKey ("SingleRound") || PlayerPrefs.GetInt ("SingleRound") < round) {
-					PlayerPrefs.SetInt ("SingleRound", round);
-				}
-		
-			}
-
 			try {
 				AudioManager.Instance.PlayAudio (koAud, 1f);
 			} catch {
@@ -702,6 +694,10 @@ public class GameManger : MonoBehaviour,IRecieveFromServer
 		if (gamemode == GameMode.Single) {
 			Time.timeScale = 0;
 			GlobleData.score = socre;
+			//存储最好单机
+			if (!PlayerPrefs.HasKey ("SingleRound") || PlayerPrefs.GetInt ("SingleRound") < round) {
+				PlayerPrefs.SetInt ("SingleRound", round);
+			}
 			if (GlobleData.userData.high_round < round) {
 				GlobleData.userData.high_round = round;
 				}

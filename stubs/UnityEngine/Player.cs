@@ -161,15 +161,15 @@ namespace UnityEngine
             return methods[(t, name)] = m;
         }
 
-        /// <summary>Calls a script method by name, as Unity does for its messages; an IEnumerator result runs as a coroutine.</summary>
-        public static bool Message(MonoBehaviour mb, string name, object arg = null)
+        /// <summary>Calls a script method by name, as Unity does for its messages; an IEnumerator result runs as a coroutine (not for Invoke).</summary>
+        public static bool Message(MonoBehaviour mb, string name, object arg = null, bool routine = true)
         {
             MethodInfo m = FindMethod(mb.GetType(), name);
             if (m == null) return false;
             try
             {
                 object r = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
-                if (r is IEnumerator e) StartRoutine(mb, e, null);
+                if (r is IEnumerator e && routine) StartRoutine(mb, e, null);
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
             catch (ArgumentException ex) { Debug.LogException(ex); }
@@ -443,7 +443,7 @@ namespace UnityEngine
                 if (t.rate > 0) t.at += t.rate; else timers.Remove(t);
                 if (t.action != null) { try { t.action(); } catch (Exception ex) { Debug.LogException(ex); } }
                 else if (t.owner.destroyed) timers.Remove(t);
-                else Message(t.owner, t.method);
+                else Message(t.owner, t.method, null, false);
             }
             foreach (Animator a in Components<Animator>().ToList()) a.Tick(FrameTime * Time.timeScale);
             foreach (ParticleSystem p in Components<ParticleSystem>().ToList()) p.Tick(FrameTime * Time.timeScale);
@@ -511,6 +511,13 @@ namespace UnityEngine
             Environment.Exit(0);
         }
 
+        /// <summary>The active object of that name or path; "NAME#n" the n-th of them.</summary>
+        static GameObject Named(string target)
+        {
+            int hash = target.LastIndexOf('#');
+            return hash > 0 && int.TryParse(target.Substring(hash + 1), out int n) ? Find(target.Substring(0, hash), n) : Find(target);
+        }
+
         static readonly char[] space = { ' ' };
         public static void Command(string line)
         {
@@ -521,10 +528,7 @@ namespace UnityEngine
             switch (a[0])
             {
                 case "click":
-                    string target = line.Trim().Substring(6).Trim();
-                    int hash = target.LastIndexOf('#');
-                    GameObject b = hash > 0 && int.TryParse(target.Substring(hash + 1), out int n) ? Find(target.Substring(0, hash), n) : Find(target);
-                    Button btn = b?.GetComponent<Button>();
+                    Button btn = Named(line.Trim().Substring(6).Trim())?.GetComponent<Button>();
                     if (btn == null) Print("no active button " + line.Trim().Substring(6));
                     else if (!btn.interactable || !btn.enabled) Print("button not interactable");
                     else btn.onClick.Invoke();
@@ -551,7 +555,10 @@ namespace UnityEngine
                     Run(FrameTime);
                     break;
                 case "wait": Run(F(1)); break;
-                case "show": Print(Screen.Show() + "\n[/screen]"); break;
+                case "show":
+                    if (a.Length == 1) Print(Screen.Show() + "\n[/screen]");
+                    else Print(Named(line.Trim().Substring(5).Trim()) is GameObject g ? Screen.Place(g) : "no active object " + line.Trim().Substring(5).Trim());
+                    break;
                 case "quit": Quit(); break;
                 default: Print("unknown command: " + a[0]); break;
             }

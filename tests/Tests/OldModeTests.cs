@@ -1,0 +1,154 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>The endless single game and the local two-player game (GameManger), offline and online.</summary>
+public class OldModeTests
+{
+    /// <summary>A device's data folder holding these PlayerPrefs ("key\tvalue").</summary>
+    static string Device(params string[] prefs)
+    {
+        string data = Directory.CreateTempSubdirectory("game-").FullName;
+        File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), prefs);
+        return data;
+    }
+
+    /// <summary>No connection: the login's connection fails, the player goes on offline and opens the offline modes.</summary>
+    static GameRun Offline(string data = null)
+    {
+        var server = new TestServer();
+        server.Dispose();
+        var game = new GameRun(server, data, 20);
+        game.ScreenWith("offLine [button]");
+        game.Do("click offLine").WaitFor("[scene] Menu");
+        game.Do("click btnBattle").WaitFor("[scene] Network_menu");
+        return game;
+    }
+
+    /// <summary>Touches the middle of the screen (an aim for whichever cannon is out) every 3 s until the text is printed.</summary>
+    static void TouchUntil(GameRun game, string text)
+    {
+        for (int i = 0; i < 60; i++)
+        {
+            game.Do("touch 540 960", "wait 3", "wait 0");
+            if (game.WaitFor("> wait 0").Contains(text)) return;
+        }
+        throw new Xunit.Sdk.XunitException("never saw " + text);
+    }
+
+    static string Text(string screen, string name) => Regex.Match(screen, name + " \"(\\d+)\"").Groups[1].Value;
+    static int[] Hps(string screen) => Regex.Matches(screen, "hp \"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+    static string Prefs(GameRun game) => File.ReadAllText(Path.Combine(game.DataDir, "PlayerPrefs.txt"));
+
+    [Fact]
+    public void TwoPlayersPickHeroinesAndShootInTurnsUntilABlockReachesTheFarRow()
+    {
+        using GameRun game = Offline();
+        game.Do("click btnDouble").WaitFor("[scene] SelectDouble");
+        Assert.Contains("Left [button off]", game.Screen());
+        game.Do("click Blue/Ready", "click Red/Ready").WaitFor("[scene] MainDouble");
+        TouchUntil(game, "[scene] GameOver");
+        Assert.Matches("(WinName|LoserName) \"梅莉\"", game.Screen());
+        game.Do("click Restart").WaitFor("[scene] SelectDouble");
+    }
+
+    [Fact]
+    public void EndlessOnlineReportsTheScoreAndPaysTheStagesReachedToday()
+    {
+        using var server = new TestServer();
+        using var game = new GameRun(server, Device("NewMan\tfalse"));
+        game.ScreenWith("guestLogin_btn [button]");
+        game.Do("click guestLogin_btn");
+        MenuTests.Name(game);
+        game.Do("wait 1.5", "touch 540 960").WaitFor("[scene] Menu");
+        server.Server.Users.Single().TodayEndlessScore = 60;
+        game.Do("click btnEndless").WaitFor("[scene] SelectSingle");
+        game.Do("click Blue/Ready").WaitFor("[scene] MainSingle");
+        TouchUntil(game, "[scene] SingerGameover");
+        string over = game.ScreenWith("gold2");
+        string score = Regex.Match(game.Output, "report_endless_req\",\\{\"maxScore\":(\\d+),\"maxRound\":\\d+").Groups[1].Value;
+        Assert.Contains("\"benefitState\":[1,1,0,0]", game.Output);
+        Assert.Contains("BestNum \"" + score + "\"", over);
+        Assert.DoesNotContain("Reborn", over);
+        game.Do("wait 3", "touch 540 960").WaitFor("get_endlessbenefit_req\",{\"benefitScore\":20}");
+        game.ScreenWith("goldText \"1000\"");
+        game.Do("wait 1", "touch 540 960", "wait 1", "touch 540 960").WaitFor("get_endlessbenefit_req\",{\"benefitScore\":50}");
+        game.WaitFor("get_endlessbenefit_rsp\",{\"err\":\"ok\"");
+        Assert.Equal(new[] { true, true, false, false }, server.Server.Users.Single().EndlessClaimed);
+        game.Do("click Menu").WaitFor("[scene] Menu");
+    }
+
+    [Fact]
+    public void EndlessKeepsTheBestScoreAndRoundAndRebornClearsThePlayersRow()
+    {
+        using GameRun game = Offline(Device("score\t999"));
+        game.Do("click btnSingle").WaitFor("[scene] SelectSingle");
+        game.Do("click Blue/Ready").WaitFor("[scene] MainSingle");
+        TouchUntil(game, "[scene] SingerGameover");
+        string over = game.Screen();
+        string round = Text(over, "roundText");
+        Assert.Contains("Num \"" + Text(over, "scoreText") + "\"", over);
+        Assert.Contains("BestNum \"999\"", over);
+        Assert.Contains("SingleRound\t" + round, Prefs(game));
+        game.Do("click Reborn");
+        string back = game.Screen();
+        Assert.DoesNotContain("SingerGameover", back);
+        Assert.True(Regex.Matches(back, "hongse_xiaobing").Count < Regex.Matches(over, "hongse_xiaobing").Count);
+        TouchUntil(game, "[scene] SingerGameover");
+        over = game.Screen();
+        Assert.True(int.Parse(Text(over, "roundText")) > int.Parse(round));
+        Assert.Contains("SingleRound\t" + Text(over, "roundText"), Prefs(game));
+        Assert.Contains("score\t999", Prefs(game));
+    }
+
+    [Fact]
+    public void ABallThatTheStoreGivesOneBounceScoresAtMostOnceAShot()
+    {
+        string data = Device("StoreBullet\t3001");
+        string store = Directory.CreateDirectory(Path.Combine(data, "assets", "StoreData")).FullName;
+        File.WriteAllText(Path.Combine(store, "BulletDiamondInfo.txt"),
+            "{\"version\":\"1\",\"bullet_Diamond\":[{\"bulletDiamindId\":3001,\"hp\":1,\"price\":0,\"show\":\"\",\"level\":1,\"picture\":\"\"}]}");
+        File.WriteAllText(Path.Combine(store, "BulletGoldInfo.txt"), "{\"version\":\"1\",\"bullet_Gold\":[]}");
+        File.WriteAllText(Path.Combine(store, "CannonDiamondInfo.txt"), "{\"version\":\"1\",\"cannon_Diamond\":[]}");
+        File.WriteAllText(Path.Combine(store, "CannonGoldInfo.txt"), "{\"version\":\"1\",\"cannon_Gold\":[]}");
+        using GameRun game = Offline(data);
+        game.Do("click btnSingle").WaitFor("[scene] SelectSingle");
+        game.Do("click Blue/Ready", "wait 4").WaitFor("[scene] MainSingle");
+        string before = game.Screen();
+        while (!before.Contains("SingerGameover"))
+        {
+            game.Do("drag 1000 1300 1000 1300", "wait 3");
+            string after = game.Screen();
+            Assert.InRange(int.Parse(Text(after, "scoreText")) - int.Parse(Text(before, "scoreText")), 0, int.Parse(Regex.Match(before, "bulletNumber \"x(\\d+)\"").Groups[1].Value));
+            before = after;
+        }
+    }
+
+    [Fact]
+    public void BlocksThatMeetFightAndTheStrongerTakesTheOthersHp()
+    {
+        using GameRun game = Offline();
+        game.Do("click btnDouble").WaitFor("[scene] SelectDouble");
+        game.Do("click Blue/Ready", "click Red/Ready").WaitFor("[scene] MainDouble");
+        string last = "";
+        for (int i = 0; i < 40; i++)
+        {
+            game.Do(new[] { "touch 540 960" }.Concat(Enumerable.Repeat(new[] { "wait 0.1", "show" }, 30).SelectMany(c => c)).ToArray());
+            foreach (string screen in Enumerable.Range(0, 30).Select(_ => game.WaitFor("[/screen]")))
+            {
+                Match eaten = Regex.Match(screen, "text \"\\+(\\d+)\"");
+                if (eaten.Success && !last.Contains("text \"+"))
+                {
+                    int n = int.Parse(eaten.Groups[1].Value);
+                    Assert.Contains(n, Hps(last));
+                    Assert.Contains(Hps(screen), hp => hp > 2 * n);
+                    return;
+                }
+                Assert.DoesNotContain("[scene] GameOver", screen);
+                last = screen;
+            }
+        }
+        throw new Xunit.Sdk.XunitException("no blocks met");
+    }
+}
