@@ -8,6 +8,7 @@ public static partial class Boot
         Player.Scenes["Menu"] = Menu;
         Player.Scenes["Network_ziji"] = NetworkZiji;
         Player.Scenes["Network_menu"] = NetworkMenu;
+        Clip("caozuotishi_donghua", 3, (3, "Show"));
         foreach (string lang in new[] { "ch", "en" })
             Player.Asset("Sprite/" + lang + "/img_menu_title", () =>
             {
@@ -40,7 +41,8 @@ public static partial class Boot
         return t;
     }
 
-    /// <summary>The menu: profile, game panel, room choice, wheel and online chest, announcements, options.</summary>
+    /// <summary>The menu: profile, game panel, room choice, wheel and online chest, announcements, options, the operation
+    /// prompt (its "understand" greyed until the prompt has played) and decorations.</summary>
     static void Menu()
     {
         MenuScript menu = Obj<MenuScript>("Canvas");
@@ -112,6 +114,18 @@ public static partial class Boot
 
         menu.notGold_UI = Obj<Animator>("notGold_UI", root, false).gameObject;
         CloseBtn("btnNotGoldClose", menu.notGold_UI);
+
+        menu.promptUi = Obj("promptUi", root);
+        menu.promAnim = Anim("promAnim", menu.promptUi, "caozuotishi_donghua");
+        menu.understand = Btn("understand", menu.promptUi);
+        menu.understand.gameObject.AddComponent<Image>();
+        menu.onceMore = Btn("onceMore", menu.promptUi);
+        menu.promAnim.gameObject.AddComponent<PromptBtn>().button = menu.understand.gameObject;
+
+        Obj<rotation>("rotation", root).zRotation = 1;
+        ScaleSpring spring = menu.btnBottle.gameObject.AddComponent<ScaleSpring>();
+        (spring.speed, spring.scale) = (5, 5);
+        Obj<AudioSource>("AudioHide", root).gameObject.AddComponent<AudioHide>();
     }
 
     /// <summary>My profile.</summary>
@@ -121,13 +135,17 @@ public static partial class Boot
         GoBtn("btnBack", root, "Menu");
     }
 
-    /// <summary>The offline chooser: single, double, the old store, back.</summary>
+    /// <summary>The offline chooser: a carousel of single, double and the old store with its arrows, back.</summary>
     static void NetworkMenu()
     {
         GameObject root = Obj("Network_menu");
-        GoBtn("btnSingle", root, "SelectSingle");
-        GoBtn("btnDouble", root, "SelectDouble");
-        GoBtn("btnOldStore", root, "OldStore");
+        SliderListMx modes = Obj<SliderListMx>("List", root);
+        (modes.objInterval, modes.moveSpeed, modes.changeSize, modes.initSize) = (3, 10, Vector3.one, new Vector3(0.8f, 0.8f, 1));
+        GoBtn("btnSingle", modes.gameObject, "SelectSingle");
+        GoBtn("btnDouble", modes.gameObject, "SelectDouble");
+        GoBtn("btnOldStore", modes.gameObject, "OldStore");
+        modes.btnLeftObj = Btn("btnLeft", root, modes.RightMoveEvent).gameObject;
+        modes.btnRightObj = Btn("btnRight", root, modes.LeftMoveEvent).gameObject;
         GoBtn("btnBack", root, "Menu");
     }
 }

@@ -93,29 +93,40 @@ public static partial class Boot
     {
         GameObject pic = Obj(name + "_Pic", rank.gameObject, name == "Rank_Rk_Gb");
         GameObject items = Obj(name + "_Items", pic);
-        items.AddComponent<RectTransform>();
+        pic.AddComponent<ScrollRect>().content = items.AddComponent<RectTransform>();
+        items.transform.localPosition = new Vector3(-1.6f, 2, 0);
+        pic.AddComponent<PositionEndDragSetZero>();
         GameObject again = Btn(name + "_ImgReconnect", pic, () => rank.BtnResetRecheckEvent(name)).gameObject;
         again.SetActive(false);
         return (pic, items, Obj(name + "_loading", pic), again);
     }
 
-    /// <summary>The old offline store: heroes and balls bought with the PlayerPrefs gold.</summary>
+    /// <summary>The old offline store: heroes and balls bought with the PlayerPrefs gold, both lists dragged sideways
+    /// between the places its arrows jump to; a developer panel retunes the drag.</summary>
     static void OldStore()
     {
-        GameObject background = Obj<StoreScript>("Background", Obj("Canvas")).gameObject;
-        GameObject heroes = Obj("CharacterList_txt", background);
+        GameObject canvas = Obj("Canvas");
+        GameObject background = Obj<StoreScript>("Background", canvas).gameObject;
+        SliderListCtrl heroes = Obj<SliderListCtrl>("CharacterList_txt", background);
+        heroes.transform.position = new Vector3(-2, 0, 0);
         foreach (string h in new[] { "A", "B", "C", "D", "E", "F" })
         {
-            GameObject hero = string.CompareOrdinal(h, "C") >= 0 ? Btn(h, heroes).gameObject : Obj(h, heroes);
+            GameObject hero = string.CompareOrdinal(h, "C") >= 0 ? Btn(h, heroes.gameObject).gameObject : Obj(h, heroes.gameObject);
             Txt("LYN", hero);
-            if (hero.GetComponent<Button>() != null) Obj<Image>("Image", hero);
+            if (hero.GetComponent<Button>() != null)
+            {
+                Obj<Image>("Image", hero);
+                hero.AddComponent<SliderCtrl>().bt = SliderCtrl.BuyType.Character;
+            }
         }
         foreach (string b in new[] { "jiantou", "jiantou (1)", "jiantou (2)", "jiantou (3)", "<", "mai G", "mai G (4)", "mai G (5)" })
             Btn(b, background);
-        GameObject balls = Obj("BulletList", background);
+        SliderListCtrl balls = Obj<SliderListCtrl>("BulletList", background);
+        (balls.leftAxis, balls.rightAxis) = (-5, 0);
         for (int i = 0; i < 8; i++)
         {
-            BuyBall ball = Btn("ball" + i, balls).gameObject.AddComponent<BuyBall>();
+            BuyBall ball = Btn("ball" + i, balls.gameObject).gameObject.AddComponent<BuyBall>();
+            ball.gameObject.AddComponent<SliderCtrl>();
             ball.gameObject.AddComponent<Image>();
             Obj<Image>("qiu", ball.gameObject);
             ball.saveStr = "ball" + i;
@@ -123,5 +134,16 @@ public static partial class Boot
             ball.noBuySr = new Sprite { name = "ball_unbought" };
             ball.buySr = new Sprite { name = "ball" + i };
         }
+
+        SliderDevelop develop = Obj<SliderDevelop>("SliderDevelop", canvas);
+        (develop.cs, develop.bs) = (heroes, balls);
+        GameObject panel = develop.gameObject;
+        Field("csPower", panel, v => develop.CsPowerChange(Number(v)));
+        Field("csSub", panel, v => develop.CsSubChange(Number(v)));
+        Field("bsPower", panel, v => develop.BsPowerChange(Number(v)));
+        Field("bsSub", panel, v => develop.BsSubChange(Number(v)));
+        (develop.cspt, develop.csst, develop.bspt, develop.bssp) = (Txt("cspt", panel), Txt("csst", panel), Txt("bspt", panel), Txt("bssp", panel));
     }
+
+    static float Number(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 }

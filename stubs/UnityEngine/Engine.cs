@@ -53,9 +53,13 @@ namespace UnityEngine
             foreach (Component h in Player.Components<Component>().ToList())
             {
                 if (h is Behaviour b && !b.enabled) continue;
-                if (t.phase == TouchPhase.Began) { (h as IPointerDownHandler)?.OnPointerDown(e); (h as IBeginDragHandler)?.OnBeginDrag(e); }
-                if (t.phase == TouchPhase.Moved) (h as IDragHandler)?.OnDrag(e);
-                if (t.phase == TouchPhase.Ended) { (h as IEndDragHandler)?.OnEndDrag(e); (h as IPointerUpHandler)?.OnPointerUp(e); }
+                try
+                {
+                    if (t.phase == TouchPhase.Began) { (h as IPointerDownHandler)?.OnPointerDown(e); (h as IBeginDragHandler)?.OnBeginDrag(e); }
+                    if (t.phase == TouchPhase.Moved) (h as IDragHandler)?.OnDrag(e);
+                    if (t.phase == TouchPhase.Ended) { (h as IEndDragHandler)?.OnEndDrag(e); (h as IPointerUpHandler)?.OnPointerUp(e); }
+                }
+                catch (Exception ex) { Debug.LogException(ex); }
             }
         }
 
@@ -85,6 +89,12 @@ namespace UnityEngine
                 Describe(root.transform, 1, sb);
             foreach (string l in GUILayout.lines) sb.Append("  [gui] ").Append(l).Append('\n');
             return sb.ToString().TrimEnd();
+        }
+        /// <summary>One object's place: world position, z rotation and local scale.</summary>
+        internal static string Place(GameObject go)
+        {
+            Vector3 p = go.transform.position, s = go.transform.localScale;
+            return FormattableString.Invariant($"[place] {go.name} at ({p.x:0.00}, {p.y:0.00}) rot {go.transform.eulerAngles.z:0.0} scale ({s.x:0.00}, {s.y:0.00})");
         }
         static void Describe(Transform t, int depth, StringBuilder sb)
         {

@@ -60,7 +60,21 @@ namespace UnityEngine.UI
     }
     public class Shadow : Behaviour { public Color effectColor = new Color(0, 0, 0, 0.5f); }
     public class Outline : Shadow { }
-    public class ScrollRect : Behaviour { public RectTransform content; }
+    /// <summary>Unrestricted movement: a drag moves the content with the finger (screen pixels to world units, 7 across).</summary>
+    public class ScrollRect : Behaviour, EventSystems.IBeginDragHandler, EventSystems.IDragHandler
+    {
+        public RectTransform content;
+        public bool horizontal = true, vertical = true;
+        Vector2 from;
+        Vector3 start;
+        public void OnBeginDrag(EventSystems.PointerEventData e) { from = e.position; if (content != null) start = content.localPosition; }
+        public void OnDrag(EventSystems.PointerEventData e)
+        {
+            if (content == null) return;
+            Vector2 d = (e.position - from) * 7f / Screen.width;
+            content.localPosition = start + new Vector3(horizontal ? d.x : 0, vertical ? d.y : 0, 0);
+        }
+    }
 
     public class Selectable : Behaviour { public bool interactable = true; }
 
