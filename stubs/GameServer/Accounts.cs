@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -344,10 +345,11 @@ namespace GameServer
                 .ThenBy(x => x.RoleId).Take(Settings.RankBoardSize).ToList();
             var packs = board.Chunk(Settings.RankPackSize).ToList();
             if (packs.Count == 0) packs.Add(new User[0]);
+            var bodies = new List<JsonObject>();
             for (int i = 0; i < packs.Count; i++)
             {
                 int no = Settings.RankPacksReversed ? packs.Count - i : i + 1;
-                Send(c, "rank_rsp", new JsonObject
+                bodies.Add(new JsonObject
                 {
                     ["err"] = "ok", ["roleId"] = c.User.RoleId, ["rankType"] = type, ["packNum"] = packs.Count, ["No"] = no,
                     ["rankList"] = new JsonArray(packs[no - 1].Select(x => (JsonNode)new JsonObject
@@ -357,6 +359,7 @@ namespace GameServer
                     }).ToArray()),
                 });
             }
+            Task.Delay(Settings.RankDelayMs).ContinueWith(_ => bodies.ForEach(body => Send(c, "rank_rsp", body)));
         }
 
         // ---- endless mode ----

@@ -43,6 +43,7 @@ namespace GameServer
         public int RankPackSize = 30;
         public int RankBoardSize = 100;
         public bool RankPacksReversed = false;
+        public int RankDelayMs = 0;
         public List<Notice> Notices = new List<Notice> { new Notice("Welcome", "This is the local stand-in server.", "2024-01-01") };
         public List<Notice> Activities = new List<Notice> { new Notice("Weekly board", "Win matches to climb the weekly gold board.", "2024-01-01") };
     }

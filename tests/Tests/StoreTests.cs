@@ -182,7 +182,7 @@ public class StoreTests
         game.Do("click Rank_Rk_Gb_ImgReconnect");
         Assert.Contains("ID_TXT \"Alpha\"", game.ScreenWith("prfRankItem"));
 
-        settings.SendSpacingMs = 1500;
+        settings.RankDelayMs = 3000;
         game.Do("click btnNational");
         Assert.Contains("Rank_Rk_Nt_loading", game.Screen());
         board = game.ScreenWith("Rank_Rk_Nt_ImgReconnect [button]");
