@@ -91,5 +91,14 @@ public static partial class Boot
         return a;
     }
 
+    /// <summary>A combo number: it swells on each combo and Big eases it back to its size.</summary>
+    static GameObject ComboNumber(string name, GameObject parent)
+    {
+        Big big = Obj<Big>(name, parent);
+        big.initV = Vector3.one;
+        big.bigSpeed = 10;
+        return big.gameObject;
+    }
+
     static void Clip(string state, float length, params (float at, string method)[] events) => Animator.Clips[state] = (length, events);
 }

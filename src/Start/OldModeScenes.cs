@@ -89,6 +89,14 @@ public static partial class Boot
         return go;
     });
 
+    /// <summary>A Ready button that pulses (RotateSelf scaling) until the pick stops it.</summary>
+    static void Pulsing(Button ready)
+    {
+        RotateSelf pulse = ready.gameObject.AddComponent<RotateSelf>();
+        pulse.scale = 0.5f;
+        pulse.scaleSpeed = 5;
+    }
+
     static void OldModeCamera()
     {
         Camera camera = Obj<Camera>("Main Camera");
@@ -106,7 +114,7 @@ public static partial class Boot
         GameObject blue = Obj("Blue", select.gameObject), red = Obj("Red", select.gameObject);
         Btn("Left", blue);
         Btn("Right", blue);
-        Btn("Ready", blue).gameObject.AddComponent<RotateSelf>();
+        Pulsing(Btn("Ready", blue));
         Obj<Image>("heise", blue);
         Obj<Image>("heise", red);
         GameObject face = Obj("touxiang", red);
@@ -124,7 +132,7 @@ public static partial class Boot
             GameObject side = Obj(name, select.gameObject);
             Btn("Left", side).gameObject.AddComponent<Image>();
             Btn("Right", side).gameObject.AddComponent<Image>();
-            Btn("Ready", side).gameObject.AddComponent<RotateSelf>();
+            Pulsing(Btn("Ready", side));
             Obj<Image>("heise", side);
             GameObject slider = Obj("FaceSlider", side);
             foreach (string h in Heroines)
@@ -163,10 +171,12 @@ public static partial class Boot
         gm.blueAnim.gameObject.AddComponent<bluecombos>();
         gm.blueCombosObj = gm.blueAnim.gameObject;
         gm.blueText = Txt("blueText", gm.blueCombosObj);
+        gm.blueCbNbObj = ComboNumber("blueCbNbObj", gm.blueCombosObj);
         gm.redAnim = Anim("redCombos", gm.gameObject, "", false);
         gm.redAnim.gameObject.AddComponent<redcombos>();
         gm.redCombosObj = gm.redAnim.gameObject;
         gm.redText = Txt("redText", gm.redCombosObj);
+        gm.redCbNbObj = ComboNumber("redCbNbObj", gm.redCombosObj);
 
         gm.bluePannel = Anim("bluePannel", null).transform;
         gm.bluePannel.position = new Vector3(0, -6.05f);
@@ -238,6 +248,7 @@ public static partial class Boot
             (speakers.Natural, speakers.Yandere, speakers.Tsundere, speakers.Scheming, speakers.Reticene, speakers.Sister) = (six[0], six[1], six[2], six[3], six[4], six[5]);
         }
         Obj<RoundShowCtrl>("RoundShow");
+        Obj<Text>("LogScript").gameObject.AddComponent<LogScript>().isOpen = true;
     }
 
     static FadeBlackEff OldFade(string name, GameObject parent, Camp camp)

@@ -59,6 +59,7 @@ public static partial class Boot
         m.blueAnim = m.blueCombosObj.AddComponent<Animator>();
         m.blueCombosObj.AddComponent<NoviceGuidanceCombos>();
         m.blueText = Txt("blueText", m.blueCombosObj);
+        m.blueCbNbObj = ComboNumber("blueCbNbObj", m.blueCombosObj);
         m.redBulletText = Txt("redBulletText", m.gameObject, "x1");
         m.blueBulletText = Txt("blueBulletText", m.gameObject, "x5");
         m.redBox = GuideBox("redBox", m.gameObject, new Vector3(0, 4.75f), new Vector2(7, 0.5f));
