@@ -215,7 +215,8 @@ namespace GameServer
                 case "launch":
                     if (!active) return;
                     r.Steps.TryAdd(action, raw);
-                    SendRaw(other.User, "battle_rsp", raw);
+                    if (Settings.LostRelays > 0) Settings.LostRelays--;
+                    else SendRaw(other.User, "battle_rsp", raw);
                     break;
                 case "end":
                     if (me.End != null || r.SysMsg != null) return;

@@ -1,0 +1,100 @@
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using GameServer;
+using Xunit;
+
+public class OnlineTests
+{
+    static int RoleId(GameRun game) => int.Parse(Regex.Matches(game.Output, "\"roleId\":(\\d+),\"random_number\"").Last().Groups[1].Value);
+
+    /// <summary>Two players in the Menu choose the first room and are matched; the first changes face (the other sees it), both
+    /// get ready and enter the battle. Returns the first mover first.</summary>
+    static GameRun[] Pair(GameRun a, GameRun b)
+    {
+        foreach (GameRun game in new[] { a, b }) game.Do("click btnBattle", "click room0");
+        foreach (GameRun game in new[] { a, b }) game.ScreenWith("blueReduceGold \"-500\"");
+        a.Do("click blueRight");
+        b.WaitFor("receive : [\"select_transfer\",{\"action\":\"oo\",\"id\":1001}");
+        foreach (GameRun game in new[] { a, b }) game.Do("click ready");
+        foreach (GameRun game in new[] { a, b }) game.WaitFor("[scene] Network_new_double");
+        string first = Regex.Matches(a.Output, "\"random_number\":(\\d+)").Last().Groups[1].Value;
+        return first == RoleId(a).ToString() ? new[] { a, b } : new[] { b, a };
+    }
+
+    [Fact]
+    public void TwoPlayersPlayAnOnlineMatchWithTheSameBoardOnBothScreensToBothSettlements()
+    {
+        using var server = new TestServer(new ServerSettings { MatchWaitSeconds = 60 });
+        using GameRun a = MatchTests.Guest(server), b = MatchTests.Guest(server);
+        GameRun[] games = Pair(a, b);
+        Assert.Contains("\"roomType\":\"1V1\"", games[1].Output);
+        MatchTests.PlayToTheEnd(games);
+
+        Room room = server.Server.Rooms.Single();
+        Assert.True(room.Settled);
+        Assert.Contains("receive : [\"transfer_cannon\"", games[1].Output);
+        foreach (GameRun game in games)
+        {
+            Assert.Contains("report_req\",{\"winner_Id\":" + room.WinnerId + ",\"loser_Id\":" + room.LoserId, game.Output);
+            string over = game.ScreenWith("blueExpText \"" + (RoleId(game) == room.WinnerId ? 60 : 40) + "\"");
+            Assert.Contains("reduceBlueGold \"500\"", over);
+        }
+    }
+
+    [Fact]
+    public void AStepLostOnTheWayComesWithThePollAndALaggingReplayIsCorrectedBySys()
+    {
+        using var server = new TestServer(new ServerSettings { MatchWaitSeconds = 60, LostRelays = 1 });
+        using GameRun a = MatchTests.Guest(server), b = MatchTests.Guest(server);
+        GameRun[] games = Pair(a, b);
+        GameRun active = games[0], lagging = games[1];
+        lagging.Do("pause 4");
+
+        string x = active.WaitForMatch("\"action\":\"spawn\".*?\"name\":\"Soldier\",\"number\":\\d+,\"hp\":\\d+,\"maxHp\":\\d+,\"x\":(-?[\\d.]+)").Groups[1].Value;
+        while (active.Screen().Contains("blueOcclusion")) active.Do("wait 0.2");
+        active.Do("wait 2", "touch " + (540 + (int)(float.Parse(x, CultureInfo.InvariantCulture) * 1080 / 7)) + " 1423");
+        active.WaitFor("\"action\":\"end\"");
+
+        lagging.WaitFor("get_gamedata_req\",{\"gameState\":\"game\",\"action\":\"switch\"");
+        lagging.WaitFor("\"action\":\"spawn\"");
+        lagging.WaitFor("\"action\":\"sys\"");
+        foreach (GameRun game in games) game.WaitFor("\"action\":\"sysEnd\"");
+        foreach (GameRun game in games) game.WaitFor("\"nextRoundState\":1,\"nextRoleState\":\"role");
+
+        while (lagging.Screen().Contains("blueOcclusion")) lagging.Do("wait 0.2");
+        lagging.Do("wait 2", "drag 540 700 700 1300");
+        foreach (GameRun game in games) game.WaitFor("\"nextRoundState\":2,");
+        Assert.Single(Regex.Matches(lagging.Output, "\"action\":\"sys\""));
+    }
+
+    [Fact]
+    public void AnOpponentWhoQuitsOrDropsLeavesTheWinToTheOtherAndACancelLeavesTheQueue()
+    {
+        using var server = new TestServer(new ServerSettings { MatchWaitSeconds = 60 });
+        using GameRun a = MatchTests.Guest(server), b = MatchTests.Guest(server);
+        GameRun[] games = Pair(a, b);
+        GameRun leaver = games[0], stayer = games[1];
+        leaver.ScreenWith("btnReturnHome [button]");
+        leaver.Do("click btnReturnHome", "click btnYes").WaitFor("receive : [\"role_rsp\"");
+        stayer.ScreenWith("btnDone [button]");
+        stayer.Do("click btnDone").WaitFor("[scene] Network_GameOver");
+        stayer.ScreenWith("blueExpText \"60\"");
+        Assert.Equal(RoleId(stayer), server.Server.Rooms.Last().WinnerId);
+
+        leaver.Do("click btnBattle", "click room0").WaitFor("send : [\"match\"");
+        leaver.Do("click cancel").WaitFor("receive : [\"role_rsp\"");
+        var clock = Stopwatch.StartNew();
+        while (server.Server.Users.Any(u => u.QueuedPool >= 0) && clock.Elapsed.TotalSeconds < 10) Thread.Sleep(20);
+        Assert.All(server.Server.Users, u => Assert.Equal(-1, u.QueuedPool));
+
+        stayer.Do("click btnRtHome").WaitFor("receive : [\"role_rsp\"");
+        Pair(leaver, stayer);
+        leaver.Dispose();
+        stayer.ScreenWith("btnDone [button]");
+        stayer.Do("click btnDone").WaitFor("[scene] Network_GameOver");
+        Assert.Equal(RoleId(stayer), server.Server.Rooms.Last().WinnerId);
+    }
+}
