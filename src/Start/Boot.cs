@@ -91,6 +91,14 @@ public static partial class Boot
         return a;
     }
 
+    /// <summary>The camera tagged MainCamera, orthographic at (0,0,-10).</summary>
+    static void MainCamera()
+    {
+        Camera camera = Obj<Camera>("Main Camera");
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 0, -10);
+    }
+
     /// <summary>A combo number: it swells on each combo and Big eases it back to its size.</summary>
     static GameObject ComboNumber(string name, GameObject parent)
     {

@@ -6,9 +6,7 @@ public static partial class Boot
     /// <summary>The first scene: the persistent objects, the camera, the signature check, App and the login panels.</summary>
     static void Login()
     {
-        Camera camera = Obj<Camera>("Main Camera");
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 0, -10);
+        MainCamera();
 
         GameObject keep = Obj("DontDestroy");
         keep.AddComponent<DontDestroy>();

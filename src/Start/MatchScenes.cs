@@ -73,6 +73,7 @@ public static partial class Boot
         var go = new GameObject(name);
         if (name == "PF_+999") go.AddComponent<AddHp>();
         if (name.StartsWith("jiguang_beem")) Anim("beem", go);
+        if (name == "jiguang_beem_shizi") go.AddComponent<HideObj>();
         return go;
     }).transform;
 
@@ -105,9 +106,7 @@ public static partial class Boot
 
     static void NetworkBattle()
     {
-        Camera camera = Obj<Camera>("Main Camera");
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 0, -10);
+        MainCamera();
         Obj<SpawnPool>("GameObj").prefabs = matchPrefabs;
         Obj<MonitorTheDrop>("MonitorTheDrop");
 
@@ -134,6 +133,7 @@ public static partial class Boot
         Animator roundStarAnim = Relay<AnimStartEvent>("roundStarAnim");
         Animator blueClock = Relay<BlueClock>("blueClock"), redClock = Relay<RedClock>("redClock");
         Animator blueAnim = Relay<BlueCombos>("blueAnim"), redAnim = Relay<RedCombos>("redAnim");
+        GameObject blueCbNbObj = ComboNumber("blueCbNbObj", ui), redCbNbObj = ComboNumber("redCbNbObj", ui);
         RoleManager Role(string name, Camp camp)
         {
             RoleManager r = Obj<RoleManager>(name, ui);
@@ -159,6 +159,7 @@ public static partial class Boot
         (m.redStarAnim, m.blueStarAnim, m.roundStarAnim, m.blueClock, m.redClock, m.blueAnim, m.redAnim) =
             (redStarAnim, blueStarAnim, roundStarAnim, blueClock, redClock, blueAnim, redAnim);
         (m.blueRole, m.redRole, m.blueOcclusion, m.redOcclusion) = (blueRole, redRole, blueOcclusion, redOcclusion);
+        (m.blueCbNbObj, m.redCbNbObj) = (blueCbNbObj, redCbNbObj);
         (m.btnReturnHome, m.btnYes, m.btnNo, m.btnDone, m.backObject, m.dropLine, m.blueEndConfirm) =
             (btnReturnHome, btnYes, btnNo, btnDone, backObject, dropLine, blueEndConfirm);
         (m.singleProbability, m.doubleProbability, m.tribleProbability, m.quadraProbability) = (0.4f, 0.3f, 0.2f, 0.1f);

@@ -97,17 +97,10 @@ public static partial class Boot
         pulse.scaleSpeed = 5;
     }
 
-    static void OldModeCamera()
-    {
-        Camera camera = Obj<Camera>("Main Camera");
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 0, -10);
-    }
-
     /// <summary>Endless heroine pick: the player's Ready, then the computer's heroine spins in the red slot.</summary>
     static void SelectSingle()
     {
-        OldModeCamera();
+        MainCamera();
         Animator canvas = Anim("SelectCanvas", null);
         canvas.enabled = false;
         SelectSingleScript select = Obj<SelectSingleScript>("Select", canvas.gameObject);
@@ -125,7 +118,7 @@ public static partial class Boot
     /// <summary>Two-player heroine pick: both sides choose and press Ready; the arrow spins for the first side.</summary>
     static void SelectDouble()
     {
-        OldModeCamera();
+        MainCamera();
         SelectDoubleScript select = Obj<SelectDoubleScript>("Select");
         foreach (string name in new[] { "Blue", "Red" })
         {
@@ -153,7 +146,7 @@ public static partial class Boot
     /// <summary>The board of GameManger: the object "GameManager", both cannons, walls and bases, the pool, the heroines.</summary>
     static void OldMain(GameMode mode)
     {
-        OldModeCamera();
+        MainCamera();
         GameManger gm = Obj<GameManger>("GameManager");
         gm.gamemode = mode;
         gm.combosTime = 2;
@@ -291,7 +284,7 @@ public static partial class Boot
     /// <summary>The two-player result: the winner's panel (WinColor) or, when red wins, the loser's (LOSEColor).</summary>
     static void OldGameOver()
     {
-        OldModeCamera();
+        MainCamera();
         GameOverScript over = Obj<GameOverScript>("GameOver");
         over.mode = GameMode.Double;
         Btn("Menu", over.gameObject);

@@ -45,9 +45,7 @@ public static partial class Boot
     /// <summary>The tutorial: four guided levels on a 7x7 board, then the scripted red turn and the end show.</summary>
     static void NewGuideLevel()
     {
-        Camera camera = Obj<Camera>("Main Camera");
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 0, -10);
+        MainCamera();
 
         Obj<SpawnPool>("GameObj").prefabs = new List<Transform>(guidePrefabs);
         GuideBox("wallLeft", null, new Vector3(-3.6f, 0), new Vector2(0.2f, 12));
