@@ -21,13 +21,11 @@ namespace UnityEngine
         internal static bool inFixed;
         internal static float unscaledDelta = 0.02f;
         public static float time { get; internal set; }
-        public static float fixedTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime => inFixed ? fixedDeltaTime : unscaledDelta * timeScale;
         public static float realtimeSinceStartup => unscaledTime;
-        public static int frameCount => Player.FrameCount;
     }
 
     public static class Input
@@ -133,12 +131,10 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(message, LogType.Log, "");
-        public static void LogWarning(object message) => Write(message, LogType.Warning, "WARNING: ");
         public static void LogError(object message) => Write(message, LogType.Error, "ERROR: ");
         public static void LogException(Exception ex) =>
             Write(ex.GetType().Name + ": " + ex.Message + "\n" + string.Join("\n", (ex.StackTrace ?? "").Split('\n').Take(4)), LogType.Exception, "EXCEPTION: ");
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color color, float duration = 0) { }
         static void Write(object message, LogType type, string prefix)
         {
             string text = message?.ToString() ?? "Null";
@@ -198,12 +194,9 @@ namespace UnityEngine
         public static bool HasKey(string key) => Data.ContainsKey(key);
         public static string GetString(string key, string def = "") => Data.TryGetValue(key, out string v) ? v : def;
         public static int GetInt(string key, int def = 0) => Data.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : def;
-        public static float GetFloat(string key, float def = 0) =>
-            Data.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : def;
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
         public static void SetFloat(string key, float value) => Set(key, value.ToString("R", CultureInfo.InvariantCulture));
-        public static void Save() { }
     }
 
     public class TextAsset : Object

@@ -27,7 +27,6 @@ namespace UnityEngine
 
         public static void Destroy(Object o) { if (o) Player.DestroyLater(o); }
         public static void Destroy(Object o, float t) { if (o) Player.After(t, () => Destroy(o)); }
-        public static void DestroyImmediate(Object o) { if (o) Player.DestroyNow(o); }
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject go = o as GameObject ?? (o as Component)?.gameObject;
@@ -39,7 +38,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Player.Clone(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Player.Clone(original, null, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Player.Clone(original, parent, position, rotation);
-        public static T FindObjectOfType<T>() where T : Object => Player.Live.OfType<T>().FirstOrDefault(o => !(o is Component c) || c.gameObject.activeInHierarchy);
     }
 
     public class GameObject : Object
@@ -67,7 +65,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -103,17 +100,13 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.Collect<T>(includeInactive);
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public void SendMessage(string method, object arg = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) =>
             Player.Send(this, method, arg, o == SendMessageOptions.RequireReceiver);
         public bool CompareTag(string t) => tag == t;
 
         public static GameObject Find(string path) => Player.Find(path);
-        public static GameObject FindGameObjectWithTag(string tag) => Player.Live.OfType<GameObject>().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Player.Live.OfType<GameObject>().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+        public static GameObject FindGameObjectWithTag(string tag) => Player.objects.FirstOrDefault(g => !g.asset && g.tag == tag && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -126,14 +119,7 @@ namespace UnityEngine
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type t) => go.GetComponent(t);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.Collect<T>(includeInactive);
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent) { T c = t.go.GetComponent<T>(); if (c != null) return c; }
-            return default;
-        }
         public void SendMessage(string method, object arg = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => go.SendMessage(method, arg, o);
     }
 
@@ -169,13 +155,9 @@ namespace UnityEngine
             return Player.StartRoutine(this, (IEnumerator)m.Invoke(this, args), method);
         }
         public void StopCoroutine(string method) => Player.StopRoutines(this, method);
-        public void StopCoroutine(Coroutine c) { if (c != null) c.stopped = true; }
-        public void StopAllCoroutines() => Player.StopRoutines(this, null);
         public void Invoke(string method, float time) => Player.AddInvoke(this, method, time, -1);
         public void InvokeRepeating(string method, float time, float rate) => Player.AddInvoke(this, method, time, rate);
         public void CancelInvoke() => Player.CancelInvokes(this, null);
-        public void CancelInvoke(string method) => Player.CancelInvokes(this, method);
-        public bool IsInvoking(string method) => Player.IsInvoking(this, method);
     }
 
     public class Transform : Component, IEnumerable
@@ -241,20 +223,16 @@ namespace UnityEngine
             Vector3 l = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
             return new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
         }
-        public void Translate(Vector3 d) => position += rotation * d;
         public void Rotate(Vector3 e) => Rotate(e, Space.Self);
         public void Rotate(Vector3 e, Space space)
         {
             if (space == Space.Self) localRotation = localRotation * Quaternion.Euler(e);
             else rotation = Quaternion.Euler(e) * rotation;
         }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
         public Transform root => parentT == null ? this : parentT.root;
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-        public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
         public Transform Find(string path)
         {
             Transform t = this;
@@ -279,6 +257,5 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = value; }
     }
 }

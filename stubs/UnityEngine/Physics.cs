@@ -81,8 +81,11 @@ namespace UnityEngine
     public class PolygonCollider2D : Collider2D
     {
         [NonSerialized] List<Vector2[]> paths = new List<Vector2[]>();
-        public int pathCount { get => paths.Count; set { while (paths.Count < value) paths.Add(new Vector2[0]); while (paths.Count > value) paths.RemoveAt(paths.Count - 1); } }
-        public void SetPath(int index, Vector2[] points) { if (pathCount <= index) pathCount = index + 1; paths[index] = points.ToArray(); }
+        public void SetPath(int index, Vector2[] points)
+        {
+            while (paths.Count <= index) paths.Add(new Vector2[0]);
+            paths[index] = points.ToArray();
+        }
         IEnumerable<(Vector2, Vector2)> Edges() => paths.SelectMany(p => p.Select((v, i) =>
             ((Vector2)transform.TransformPoint(v + offset), (Vector2)transform.TransformPoint(p[(i + 1) % p.Length] + offset))));
         internal override bool Contains(Vector2 p)
@@ -122,8 +125,6 @@ namespace UnityEngine
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-        public float fraction { get; internal set; }
-        public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
@@ -134,8 +135,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
-        public static bool queriesStartInColliders = true;
 
         static IEnumerable<Collider2D> Colliders(int mask) =>
             Player.Components<Collider2D>().Where(c => c.enabled && (mask & 1 << c.gameObject.layer) != 0);
@@ -148,11 +147,11 @@ namespace UnityEngine
             {
                 if (c.Contains(origin))
                 {
-                    if (queriesStartInColliders) hits.Add(new RaycastHit2D { collider = c, point = origin, normal = -d, distance = 0, fraction = 0 });
+                    hits.Add(new RaycastHit2D { collider = c, point = origin, normal = -d, distance = 0 });
                     continue;
                 }
                 if (c.Cast(origin, d, out float t, out Vector2 n) && t <= distance)
-                    hits.Add(new RaycastHit2D { collider = c, point = origin + d * t, normal = n, distance = t, fraction = float.IsInfinity(distance) ? 0 : t / distance });
+                    hits.Add(new RaycastHit2D { collider = c, point = origin + d * t, normal = n, distance = t });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }

@@ -40,7 +40,6 @@ namespace UnityEngine
         static readonly List<GameObject> deferred = new List<GameObject>();
         static readonly object outLock = new object();
 
-        public static IEnumerable<Object> Live => objects.Where(o => !o.asset && !o.destroyed).SelectMany(o => new Object[] { o }.Concat(o.components));
         internal static IEnumerable<T> Components<T>() => objects.Where(o => !o.asset && !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components).OfType<T>();
 
         class Timer { public MonoBehaviour owner; public string method; public Action action; public float at, rate; }
@@ -215,7 +214,6 @@ namespace UnityEngine
             timers.Add(new Timer { owner = owner, method = method, at = Time.time + t, rate = rate });
         internal static void CancelInvokes(MonoBehaviour owner, string method) =>
             timers.RemoveAll(x => x.owner == owner && x.method != null && (method == null || x.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => timers.Any(x => x.owner == owner && x.method == method);
         /// <summary>Runs an action after a time in game time (scaled).</summary>
         public static void After(float t, Action a) => timers.Add(new Timer { action = a, at = Time.time + t, rate = -1 });
         /// <summary>Runs an action at the end of the current frame.</summary>
@@ -428,7 +426,6 @@ namespace UnityEngine
             {
                 fixedAccum -= Time.fixedDeltaTime;
                 Time.inFixed = true;
-                Time.fixedTime += Time.fixedDeltaTime;
                 Each("FixedUpdate");
                 Time.inFixed = false;
             }

@@ -58,7 +58,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1;
-        public bool loop, mute;
+        public bool loop;
         [NonSerialized] float startedAt = float.MinValue;
         public bool isPlaying => clip != null && (loop ? startedAt > float.MinValue : Time.time - startedAt < clip.length);
         public void Play() => startedAt = Time.time;
@@ -85,7 +85,6 @@ namespace UnityEngine
         [NonSerialized] string state = "";
         [NonSerialized] float time;
         [NonSerialized] bool fresh;
-        [NonSerialized] readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
         float Length => Clips.TryGetValue(state, out var c) ? c.length : 1;
         void Begin(string s, float normalized)
@@ -99,8 +98,7 @@ namespace UnityEngine
         public void Play(string s) { if (s != state || !isActiveAndEnabled) Begin(s, 0); }
         public void Play(string s, int layer, float normalizedTime = 0) => Begin(s, normalizedTime);
         public void SetTrigger(string s) => Begin(s, 0);
-        public void SetBool(string s, bool v) { bools[s] = v; Begin(s, 0); }
-        public bool GetBool(string s) => bools.TryGetValue(s, out bool v) && v;
+        public void SetBool(string s, bool v) => Begin(s, 0);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo(state, time / Length);
 
         internal void Tick(float dt)

@@ -26,9 +26,7 @@ public class AccountTests
         var game = new GameRun(server);
         game.ScreenWith("guestLogin_btn [button]");
         game.Do("click guestLogin_btn");
-        game.WaitFor("getName_rsp_CN");
-        game.Do("wait 0.5", "click setName_Btn");
-        game.WaitFor("receive : [\"changeName_rsp\",{\"err\":\"ok\"");
+        game.Name();
         return game;
     }
 
@@ -39,10 +37,8 @@ public class AccountTests
         using var game = new GameRun(server);
         game.ScreenWith("guestLogin_btn [button]");
         game.Do("click guestLogin_btn");
-        string name = game.WaitForMatch(@"nameList"":\[""(\w+)""").Groups[1].Value;
-        game.ScreenWith("name_Input [input: " + name + "]");
-        game.Do("click setName_Btn").WaitFor("changeName_rsp");
-        game.Do("wait 1.5", "touch 540 960").WaitFor("new_guide_level");
+        string name = game.Name();
+        game.Do("wait 1.5", "touch 540 960").WaitFor("[scene] new_guide_level");
         Assert.Equal(name, server.Server.Users.Single().NickName);
     }
 
@@ -179,17 +175,5 @@ public class AccountTests
         Assert.Contains("phoneName_Text \"13800000001\"", again.ScreenWith("welcomeBack_phone_UI"));
         again.Do("click switch_btn");
         again.ScreenWith("login_UI");
-    }
-
-    [Fact]
-    public void WithoutAServerTheOfflineButtonEntersTheMenuOffline()
-    {
-        var gone = new TestServer();
-        gone.Dispose();
-        using var game = new GameRun(gone);
-        game.ScreenWith("offLine [button]");
-        game.WaitFor("EXCEPTION");
-        game.Do("wait 3", "click offLine");
-        game.WaitFor("[scene] Menu");
     }
 }

@@ -52,6 +52,28 @@ public sealed class GameRun : IDisposable
 
     public string Output { get { lock (output) return output.ToString(); } }
 
+    /// <summary>A game with no server to reach: its connection fails and the player goes on offline to the Menu.</summary>
+    public static GameRun Offline(string dataDir = null, double speed = 10)
+    {
+        var gone = new TestServer();
+        gone.Dispose();
+        var game = new GameRun(gone, dataDir, speed);
+        game.ScreenWith("offLine [button]");
+        game.Do("wait 3", "click offLine").WaitFor("[scene] Menu");
+        return game;
+    }
+
+    /// <summary>Takes the first name the naming panel offers and returns it once the server has stored it.</summary>
+    public string Name()
+    {
+        string name = WaitForMatch(@"nameList"":\[""(\w+)""").Groups[1].Value;
+        ScreenWith("name_Input [input: " + name + "]");
+        Do("click setName_Btn").WaitFor("changeName_rsp\",{\"err\":\"ok\"");
+        return name;
+    }
+
+    public string Prefs => File.ReadAllText(Path.Combine(DataDir, "PlayerPrefs.txt"));
+
     /// <summary>Types commands, one a line, as a user does.</summary>
     public GameRun Do(params string[] commands)
     {

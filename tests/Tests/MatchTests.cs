@@ -17,7 +17,7 @@ public class MatchTests
         var game = new GameRun(server, data);
         game.ScreenWith("guestLogin_btn [button]");
         game.Do("click guestLogin_btn");
-        MenuTests.Name(game);
+        game.Name();
         game.Do("wait 1.5", "touch 540 960").WaitFor("receive : [\"role_rsp\"");
         return game;
     }

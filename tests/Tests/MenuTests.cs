@@ -16,7 +16,7 @@ public sealed class TutorialDone
         Data = game.DataDir;
         game.ScreenWith("guestLogin_btn [button]");
         game.Do("click guestLogin_btn");
-        MenuTests.Name(game);
+        game.Name();
         game.Do("wait 1.5", "touch 540 960").WaitFor("[scene] new_guide_level");
         string[] aims = { "touch 307 1150", "touch 307 1150", "touch 773 1150", "touch 307 1150" };
         for (int i = 0; i < 4; i++)
@@ -37,21 +37,13 @@ public class MenuTests
 {
     static readonly Lazy<TutorialDone> done = new Lazy<TutorialDone>(() => new TutorialDone());
 
-    /// <summary>Takes the first name the naming panel offers.</summary>
-    internal static void Name(GameRun game)
-    {
-        string name = game.WaitForMatch(@"nameList"":\[""(\w+)""").Groups[1].Value;
-        game.ScreenWith("name_Input [input: " + name + "]");
-        game.Do("click setName_Btn").WaitFor("changeName_rsp\",{\"err\":\"ok\"");
-    }
-
     /// <summary>A guest on this server, on a device that has been through the tutorial: logged in, named, tapped on to the Menu.</summary>
     internal static GameRun ToMenu(TestServer server)
     {
         string data = Directory.CreateTempSubdirectory("game-").FullName;
         File.Copy(Path.Combine(done.Value.Data, "PlayerPrefs.txt"), Path.Combine(data, "PlayerPrefs.txt"));
         var game = new GameRun(server, data);
-        Name(game);
+        game.Name();
         return Tap(game);
     }
 
@@ -69,8 +61,6 @@ public class MenuTests
         game.WaitFor("receive : [\"role_rsp\"");
         return game;
     }
-
-    internal static string Prefs(GameRun game) => File.ReadAllText(Path.Combine(game.DataDir, "PlayerPrefs.txt"));
 
     [Fact]
     public void TheMenuShowsTheProfileTheWheelTheIconAndARankReward()
@@ -189,7 +179,7 @@ public class MenuTests
         {
             game.Do("click btnOption", "click btnOffMusic");
             string screen = game.Screen();
-            Assert.Contains("MusicState\t1", Prefs(game));
+            Assert.Contains("MusicState\t1", game.Prefs);
             Assert.Contains("tx_menu_battle \"对战\"", screen);
             Assert.Contains("img_menu_title <img_menu_title_ch>", screen);
             game.Do("click swtichLg");
@@ -197,15 +187,15 @@ public class MenuTests
             Assert.Contains("tx_menu_battle \"Battle\"", screen);
             Assert.Contains("tx_option_language \"Language: English\"", screen);
             Assert.Contains("img_menu_title <img_menu_title_en>", screen);
-            Assert.Contains("Language\ten", Prefs(game));
+            Assert.Contains("Language\ten", game.Prefs);
             data = game.DataDir;
         }
         using var again = ToMenu(server, data);
         Assert.Contains("tx_menu_battle \"Battle\"", again.ScreenWith("tx_menu_battle"));
         again.Do("click btnOption", "click btnOnMusic", "click swtichLg");
         Assert.Contains("tx_option_language \"语言：中文\"", again.Screen());
-        Assert.Contains("Language\tch", Prefs(again));
-        Assert.Contains("MusicState\t0", Prefs(again));
+        Assert.Contains("Language\tch", again.Prefs);
+        Assert.Contains("MusicState\t0", again.Prefs);
     }
 
     [Fact]
@@ -225,13 +215,9 @@ public class MenuTests
     }
 
     [Fact]
-    public void OfflineTheBattleButtonOpensTheOfflineChooser()
+    public void OfflineTheMenuOpensTheOfflineChooser()
     {
-        var gone = new TestServer();
-        gone.Dispose();
-        using var game = new GameRun(gone);
-        game.ScreenWith("offLine [button]");
-        game.Do("wait 3", "click offLine").WaitFor("[scene] Menu");
+        using var game = GameRun.Offline();
         string screen = game.ScreenWith("btnBattle");
         foreach (string dead in new[] { "btnEndless", "btnStore", "btnRank", "btnMydata", "btnBottle", "btnAnnouncement" })
             Assert.Contains(dead + " [button off]", screen);

@@ -14,14 +14,10 @@ public class OldModeTests
         return data;
     }
 
-    /// <summary>No connection: the login's connection fails, the player goes on offline and opens the offline modes.</summary>
+    /// <summary>No connection: the player goes on offline and opens the offline modes.</summary>
     static GameRun Offline(string data = null)
     {
-        var server = new TestServer();
-        server.Dispose();
-        var game = new GameRun(server, data, 20);
-        game.ScreenWith("offLine [button]");
-        game.Do("click offLine").WaitFor("[scene] Menu");
+        GameRun game = GameRun.Offline(data, 20);
         game.Do("click btnBattle").WaitFor("[scene] Network_menu");
         return game;
     }
@@ -39,7 +35,6 @@ public class OldModeTests
 
     static string Text(string screen, string name) => Regex.Match(screen, name + " \"(\\d+)\"").Groups[1].Value;
     static int[] Hps(string screen) => Regex.Matches(screen, "hp \"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
-    static string Prefs(GameRun game) => File.ReadAllText(Path.Combine(game.DataDir, "PlayerPrefs.txt"));
 
     [Fact]
     public void TwoPlayersPickHeroinesAndShootInTurnsUntilABlockReachesTheFarRow()
@@ -60,7 +55,7 @@ public class OldModeTests
         using var game = new GameRun(server, Device("NewMan\tfalse"));
         game.ScreenWith("guestLogin_btn [button]");
         game.Do("click guestLogin_btn");
-        MenuTests.Name(game);
+        game.Name();
         game.Do("wait 1.5", "touch 540 960").WaitFor("[scene] Menu");
         server.Server.Users.Single().TodayEndlessScore = 60;
         game.Do("click btnEndless").WaitFor("[scene] SelectSingle");
@@ -90,7 +85,7 @@ public class OldModeTests
         string round = Text(over, "roundText");
         Assert.Contains("Num \"" + Text(over, "scoreText") + "\"", over);
         Assert.Contains("BestNum \"999\"", over);
-        Assert.Contains("SingleRound\t" + round, Prefs(game));
+        Assert.Contains("SingleRound\t" + round, game.Prefs);
         game.Do("click Reborn");
         string back = game.Screen();
         Assert.DoesNotContain("SingerGameover", back);
@@ -98,8 +93,8 @@ public class OldModeTests
         TouchUntil(game, "[scene] SingerGameover");
         over = game.Screen();
         Assert.True(int.Parse(Text(over, "roundText")) > int.Parse(round));
-        Assert.Contains("SingleRound\t" + Text(over, "roundText"), Prefs(game));
-        Assert.Contains("score\t999", Prefs(game));
+        Assert.Contains("SingleRound\t" + Text(over, "roundText"), game.Prefs);
+        Assert.Contains("score\t999", game.Prefs);
     }
 
     [Fact]

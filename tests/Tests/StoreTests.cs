@@ -73,7 +73,7 @@ public class StoreTests
         Assert.DoesNotContain("money", bought);
         Assert.Contains("xuanzhong", bought);
         Assert.Contains(2002, server.Server.Users.Single().Balls);
-        Assert.Contains("StoreBullet\t2002", MenuTests.Prefs(game));
+        Assert.Contains("StoreBullet\t2002", game.Prefs);
         game.Do("click btnBack").WaitFor("[scene] Menu");
         game.Do("click btnBattle", "click room0").WaitFor("select_ball_req\",{\"id\":2002}");
     }
@@ -94,11 +94,11 @@ public class StoreTests
         game.Do("click objCannonGOldList/CannonGold(Clone)#2", "click shping");
         game.WaitFor("buy_rsp\",{\"err\":\"ok\",\"type\":\"cannon\",\"goodId\":4002");
         game.ScreenWith("goldText \"5000\"");
-        Assert.Contains("StoreCannon\t4002", MenuTests.Prefs(game));
+        Assert.Contains("StoreCannon\t4002", game.Prefs);
         game.Do("click objCannonGOldList/CannonGold(Clone)#1");
         string owned = game.Screen().Split("CannonGold(Clone) [button]")[1];
         Assert.Contains("xuanzhong", owned);
-        Assert.Contains("StoreCannon\t4001", MenuTests.Prefs(game));
+        Assert.Contains("StoreCannon\t4001", game.Prefs);
         User u = server.Server.Users.Single();
         Assert.Equal((5000, 90), (u.Gold, u.Diamond));
         Assert.Contains(3001, u.Balls);
@@ -114,7 +114,7 @@ public class StoreTests
         string screen = game.Screen();
         Assert.DoesNotContain("shpingUi", screen);
         Assert.Contains("xuanzhong", screen.Split("BulletGold(Clone) [button]")[1]);
-        Assert.Contains("StoreBullet\t2001", MenuTests.Prefs(game));
+        Assert.Contains("StoreBullet\t2001", game.Prefs);
 
         server.Server.Users.Single().Gold = 1000;
         game.Do("click objBulletGoldList/BulletGold(Clone)#2", "click shping");
@@ -194,11 +194,7 @@ public class StoreTests
     [Fact]
     public void TheOldStoreSellsHeroesAndBallsForThePlayerPrefsGoldOffline()
     {
-        var gone = new TestServer();
-        gone.Dispose();
-        using var game = new GameRun(gone);
-        game.ScreenWith("offLine [button]");
-        game.Do("wait 3", "click offLine").WaitFor("[scene] Menu");
+        using var game = GameRun.Offline();
         game.Do("click btnBattle").WaitFor("[scene] Network_menu");
         game.Do("click btnOldStore").WaitFor("[scene] OldStore");
         string screen = game.ScreenWith("gNumber \"0\"");
@@ -206,8 +202,8 @@ public class StoreTests
         Assert.Contains("qiu <ball3>", screen);
         game.Do("click jiantou (1)", "click jiantou (2)", "click mai G", "click ball3", "click C");
         Assert.Contains("gNumber \"200\"", game.Screen());
-        Assert.Contains("NowBall\tball3", MenuTests.Prefs(game));
-        Assert.Contains("Gold\t200", MenuTests.Prefs(game));
+        Assert.Contains("NowBall\tball3", game.Prefs);
+        Assert.Contains("Gold\t200", game.Prefs);
         game.Do("click <").WaitFor("[scene] Menu");
     }
 }

@@ -12,9 +12,7 @@ public class TutorialTests
         var game = new GameRun(server, speed: 15);
         game.ScreenWith("guestLogin_btn [button]");
         game.Do("click guestLogin_btn");
-        string name = game.WaitForMatch(@"nameList"":\[""(\w+)""").Groups[1].Value;
-        game.ScreenWith("[input: " + name + "]");
-        game.Do("click setName_Btn").WaitFor("changeName_rsp");
+        game.Name();
         game.Do("wait 1.5", "touch 540 960").WaitFor("[scene] new_guide_level");
         return game;
     }
