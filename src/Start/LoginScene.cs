@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Boot
@@ -42,27 +43,18 @@ public static partial class Boot
 
         RegisterUIFunc register = Obj<RegisterUIFunc>("Register_UI", login.gameObject, false);
         login.Register_UI = register.gameObject;
-        register.getCode_btn = CodeButton(login.Register_UI);
-        register.eyeSprites = EyeSprites();
-        register.phoneInput = Field("phoneInput", login.Register_UI, register.PhoneInputEnd);
-        register.passwordInput = Field("passwordInput", login.Register_UI, register.PasswordInputEnd, register.PasswordInputChanged);
-        register.codeInput = Field("codeInput", login.Register_UI, register.RegisterCodeInputEnd);
+        (register.getCode_btn, register.eyeSprites, register.phoneInput, register.passwordInput, register.codeInput) =
+            CodePanel(login.Register_UI, register.PhoneInputEnd, register.PasswordInputEnd, register.RegisterCodeInputEnd, register.PasswordInputChanged);
 
         ResetPasUIFunc reset = Obj<ResetPasUIFunc>("ResetPas_UI", login.gameObject, false);
         login.ResetPas_UI = reset.gameObject;
-        reset.getCode_btn = CodeButton(login.ResetPas_UI);
-        reset.eyeSprites = EyeSprites();
-        reset.phoneInput = Field("phoneInput", login.ResetPas_UI, reset.PhoneInputEnd);
-        reset.passwordInput = Field("passwordInput", login.ResetPas_UI, reset.PasswordInputEnd);
-        reset.codeInput = Field("codeInput", login.ResetPas_UI, reset.ResetPasCodeInputEnd);
+        (reset.getCode_btn, reset.eyeSprites, reset.phoneInput, reset.passwordInput, reset.codeInput) =
+            CodePanel(login.ResetPas_UI, reset.PhoneInputEnd, reset.PasswordInputEnd, reset.ResetPasCodeInputEnd);
 
         BlindUIFunc bind = Obj<BlindUIFunc>("Blind_UI", login.gameObject, false);
         login.Blind_UI = bind.gameObject;
-        bind.getCode_btn = CodeButton(login.Blind_UI);
-        bind.eyeSprites = EyeSprites();
-        bind.phoneInput = Field("phoneInput", login.Blind_UI, bind.PhoneInputEnd);
-        bind.passwordInput = Field("passwordInput", login.Blind_UI, bind.PasswordInputEnd);
-        bind.codeInput = Field("codeInput", login.Blind_UI, bind.BlindCodeInputEnd);
+        (bind.getCode_btn, bind.eyeSprites, bind.phoneInput, bind.passwordInput, bind.codeInput) =
+            CodePanel(login.Blind_UI, bind.PhoneInputEnd, bind.PasswordInputEnd, bind.BlindCodeInputEnd);
 
         login.welcomeBack_guest_UI = Obj("welcomeBack_guest_UI", login.gameObject, false);
         login.welcomeBack_guest_UI.AddComponent<GuestWelcomeFunc>();
@@ -70,13 +62,14 @@ public static partial class Boot
         login.welcomeBack_phone_UI.AddComponent<PhoneWelcomeFunc>();
     }
 
-    /// <summary>A get-code button: the Button and its countdown on one object.</summary>
-    static Button CodeButton(GameObject panel)
+    /// <summary>A panel that texts a code: the get-code button with its countdown, the eye sprites, and the three fields
+    /// with the end-of-edit hooks that the scene makes (the code hooks the others itself).</summary>
+    static (Button, Sprite[], InputField, InputField, InputField) CodePanel(GameObject panel, UnityAction<string> phoneEnd,
+        UnityAction<string> passwordEnd, UnityAction<string> codeEnd, UnityAction<string> passwordChanged = null)
     {
-        Button b = Btn("getCode_btn", panel);
-        b.gameObject.AddComponent<ButtonUnable>();
-        return b;
+        Button getCode = Btn("getCode_btn", panel);
+        getCode.gameObject.AddComponent<ButtonUnable>();
+        Sprite[] eyes = { new Sprite { name = "eye_open" }, new Sprite { name = "eye_closed" } };
+        return (getCode, eyes, Field("phoneInput", panel, phoneEnd), Field("passwordInput", panel, passwordEnd, passwordChanged), Field("codeInput", panel, codeEnd));
     }
-
-    static Sprite[] EyeSprites() => new[] { new Sprite { name = "eye_open" }, new Sprite { name = "eye_closed" } };
 }
