@@ -116,8 +116,7 @@ public class AccountTests
         using (var guest = GuestWithName(server)) data = guest.DataDir;
         int roleId = server.Server.Users.Single().RoleId;
         using var game = new GameRun(server, data);
-        game.ScreenWith("blind_btn [button]");
-        game.Do("click blind_btn");
+        game.ClickWhenShown("blind_btn");
         WithCode(game, "13800000001", "secret1", "blind_btn");
         game.WaitFor("blind_rsp_CN\",{\"err\":\"ok\"");
         game.WaitFor("\"blindPhone\":1");
@@ -133,8 +132,8 @@ public class AccountTests
         using (var guest = GuestWithName(server)) data = guest.DataDir;
         using (var game = new GameRun(server, data))
         {
-            game.ScreenWith("blind_btn [button]");
-            game.Do("click blind_btn", "type phoneInput 13800000001", "type passwordInput secret1", "click getCode_btn");
+            game.ClickWhenShown("blind_btn");
+            game.Do("type phoneInput 13800000001", "type passwordInput secret1", "click getCode_btn");
             game.WaitFor("verification code is");
             game.Do("type codeInput 000000", "click blind_btn");
             game.WaitFor("wrong verification code");
@@ -148,8 +147,7 @@ public class AccountTests
 
         using var otherServer = new TestServer();
         using var stale = new GameRun(otherServer, data);
-        stale.ScreenWith("blind_btn [button]");
-        stale.Do("click blind_btn");
+        stale.ClickWhenShown("blind_btn");
         WithCode(stale, "13800000001", "secret1", "blind_btn");
         stale.WaitFor("\"failType\":\"-1\"");
         Assert.Contains("账号不存在", stale.ScreenWith("Blind_UI"));
@@ -163,8 +161,7 @@ public class AccountTests
         using (var guest = GuestWithName(server)) guestData = guest.DataDir;
         using (var guest = new GameRun(server, guestData))
         {
-            guest.ScreenWith("welcomeBack_guest_UI");
-            guest.Do("click switch_btn");
+            Assert.Contains("welcomeBack_guest_UI", guest.ClickWhenShown("switch_btn"));
             Assert.Contains("guestLogin_btn [button]", guest.ScreenWith("login_UI"));
             guest.Do("wait 3");
             Assert.DoesNotContain("send : [\"login_CN\"", guest.Output);
@@ -172,8 +169,7 @@ public class AccountTests
         string phoneData;
         using (var phone = Register(server, "13800000001", "secret1")) phoneData = phone.DataDir;
         using var again = new GameRun(server, phoneData);
-        Assert.Contains("phoneName_Text \"13800000001\"", again.ScreenWith("welcomeBack_phone_UI"));
-        again.Do("click switch_btn");
+        Assert.Contains("phoneName_Text \"13800000001\"", again.ClickWhenShown("switch_btn"));
         again.ScreenWith("login_UI");
     }
 }

@@ -52,6 +52,18 @@ public sealed class GameRun : IDisposable
 
     public string Output { get { lock (output) return output.ToString(); } }
 
+    /// <summary>Clicks the button as soon as it is shown, as a user waiting for it; returns the screen seen with it.</summary>
+    public string ClickWhenShown(string name, double seconds = 60)
+    {
+        var clock = Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < seconds)
+        {
+            string seen = Do("show", "click " + name, "wait 0.1").WaitFor("> wait 0.1");
+            if (!seen.Contains("no active button")) return seen;
+        }
+        throw new Xunit.Sdk.XunitException("the button " + name + " never showed");
+    }
+
     /// <summary>A game with no server to reach: its connection fails and the player goes on offline to the Menu.</summary>
     public static GameRun Offline(string dataDir = null, double speed = 10)
     {
