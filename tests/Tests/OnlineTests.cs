@@ -24,6 +24,19 @@ public class OnlineTests
         return first == RoleId(a).ToString() ? new[] { a, b } : new[] { b, a };
     }
 
+    /// <summary>Fires in the player's own turn as soon as the cannon is out, until a shot is launched.</summary>
+    static void Fire(GameRun game, string touch)
+    {
+        const string launched = "success to send ： \\[\"battle_req\",{\"gameState\":\"game\",\"roundState\":\\d+,\"roleState\":\"\\w+\",\"action\":\"launch\",\"state\":\"normal\"";
+        int before = Regex.Matches(game.Output, launched).Count;
+        var clock = Stopwatch.StartNew();
+        while (Regex.Matches(game.Output, launched).Count == before && clock.Elapsed.TotalSeconds < 90)
+        {
+            if (!game.Screen().Contains("blueOcclusion")) game.Do("wait 1", touch);
+            game.Do("wait 0.5");
+        }
+    }
+
     [Fact]
     public void TwoPlayersPlayAnOnlineMatchWithTheSameBoardOnBothScreensToBothSettlements()
     {
@@ -54,8 +67,7 @@ public class OnlineTests
         lagging.Do("pause 4");
 
         string x = active.WaitForMatch("\"action\":\"spawn\".*?\"name\":\"Soldier\",\"number\":\\d+,\"hp\":\\d+,\"maxHp\":\\d+,\"x\":(-?[\\d.]+)").Groups[1].Value;
-        while (active.Screen().Contains("blueOcclusion")) active.Do("wait 0.2");
-        active.Do("wait 2", "touch " + (540 + (int)(float.Parse(x, CultureInfo.InvariantCulture) * 1080 / 7)) + " 1423");
+        Fire(active, "touch " + (540 + (int)(float.Parse(x, CultureInfo.InvariantCulture) * 1080 / 7)) + " 1423");
         active.WaitFor("\"action\":\"end\"");
 
         lagging.WaitFor("get_gamedata_req\",{\"gameState\":\"game\",\"action\":\"switch\"");
@@ -64,8 +76,7 @@ public class OnlineTests
         foreach (GameRun game in games) game.WaitFor("\"action\":\"sysEnd\"");
         foreach (GameRun game in games) game.WaitFor("\"nextRoundState\":1,\"nextRoleState\":\"role");
 
-        while (lagging.Screen().Contains("blueOcclusion")) lagging.Do("wait 0.2");
-        lagging.Do("wait 2", "drag 540 700 700 1300");
+        Fire(lagging, "drag 540 700 700 1300");
         foreach (GameRun game in games) game.WaitFor("\"nextRoundState\":2,");
         Assert.Single(Regex.Matches(lagging.Output, "\"action\":\"sys\""));
     }
