@@ -18,6 +18,7 @@ public class AccountTests
         game.Do("click register_btn");
         WithCode(game, phone, password, "register_btn");
         game.WaitFor("\"blindPhone\":1");
+        game.WaitFor("send : [\"getName_CN\"");
         return game;
     }
 

@@ -26,7 +26,7 @@ public class StartTests
         using (var first = new GameRun(server))
         {
             first.ScreenWith("guestLogin_btn [button]");
-            first.Do("click guestLogin_btn").WaitFor("\"err\":\"ok\"");
+            first.Do("click guestLogin_btn").WaitFor("send : [\"getName_CN\"");
             data = first.DataDir;
         }
         using var again = new GameRun(server, data);
