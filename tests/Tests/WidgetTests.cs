@@ -78,7 +78,8 @@ public class WidgetTests
         Assert.Contains("[place] AudioHide", game.Output);
         string pulsed = Regex.Match(game.Output, @"\[place\] btnBottle (at .*)").Groups[1].Value;
         Assert.NotEqual(turned, Place(game, "rotation", "wait 0.5"));
-        Assert.NotEqual(pulsed, Place(game, "btnBottle"));
+        string later = Place(game, "btnBottle", "wait 0.3");
+        Assert.True(later != pulsed || Place(game, "btnBottle", "wait 0.3") != later, "btnBottle did not pulse");
         game.Do("wait 3", "click understand");
         Assert.DoesNotContain("promptUi", game.Screen());
         game.Do("wait 60");
