@@ -10,11 +10,11 @@ using Xunit;
 public class MatchTests
 {
     /// <summary>A new guest on a device past the tutorial: logged in, named, tapped on to the Menu.</summary>
-    internal static GameRun Guest(TestServer server)
+    internal static GameRun Guest(TestServer server, double speed = 10)
     {
         string data = Directory.CreateTempSubdirectory("game-").FullName;
         File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"), "NewMan\tfalse\n");
-        var game = new GameRun(server, data);
+        var game = new GameRun(server, data, speed);
         game.ScreenWith("guestLogin_btn [button]");
         game.Do("click guestLogin_btn");
         game.Name();

@@ -8,6 +8,9 @@ using Xunit;
 
 public class OnlineTests
 {
+    /// <summary>Two games and the server share the machine; at this speed the clients' 20 s heartbeat watchdog (game time) stays clear of load.</summary>
+    const double Speed = 5;
+
     static int RoleId(GameRun game) => int.Parse(Regex.Matches(game.Output, "\"roleId\":(\\d+),\"random_number\"").Last().Groups[1].Value);
 
     /// <summary>Two players in the Menu choose the first room and are matched; the first changes face (the other sees it), both
@@ -41,7 +44,7 @@ public class OnlineTests
     public void TwoPlayersPlayAnOnlineMatchWithTheSameBoardOnBothScreensToBothSettlements()
     {
         using var server = new TestServer(new ServerSettings { MatchWaitSeconds = 60 });
-        using GameRun a = MatchTests.Guest(server), b = MatchTests.Guest(server);
+        using GameRun a = MatchTests.Guest(server, Speed), b = MatchTests.Guest(server, Speed);
         GameRun[] games = Pair(a, b);
         Assert.Contains("\"roomType\":\"1V1\"", games[1].Output);
         MatchTests.PlayToTheEnd(games);
@@ -61,7 +64,7 @@ public class OnlineTests
     public void AStepLostOnTheWayComesWithThePollAndALaggingReplayIsCorrectedBySys()
     {
         using var server = new TestServer(new ServerSettings { MatchWaitSeconds = 60, LostRelays = 1 });
-        using GameRun a = MatchTests.Guest(server), b = MatchTests.Guest(server);
+        using GameRun a = MatchTests.Guest(server, Speed), b = MatchTests.Guest(server, Speed);
         GameRun[] games = Pair(a, b);
         GameRun active = games[0], lagging = games[1];
         lagging.Do("pause 4");
@@ -85,7 +88,7 @@ public class OnlineTests
     public void AnOpponentWhoQuitsOrDropsLeavesTheWinToTheOtherAndACancelLeavesTheQueue()
     {
         using var server = new TestServer(new ServerSettings { MatchWaitSeconds = 60 });
-        using GameRun a = MatchTests.Guest(server), b = MatchTests.Guest(server);
+        using GameRun a = MatchTests.Guest(server, Speed), b = MatchTests.Guest(server, Speed);
         GameRun[] games = Pair(a, b);
         GameRun leaver = games[0], stayer = games[1];
         leaver.ScreenWith("btnReturnHome [button]");

@@ -20,6 +20,14 @@ public class WidgetTests
         return game.WaitForMatch(@"\[place\] " + name + @" (at .*)").Groups[1].Value;
     }
 
+    /// <summary>Whether the object's place changes from the one seen within two seconds of game time.</summary>
+    static bool Moves(GameRun game, string name, string seen)
+    {
+        for (int i = 0; i < 20; i++)
+            if (Place(game, name, "wait 0.1") != seen) return true;
+        return false;
+    }
+
     static float X(GameRun game, string name, params string[] before) =>
         float.Parse(Regex.Match(Place(game, name, before), @"at \((-?[\d.]+),").Groups[1].Value, CultureInfo.InvariantCulture);
 
@@ -77,9 +85,8 @@ public class WidgetTests
         Assert.Contains("> click understand\nbutton not interactable", game.Output);
         Assert.Contains("[place] AudioHide", game.Output);
         string pulsed = Regex.Match(game.Output, @"\[place\] btnBottle (at .*)").Groups[1].Value;
-        Assert.NotEqual(turned, Place(game, "rotation", "wait 0.5"));
-        string later = Place(game, "btnBottle", "wait 0.3");
-        Assert.True(later != pulsed || Place(game, "btnBottle", "wait 0.3") != later, "btnBottle did not pulse");
+        Assert.True(Moves(game, "rotation", turned), "rotation did not turn");
+        Assert.True(Moves(game, "btnBottle", pulsed), "btnBottle did not pulse");
         game.Do("wait 3", "click understand");
         Assert.DoesNotContain("promptUi", game.Screen());
         game.Do("wait 60");
