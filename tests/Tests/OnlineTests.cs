@@ -35,7 +35,7 @@ public class OnlineTests
         var clock = Stopwatch.StartNew();
         while (Regex.Matches(game.Output, launched).Count == before && clock.Elapsed.TotalSeconds < 90)
         {
-            if (!game.Screen().Contains("blueOcclusion")) game.Do("wait 1", touch);
+            if (!game.Screen().Contains("blueOcclusion")) game.Do("wait 2", touch);
             game.Do("wait 0.5");
         }
     }
