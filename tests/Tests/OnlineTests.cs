@@ -79,9 +79,10 @@ public class OnlineTests
         foreach (GameRun game in games) game.WaitFor("\"action\":\"sysEnd\"");
         foreach (GameRun game in games) game.WaitFor("\"nextRoundState\":1,\"nextRoleState\":\"role");
 
+        int secondTurn = lagging.Output.Length;
         Fire(lagging, "drag 540 700 700 1300");
         foreach (GameRun game in games) game.WaitFor("\"nextRoundState\":2,");
-        Assert.Single(Regex.Matches(lagging.Output, "\"action\":\"sys\""));
+        Assert.DoesNotContain("receive : [\"battle_rsp\",{\"gameState\":\"game\",\"action\":\"sys\"", lagging.Output.Substring(secondTurn));
     }
 
     [Fact]
