@@ -38,11 +38,11 @@ public class MenuTests
     static readonly Lazy<TutorialDone> done = new Lazy<TutorialDone>(() => new TutorialDone());
 
     /// <summary>A guest on this server, on a device that has been through the tutorial: logged in, named, tapped on to the Menu.</summary>
-    internal static GameRun ToMenu(TestServer server)
+    internal static GameRun ToMenu(TestServer server, double speed = 10)
     {
         string data = Directory.CreateTempSubdirectory("game-").FullName;
         File.Copy(Path.Combine(done.Value.Data, "PlayerPrefs.txt"), Path.Combine(data, "PlayerPrefs.txt"));
-        var game = new GameRun(server, data);
+        var game = new GameRun(server, data, speed);
         game.Name();
         return Tap(game);
     }

@@ -153,7 +153,7 @@ public class StoreTests
         using var server = new TestServer(new ServerSettings { RankPackSize = 1 });
         Player(server, "Alpha", 3000, 50);
         Player(server, "Bravo", 2500, 120);
-        using var game = MenuTests.ToMenu(server);
+        using var game = MenuTests.ToMenu(server, 2); // the boards time out after 10 s of game time
         game.Do("click btnRank").WaitFor("[scene] Rank");
         string board = game.ScreenWith("objThird");
         string me = server.Server.Users.Single(u => u.Online).NickName;
