@@ -521,6 +521,7 @@ namespace UnityEngine
             string[] a = line.Trim().Split(space, 3, StringSplitOptions.RemoveEmptyEntries);
             if (a.Length == 0) { Run(FrameTime); return; }
             Print("> " + line.Trim());
+            RunStarts(); // as in a frame, Start runs before input reaches a newly loaded scene
             float F(int i) => float.Parse(line.Trim().Split(space, StringSplitOptions.RemoveEmptyEntries)[i], CultureInfo.InvariantCulture);
             switch (a[0])
             {
