@@ -119,14 +119,14 @@ namespace UnityEngine
             if (o.destroyed) return;
             if (o is Component c && !(o is Transform))
             {
-                if (c is MonoBehaviour mb && mb.awoken)
+                if (c is MonoBehaviour mb)
                 {
-                    if (mb.enabled && c.gameObject.activeInHierarchy) Message(mb, "OnDisable");
-                    Message(mb, "OnDestroy");
+                    if (mb.awoken && mb.enabled && c.gameObject.activeInHierarchy) Message(mb, "OnDisable");
+                    if (mb.awoken) Message(mb, "OnDestroy");
+                    behaviours.Remove(mb); pendingStart.Remove(mb); routines.RemoveAll(r => r.owner == mb);
                 }
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
-                if (c is MonoBehaviour m2) { behaviours.Remove(m2); pendingStart.Remove(m2); routines.RemoveAll(r => r.owner == m2); }
                 return;
             }
             GameObject go = o as GameObject ?? ((Transform)o).gameObject;
@@ -227,7 +227,6 @@ namespace UnityEngine
             {
                 foreach (GameObject go in objects.Where(o => !o.asset && o.transform.parent == null && o.scene != DontDestroyScene).ToList()) DestroyNow(go);
                 loadedScenes.Clear();
-                CurrentScene = name;
             }
             loadedScenes.Add(name);
             string was = CurrentScene;
