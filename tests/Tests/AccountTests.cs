@@ -116,7 +116,7 @@ public class AccountTests
         string data;
         using (var guest = GuestWithName(server)) data = guest.DataDir;
         int roleId = server.Server.Users.Single().RoleId;
-        using var game = new GameRun(server, data);
+        using var game = new GameRun(server, data, 2);
         game.ClickWhenShown("blind_btn");
         WithCode(game, "13800000001", "secret1", "blind_btn");
         game.WaitFor("blind_rsp_CN\",{\"err\":\"ok\"");
@@ -131,7 +131,7 @@ public class AccountTests
         Register(server, "13800000002", "secret2").Dispose();
         string data;
         using (var guest = GuestWithName(server)) data = guest.DataDir;
-        using (var game = new GameRun(server, data))
+        using (var game = new GameRun(server, data, 2))
         {
             game.ClickWhenShown("blind_btn");
             game.Do("type phoneInput 13800000001", "type passwordInput secret1", "click getCode_btn");
@@ -147,7 +147,7 @@ public class AccountTests
         Assert.DoesNotContain(server.Server.Users, u => u.Phone == "13800000001");
 
         using var otherServer = new TestServer();
-        using var stale = new GameRun(otherServer, data);
+        using var stale = new GameRun(otherServer, data, 2);
         stale.ClickWhenShown("blind_btn");
         WithCode(stale, "13800000001", "secret1", "blind_btn");
         stale.WaitFor("\"failType\":\"-1\"");
@@ -160,7 +160,7 @@ public class AccountTests
         using var server = new TestServer();
         string guestData;
         using (var guest = GuestWithName(server)) guestData = guest.DataDir;
-        using (var guest = new GameRun(server, guestData))
+        using (var guest = new GameRun(server, guestData, 2))
         {
             Assert.Contains("welcomeBack_guest_UI", guest.ClickWhenShown("switch_btn"));
             Assert.Contains("guestLogin_btn [button]", guest.ScreenWith("login_UI"));
@@ -169,7 +169,7 @@ public class AccountTests
         }
         string phoneData;
         using (var phone = Register(server, "13800000001", "secret1")) phoneData = phone.DataDir;
-        using var again = new GameRun(server, phoneData);
+        using var again = new GameRun(server, phoneData, 2);
         Assert.Contains("phoneName_Text \"13800000001\"", again.ClickWhenShown("switch_btn"));
         again.ScreenWith("login_UI");
     }

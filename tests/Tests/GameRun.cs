@@ -52,7 +52,8 @@ public sealed class GameRun : IDisposable
 
     public string Output { get { lock (output) return output.ToString(); } }
 
-    /// <summary>Clicks the button as soon as it is shown, as a user waiting for it; returns the screen seen with it.</summary>
+    /// <summary>Clicks the button as soon as it is shown, as a user waiting for it; returns the screen seen with it.
+    /// A panel shown for a short time (the welcome-back panels stand 2 s) wants a run at a low speed.</summary>
     public string ClickWhenShown(string name, double seconds = 60)
     {
         var clock = Stopwatch.StartNew();
