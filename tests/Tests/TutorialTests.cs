@@ -34,15 +34,15 @@ public class TutorialTests
             Assert.DoesNotContain("speak \"\"", screen);
 
             OpenBoard(game);
-            game.Do(Left);
-            Assert.Contains("blueText \"6\"", game.ScreenWith("blueCombosObj"));
+            game.Do(Left, "wait 2.2"); // the count stands about a second after the sixth kill
+            Assert.Contains("blueCombosObj\n      blueText \"6\"", game.Screen());
             game.ScreenWith("LV2");
             OpenBoard(game);
             game.Do(Left);
             game.ScreenWith("LV3");
             OpenBoard(game);
-            game.Do(Right);
-            game.ScreenWith("blueBulletText \"x6\"");
+            game.Do(Right, "wait 1.3"); // the ball won from the prop counts until the level ends
+            Assert.Contains("blueBulletText \"x6\"", game.Screen());
             game.ScreenWith("LV4");
             OpenBoard(game);
             game.Do(Left);
@@ -72,8 +72,8 @@ public class TutorialTests
         string screen = game.Screen();
         Assert.Contains("SolderNg", screen);
         Assert.DoesNotContain("BulletNg", screen);
-        game.Do(Left);
-        game.ScreenWith("BulletNg");
+        game.Do(Left, "wait 1.5");
+        Assert.Contains("BulletNg", game.Screen());
     }
 
     [Fact]
