@@ -64,10 +64,6 @@ public class GameIng : State, IEventHandler
         }
     }
     //统筹谁先手 并赋值
-    public void OnEvent()
-    {
-    }
-
     public void OnEvent(string type, object data)
     {
         // A message whose role matches neither player still updates the round number but switches
@@ -89,5 +85,9 @@ public class GameIng : State, IEventHandler
         {
             Debug.LogError("Game状态解析错误：" + e);
         }
+    }
+
+    public void OnEvent()
+    {
     }
 }

@@ -112,10 +112,6 @@ public class RedRound : State, IRecieveFromServer, IEventHandler
     /// <summary>
     /// 接收服务器消息
     /// </summary>
-    public void OnEvent()
-    {
-    }
-
     public void OnEvent(string type, object data)
     {
         // A message with a recordName field is stored under that name, and a query is answered at
@@ -146,6 +142,11 @@ public class RedRound : State, IRecieveFromServer, IEventHandler
         }
 
     }
+
+    public void OnEvent()
+    {
+    }
+
     /// <summary>
     /// Runs every frame. It first advances the cannon, aiming while in OPERATION and turning a
     /// finished shot into ROUND_END, then runs at most the action of the current step.
