@@ -48,7 +48,6 @@ namespace GameServer
 
         public IReadOnlyList<User> Users { get { lock (Sync) return users.Values.ToList(); } }
 
-        public User FindUser(int roleId) { lock (Sync) return users.GetValueOrDefault(roleId); }
 
         // Ends the session of an online user while keeping its connection, as a server-side expiry:
         // the next heart_beat on that connection is answered with needLogin.

@@ -27,7 +27,7 @@ namespace GameServer
         public bool Started, Closed, Settled;
         public int TurnIndex, RoundNumber;
         public string TurnRole;
-        public int WinnerId, LoserId, Rewards, Cost, WinExp, LoseExp, BenefitFor;
+        public int WinnerId, LoserId, Rewards, WinExp, LoseExp, BenefitFor;
         internal readonly Dictionary<string, string> Steps = new Dictionary<string, string>();
         internal JsonObject SysMsg;
         internal DateTime? WaitSince;
@@ -46,7 +46,6 @@ namespace GameServer
 
         public IReadOnlyList<Room> Rooms { get { lock (Sync) return rooms.Values.ToList(); } }
 
-        public Room FindRoom(int roomId) { lock (Sync) return rooms.GetValueOrDefault(roomId); }
 
         static JsonObject LeaveNotice => new JsonObject { ["state"] = "roleLeave" };
 
@@ -333,8 +332,7 @@ namespace GameServer
             r.Settled = r.Closed = true;
             r.WinnerId = winnerId;
             r.LoserId = loserId;
-            r.Cost = 2 * r.Stake * Settings.FeePercent / 100;
-            r.Rewards = 2 * r.Stake - r.Cost;
+            r.Rewards = 2 * r.Stake;
             r.WinExp = Settings.WinExp;
             r.LoseExp = Settings.LoseExp;
             foreach (var u in r.Seats.Select(s => s.User))
@@ -379,7 +377,7 @@ namespace GameServer
             Send(c, "get_report_room_rsp", new JsonObject
             {
                 ["err"] = "ok", ["roomId"] = r.Id, ["winnerId"] = r.WinnerId, ["loserId"] = r.LoserId, ["gold"] = r.Stake,
-                ["rewards"] = r.Rewards, ["winerExp"] = r.WinExp, ["loserExp"] = r.LoseExp, ["cost"] = r.Cost,
+                ["rewards"] = r.Rewards, ["winerExp"] = r.WinExp, ["loserExp"] = r.LoseExp, ["cost"] = 0,
                 ["roomTypeId"] = r.Pool + 1, ["ifShowBenefit"] = r.BenefitFor == u.RoleId ? 1 : 0, ["winCountList"] = Arr(u.WinCount),
             });
         }

@@ -1,6 +1,6 @@
 // Console entry of the stand-in game server (a plain stand-in for running and testing the client,
-// not the real server): dotnet GameServer.dll [--http PORT] [--tcp PORT] [--stdin]
-// It runs until killed (Ctrl-C, SIGTERM) or, with --stdin, until standard input closes.
+// not the real server): dotnet GameServer.dll [--http PORT] [--tcp PORT]
+// It runs until killed (Ctrl-C, SIGTERM).
 using System;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -12,16 +12,14 @@ namespace GameServer
         public static int Main(string[] args)
         {
             int httpPort = 8765, tcpPort = 8766;
-            bool watchStdin = false;
             for (int i = 0; i < args.Length; i++)
             {
                 switch (args[i])
                 {
                     case "--http" when i + 1 < args.Length: httpPort = int.Parse(args[++i]); break;
                     case "--tcp" when i + 1 < args.Length: tcpPort = int.Parse(args[++i]); break;
-                    case "--stdin": watchStdin = true; break;
                     default:
-                        Console.Error.WriteLine("usage: GameServer [--http PORT] [--tcp PORT] [--stdin]");
+                        Console.Error.WriteLine("usage: GameServer [--http PORT] [--tcp PORT]");
                         return 2;
                 }
             }
@@ -32,8 +30,6 @@ namespace GameServer
             var done = new ManualResetEventSlim();
             using var sigint = PosixSignalRegistration.Create(PosixSignal.SIGINT, c => { c.Cancel = true; done.Set(); });
             using var sigterm = PosixSignalRegistration.Create(PosixSignal.SIGTERM, c => { c.Cancel = true; done.Set(); });
-            if (watchStdin)
-                new Thread(() => { while (Console.In.ReadLine() != null) { } done.Set(); }) { IsBackground = true }.Start();
             done.Wait();
             server.Stop();
             return 0;

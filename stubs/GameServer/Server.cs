@@ -36,7 +36,6 @@ namespace GameServer
         public int[] BenefitGold = { 50, 500, 1000, 3000, 10000, 20000 };
         public int[] EndlessStages = { 20, 50, 100, 200 };
         public int[] EndlessStageGold = { 1000, 1500, 2000, 3000 };
-        public int FeePercent = 0;
         public int WinExp = 60;
         public int LoseExp = 40;
         public int ExpPerLevel = 100;
@@ -81,7 +80,7 @@ namespace GameServer
         public int HttpPort { get; private set; }
         public int TcpPort { get; private set; }
         public object Sync { get; } = new object();
-        public Random Random { get; set; } = new Random();
+        public Random Random { get; } = new Random();
         public TextWriter Log { get => log; set => log = value == null ? null : TextWriter.Synchronized(value); }
 
         public Server(int httpPort = 0, int tcpPort = 0, ServerSettings settings = null)
@@ -162,8 +161,6 @@ namespace GameServer
         }
 
         public void Dispose() => Stop();
-
-        public int ConnectionCount { get { lock (Sync) return connections.Count; } }
 
         void Say(string line) => log?.WriteLine(line);
 

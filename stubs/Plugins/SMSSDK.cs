@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace cn.SMSSDK.Unity
 {
-    public enum CodeType { TextCode, PhoneSMS }
+    public enum CodeType { PhoneSMS }
     public enum ActionType { GetCode = 1, SubmitVerificationCode = 2 }
     public class UserInfo { }
 
