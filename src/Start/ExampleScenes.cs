@@ -3,49 +3,60 @@ using UnityEngine;
 
 public static partial class Boot
 {
+    /// <summary>
+    /// The pool plug-in's samples, each in a scene of its own that no scene of the game opens: "PoolShapes" makes and
+    /// destroys a "Shapes" pool in a loop with its created-pool callback; "PoolAudio" spawns sounds and music from an
+    /// "Audio" pool; "PoolParticles" and "PoolParticleWait" spawn from a "Particles" pool an effect whose systems carry
+    /// the particle attractors toward its "Target".
+    /// </summary>
     static partial void RegisterExamples()
     {
-        Player.Scenes["PoolExamples"] = PoolExamples;
+        Player.Scenes["PoolShapes"] = () =>
+        {
+            Obj<OnCreatedDelegateExample>("OnCreatedDelegateExample");
+            Obj<DeleteAndCreateInSameFrame>("DeleteAndCreateInSameFrame").poolPrefab =
+                Player.Asset("Examples/Shapes", () => Obj<SpawnPool>("Shapes").gameObject).GetComponent<SpawnPool>();
+        };
+        Player.Scenes["PoolAudio"] = () =>
+        {
+            ReallySimpleAudioSpawner audio = Obj<SpawnPool>("Audio").gameObject.AddComponent<ReallySimpleAudioSpawner>();
+            audio.prefab = PoolSound("Sound", false);
+            audio.musicPrefab = PoolSound("Music", true);
+        };
+        Player.Scenes["PoolParticles"] = () =>
+        {
+            ReallySimpleParticleSpawner spawner = ParticlesPool().AddComponent<ReallySimpleParticleSpawner>();
+            spawner.poolName = "Particles";
+            spawner.prefab = Sparks();
+        };
+        Player.Scenes["PoolParticleWait"] = () =>
+        {
+            ParticleWaitTest wait = ParticlesPool().AddComponent<ParticleWaitTest>();
+            wait.particlesPoolName = "Particles";
+            wait.particleSystemPrefab = Sparks();
+        };
     }
 
-    /// <summary>
-    /// The pool plug-in's samples in one scene that no scene of the game opens: a "Shapes" pool made and
-    /// destroyed in a loop with its created-pool callback, an "Audio" pool spawning sounds and music, and a
-    /// "Particles" pool spawning an effect whose systems carry the particle attractors toward its "Target".
-    /// The spawners sit on their pools, so the pools destroyed all at once take them along.
-    /// </summary>
-    static void PoolExamples()
+    static GameObject ParticlesPool()
     {
-        Obj<OnCreatedDelegateExample>("OnCreatedDelegateExample");
-        Obj<DeleteAndCreateInSameFrame>("DeleteAndCreateInSameFrame").poolPrefab =
-            Player.Asset("Examples/Shapes", () => Obj<SpawnPool>("Shapes").gameObject).GetComponent<SpawnPool>();
-
-        ReallySimpleAudioSpawner audio = Obj<SpawnPool>("Audio").gameObject.AddComponent<ReallySimpleAudioSpawner>();
-        audio.prefab = PoolSound("Sound", false);
-        audio.musicPrefab = PoolSound("Music", true);
-
         GameObject particles = Obj<SpawnPool>("Particles").gameObject;
         particles.transform.position = new Vector3(-1, 0, 0);
-        ParticleSystem sparks = Player.Asset("Examples/Sparks", () =>
-        {
-            ParticleSystem root = PoolEffect("Sparks", null);
-            root.gameObject.AddComponent<OnSpawnedExample>();
-            root.transform.position = new Vector3(1, -1, 0);
-            Transform target = Obj("Target", root.gameObject).transform;
-            target.localPosition = new Vector3(2, 2, 0);
-            root.gameObject.AddComponent<particleAttractorLinear>().target = target;
-            PoolEffect("Move", root).gameObject.AddComponent<particleAttractorMove>().target = target;
-            PoolEffect("Spherical", root).gameObject.AddComponent<particleAttractorSpherical>().target = target;
-            PoolEffect("Self", root).gameObject.AddComponent<particleAttractorSelf>();
-            return root.gameObject;
-        }).GetComponent<ParticleSystem>();
-        ReallySimpleParticleSpawner spawner = particles.AddComponent<ReallySimpleParticleSpawner>();
-        spawner.poolName = "Particles";
-        spawner.prefab = sparks;
-        ParticleWaitTest wait = particles.AddComponent<ParticleWaitTest>();
-        wait.particlesPoolName = "Particles";
-        wait.particleSystemPrefab = sparks;
+        return particles;
     }
+
+    static ParticleSystem Sparks() => Player.Asset("Examples/Sparks", () =>
+    {
+        ParticleSystem root = PoolEffect("Sparks", null);
+        root.gameObject.AddComponent<OnSpawnedExample>();
+        root.transform.position = new Vector3(1, -1, 0);
+        Transform target = Obj("Target", root.gameObject).transform;
+        target.localPosition = new Vector3(2, 2, 0);
+        root.gameObject.AddComponent<particleAttractorLinear>().target = target;
+        PoolEffect("Move", root).gameObject.AddComponent<particleAttractorMove>().target = target;
+        PoolEffect("Spherical", root).gameObject.AddComponent<particleAttractorSpherical>().target = target;
+        PoolEffect("Self", root).gameObject.AddComponent<particleAttractorSelf>();
+        return root.gameObject;
+    }).GetComponent<ParticleSystem>();
 
     static AudioSource PoolSound(string name, bool loop) => Player.Asset("Examples/" + name, () =>
     {

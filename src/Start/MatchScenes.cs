@@ -109,6 +109,8 @@ public static partial class Boot
         MainCamera();
         Obj<SpawnPool>("GameObj").prefabs = matchPrefabs;
         Obj<MonitorTheDrop>("MonitorTheDrop");
+        GameObject background = Obj<SpriteRenderer>("background").gameObject;
+        background.AddComponent<ReplaceBg>().obj = background;
 
         GameObject board = Obj("board");
         foreach (var (name, x, y, w, h) in new[] { ("leftWall", -4f, 0f, 1f, 12f), ("rightWall", 4f, 0f, 1f, 12f), ("blueBase", 0f, -4.75f, 7f, 0.5f), ("redBase", 0f, 4.75f, 7f, 0.5f) })

@@ -1,8 +1,8 @@
 // Stand-in of the PathologicalGames pool plug-in: pools by name with real reuse. Spawn takes a despawned
 // instance of the prefab (or makes a new one named "<prefab>(Clone)NNN"), sets its position and rotation
 // before it becomes active and sends OnSpawned; Despawn sends OnDespawned and deactivates it for reuse.
+// A spawned audio source or particle system is played, and stays spawned until it is despawned.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -105,20 +105,13 @@ namespace PathologicalGames
         {
             AudioSource a = Take(prefab.transform, pos, rot, null).GetComponent<AudioSource>();
             a.Play();
-            StartCoroutine(DespawnWhen(a.transform, () => !a.isPlaying));
             return a;
         }
         public ParticleSystem Spawn(ParticleSystem prefab, Vector3 pos, Quaternion rot)
         {
             ParticleSystem p = Take(prefab.transform, pos, rot, null).GetComponent<ParticleSystem>();
             p.Play();
-            StartCoroutine(DespawnWhen(p.transform, () => !p.IsAlive(true)));
             return p;
-        }
-        IEnumerator DespawnWhen(Transform t, Func<bool> finished)
-        {
-            while (spawned.ContainsKey(t) && !finished()) yield return null;
-            Despawn(t);
         }
 
         public void Despawn(Transform t)

@@ -21,11 +21,12 @@ namespace UnityEngine
         internal static bool inFixed;
         internal static float unscaledDelta = 0.02f;
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime => inFixed ? fixedDeltaTime : unscaledDelta * timeScale;
-        public static float realtimeSinceStartup => unscaledTime;
+        static readonly System.Diagnostics.Stopwatch sinceStartup = System.Diagnostics.Stopwatch.StartNew();
+        /// <summary>Wall-clock time since the start, whatever GAME_SPEED and timeScale are.</summary>
+        public static float realtimeSinceStartup => (float)sinceStartup.Elapsed.TotalSeconds;
     }
 
     public static class Input
@@ -103,7 +104,8 @@ namespace UnityEngine
                 if (c is Text tx && tx.enabled) sb.Append(" \"").Append(tx.text?.Replace("\n", "\\n")).Append('"');
                 if (c is InputField f) sb.Append(" [input: ").Append(f.text).Append(']');
                 if (c is Button b) sb.Append(b.interactable && b.enabled ? " [button]" : " [button off]");
-                if (c is Image im && im.sprite != null && !string.IsNullOrEmpty(im.sprite.name)) sb.Append(" <").Append(im.sprite.name).Append('>');
+                Sprite sprite = (c as Image)?.sprite ?? (c as SpriteRenderer)?.sprite;
+                if (sprite != null && !string.IsNullOrEmpty(sprite.name)) sb.Append(" <").Append(sprite.name).Append('>');
                 if (c is ParticleSystem ps)
                 {
                     var p = new ParticleSystem.Particle[ps.maxParticles];
@@ -118,7 +120,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 6.22f;
         public static Camera main => Player.Components<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
         public Vector3 WorldToScreenPoint(Vector3 p)
         {

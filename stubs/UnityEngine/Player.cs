@@ -417,7 +417,6 @@ namespace UnityEngine
         {
             FrameCount++;
             Time.unscaledDelta = FrameTime;
-            Time.unscaledTime += FrameTime;
             Input.BeginFrame();
             RunStarts();
             fixedAccum += FrameTime * Time.timeScale;

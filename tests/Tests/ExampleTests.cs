@@ -23,30 +23,43 @@ public class ExampleTests
             catch (SocketException) when (i < 100) { }
     }
 
+    static string[] Steps(string log, string prefab) =>
+        Regex.Matches(log, @"On(Spawned|Despawned) \w+ for '" + prefab + @"\(Clone\)\d+'").Select(m => m.Value).ToArray();
+
     [Fact]
-    public void ThePoolExamplesSpawnDespawnAndDestroyTheirPools()
+    public void ThePoolSamplesRunAllTheirStepsEachInItsOwnScene()
     {
         using var server = new TestServer();
-        using var game = new GameRun(server, null, 10, ("GAME_SCENE", "PoolExamples"));
-        string log = game.WaitFor("RunMe ran for pool Shapes");
-        log += game.WaitFor("OnDespawned unning for 'Music(Clone)001' in pool 'Audio'");
-        log += game.WaitFor("RunMe ran for pool Shapes");
-        Assert.Contains("OnDespawned unning for 'Sound(Clone)001' in pool 'Audio'", log);
-        Assert.True(Regex.Matches(log, "OnSpawned running for 'Sound\\(Clone\\)001' in pool 'Audio'").Count >= 2, log);
-        Assert.Contains("OnSpawned running for 'Sparks(Clone)002' in pool 'Particles'", log);
-        log += game.WaitFor("RunMe ran for pool Shapes");
-        Assert.Contains("OnDespawned unning for 'Sparks(Clone)001' in pool 'Particles'", log);
-        string screen = game.Screen();
-        Assert.Contains("  Shapes(Clone)\n", screen);
-        Assert.DoesNotContain("  Audio\n", screen);
-        Assert.DoesNotContain("  Particles\n", screen);
+        using var shapes = new GameRun(server, null, 10, ("GAME_SCENE", "PoolShapes"));
+        using var audio = new GameRun(server, null, 10, ("GAME_SCENE", "PoolAudio"));
+        using var particles = new GameRun(server, null, 10, ("GAME_SCENE", "PoolParticles"));
+        using var wait = new GameRun(server, null, 10, ("GAME_SCENE", "PoolParticleWait"));
+
+        // made, destroyed by name and made again, then all pools destroyed: one Shapes pool stands at a time
+        for (int i = 0; i < 3; i++) shapes.WaitFor("RunMe ran for pool Shapes");
+        Assert.Single(Regex.Matches(shapes.Screen(), @"  Shapes\(Clone\)\n"));
+
+        // music despawned after 2 s, then music only stopped, which stays spawned: the third is a new instance
+        string log = audio.WaitFor("OnSpawned running for 'Music(Clone)002'");
+        Assert.Equal(new[] { "OnSpawned running for 'Music(Clone)001'", "OnDespawned unning for 'Music(Clone)001'",
+            "OnSpawned running for 'Music(Clone)001'", "OnSpawned running for 'Music(Clone)002'" }, Steps(log, "Music"));
+        Assert.Contains("OnSpawned running for 'Sound(Clone)003'", log);
+
+        Assert.DoesNotContain("OnDespawned", particles.WaitFor("OnSpawned running for 'Sparks(Clone)003' in pool 'Particles'"));
+
+        // the emitter played out, one despawned 2 s after its spawn, one left spawned; and the cycle again
+        log = wait.WaitFor("OnDespawned unning for 'Sparks(Clone)004'");
+        Assert.Equal(new[] { "OnSpawned running for 'Sparks(Clone)001'", "OnSpawned running for 'Sparks(Clone)002'",
+            "OnSpawned running for 'Sparks(Clone)003'", "OnDespawned unning for 'Sparks(Clone)002'",
+            "OnSpawned running for 'Sparks(Clone)002'", "OnSpawned running for 'Sparks(Clone)004'",
+            "OnSpawned running for 'Sparks(Clone)005'", "OnDespawned unning for 'Sparks(Clone)004'" }, Steps(log, "Sparks"));
     }
 
     [Fact]
     public void TheAttractorsDrawTheParticlesOfTheirSystemsToTheirTarget()
     {
         using var server = new TestServer();
-        using var game = new GameRun(server, null, 2, ("GAME_SCENE", "PoolExamples"));
+        using var game = new GameRun(server, null, 2, ("GAME_SCENE", "PoolParticleWait"));
         // the effect that ParticleWaitTest spawns at (1, -1) at 0.25 s has its Target at (3, 1); it lives 2 s
         string screen = game.Do("wait 1.2").Screen();
         Assert.Contains("Move [30 particles at (3.00, 1.00)]", screen);
@@ -54,6 +67,18 @@ public class ExampleTests
         Assert.Matches(@"Spherical \[30 particles at \((2\.9\d|3\.00), (0\.9\d|1\.00)\)\]", screen);
         Assert.Contains("Self [30 particles at (1.00, -1.00)]", screen);
         Assert.DoesNotContain("EXCEPTION", game.Output);
+    }
+
+    [Fact]
+    public void ShowFPSShowsTheRealFrameRate()
+    {
+        using var server = new TestServer();
+        using var game = new GameRun(server, null, 10, ("GAME_TOOLS", "Text+ShowFPS"));
+        // frames of 0.02 s of game time at ten times real speed: some 500 a second, where game time would show 50
+        int fps = 0;
+        for (int i = 0; i < 20 && fps <= 100; i++)
+            fps = int.Parse("0" + Regex.Match(game.Do("wait 0.5").Screen(), "ShowFPS \"(\\d*)\"").Groups[1].Value);
+        Assert.True(fps > 100, "ShowFPS showed " + fps);
     }
 
     [Fact]

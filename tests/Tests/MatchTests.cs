@@ -52,6 +52,7 @@ public class MatchTests
         game.WaitFor("\"roomType\":\"Single\"");
         game.ScreenWith("blueReduceGold \"-500\"");
         game.Do("click ready").WaitFor("[scene] Network_new_double");
+        Assert.Contains("  background <A1_liebing>\n", game.Screen());
         PlayToTheEnd(game);
         User user = server.Server.Users.Single();
         bool won = game.Output.Contains("report_req\",{\"winner_Id\":" + user.RoleId + ",\"loser_Id\":-1");
