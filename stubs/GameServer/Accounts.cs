@@ -48,7 +48,6 @@ namespace GameServer
 
         public IReadOnlyList<User> Users { get { lock (Sync) return users.Values.ToList(); } }
 
-
         // Ends the session of an online user while keeping its connection, as a server-side expiry:
         // the next heart_beat on that connection is answered with needLogin.
         public bool DetachSession(int roleId)

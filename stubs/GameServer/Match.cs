@@ -46,7 +46,6 @@ namespace GameServer
 
         public IReadOnlyList<Room> Rooms { get { lock (Sync) return rooms.Values.ToList(); } }
 
-
         static JsonObject LeaveNotice => new JsonObject { ["state"] = "roleLeave" };
 
         void Tick(DateTime now)

@@ -121,8 +121,11 @@ namespace UnityEngine
             {
                 if (c is MonoBehaviour mb)
                 {
-                    if (mb.awoken && mb.enabled && c.gameObject.activeInHierarchy) Message(mb, "OnDisable");
-                    if (mb.awoken) Message(mb, "OnDestroy");
+                    if (mb.awoken)
+                    {
+                        if (mb.enabled && c.gameObject.activeInHierarchy) Message(mb, "OnDisable");
+                        Message(mb, "OnDestroy");
+                    }
                     behaviours.Remove(mb); pendingStart.Remove(mb); routines.RemoveAll(r => r.owner == mb);
                 }
                 c.destroyed = true;
