@@ -177,8 +177,7 @@ public class BlindUIFunc : MonoBehaviour, IRecieveFromServer
     }
 
     /// <summary>
-    /// Without a checked phone, only the phone check runs, recording an error that stays hidden
-    /// until ShowErrorTip.
+    /// Without a checked phone, only the phone check runs, and its error alone is shown.
     /// </summary>
     private void GetCodeEvent()
     {
@@ -190,7 +189,9 @@ public class BlindUIFunc : MonoBehaviour, IRecieveFromServer
         }
         else
         {
+            this.m_error_Text = string.Empty;
             this.PhoneInputEnd(null);
+            this.ShowErrorTip();
         }
     }
 
@@ -224,13 +225,13 @@ public class BlindUIFunc : MonoBehaviour, IRecieveFromServer
     }
 
     /// <summary>
-    /// Reopens the panel and appends the wrong-code message to the error string without displaying
-    /// it.
+    /// Reopens the panel and shows the wrong-code message.
     /// </summary>
     public void BlindEventFail()
     {
         m_loginManager.ShowBlind_UI();
         CodeError_Event("验证码错误");
+        ShowErrorTip();
     }
 
     private void BackGuestLoginEvent()

@@ -117,7 +117,9 @@ public class RegisterUIFunc : MonoBehaviour, IRecieveFromServer {
             m_loginManager.GetRegisterCode(phone);
             getCode_btn.GetComponent<ButtonUnable>().OnClick();
         } else {
+            m_error_Text = string.Empty;
             PhoneInputEnd(null);
+            ShowErrorTip();
         }
     }
 
@@ -147,6 +149,7 @@ public class RegisterUIFunc : MonoBehaviour, IRecieveFromServer {
     public void RegisterEventFail() {
         m_loginManager.ShowRegister_UI();
         CodeError_Event("验证码错误");
+        ShowErrorTip();
     }
 
     private void BaceToLoginEvent() {

@@ -118,7 +118,9 @@ public class ResetPasUIFunc : MonoBehaviour, IRecieveFromServer {
             m_loginManager.GetResetPasCode(phone);
             getCode_btn.GetComponent<ButtonUnable>().OnClick();
         } else {
+            m_error_Text = string.Empty;
             PhoneInputEnd(null);
+            ShowErrorTip();
         }
     }
 
@@ -148,6 +150,7 @@ public class ResetPasUIFunc : MonoBehaviour, IRecieveFromServer {
     public void ResetPasEventFail() {
         m_loginManager.ShowResetPas_UI();
         CodeError_Event("验证码错误");
+        ShowErrorTip();
     }
 
     private void BaceToLoginEvent() {

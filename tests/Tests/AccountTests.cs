@@ -83,7 +83,7 @@ public class AccountTests
         game.WaitFor("verification code is");
         game.Do("type codeInput 000000", "click register_btn");
         game.WaitFor("wrong verification code");
-        Assert.Contains("Register_UI", game.ScreenWith("Register_UI"));
+        Assert.Contains("errotTip_Text \"验证码错误\"", game.ScreenWith("Register_UI"));
         Assert.Single(server.Server.Users);
 
         game.Do("wait 31", "type phoneInput 13800000001");
@@ -102,8 +102,12 @@ public class AccountTests
         game.Do("click forgetPas_btn");
         WithCode(game, "13900000009", "secret2", "resetPas_btn");
         game.WaitFor("\"failType\":\"1\"");
-        game.Do("wait 31");
-        WithCode(game, "13800000001", "secret2", "resetPas_btn");
+        game.Do("wait 31", "type phoneInput 13800000001", "type passwordInput secret2", "click getCode_btn");
+        string code = game.WaitForMatch(@"verification code is (\d+)").Groups[1].Value;
+        game.Do("type codeInput 000000", "click resetPas_btn");
+        game.WaitFor("wrong verification code");
+        Assert.Contains("errotTip_Text \"验证码错误\"", game.ScreenWith("ResetPas_UI"));
+        game.Do("type codeInput " + code, "click resetPas_btn");
         game.WaitFor("resetPas_rsp_CN\",{\"err\":\"ok\"");
         game.WaitFor("\"blindPhone\":1");
         Assert.Equal("secret2", server.Server.Users.Single().Password);
@@ -138,7 +142,7 @@ public class AccountTests
             game.WaitFor("verification code is");
             game.Do("type codeInput 000000", "click blind_btn");
             game.WaitFor("wrong verification code");
-            game.ScreenWith("Blind_UI");
+            Assert.Contains("errotTip_Text \"验证码错误\"", game.ScreenWith("Blind_UI"));
             game.Do("wait 31");
             WithCode(game, "13800000002", "secret1", "blind_btn");
             game.WaitFor("\"failType\":\"-2\"");
