@@ -101,7 +101,10 @@ public class NetLogin : IRecieveFromServer
         guest_password = string.Empty;
         if (m_App == null)
         {
-            waitForLogin.SetActive(true);
+            if (waitForLogin != null)
+            {
+                waitForLogin.SetActive(true);
+            }
         }
         else
         {
@@ -123,7 +126,10 @@ public class NetLogin : IRecieveFromServer
         phone_password = password;
         if (m_App == null)
         {
-            waitForLogin.SetActive(true);
+            if (waitForLogin != null)
+            {
+                waitForLogin.SetActive(true);
+            }
         }
         else
         {
@@ -189,11 +195,14 @@ public class NetLogin : IRecieveFromServer
             try
             {
                 JsonData returnData = JsonMapper.ToObject(fd);
+                if (waitForLogin != null)
+                {
+                    waitForLogin.SetActive(false);
+                }
                 if (returnData["err"].ToString() == "ok")
                 {
 
                     NetManager.instance.ifShouldSendHeart = true;
-                    waitForLogin.SetActive(false);
                     GlobleData.UpdateUserData(GlobleData.GetUpdateUserData(fd));
 
                     if (!isLogin)

@@ -159,6 +159,25 @@ public class AccountTests
     }
 
     [Fact]
+    public void AnAutoLoginRefusedAfterAResetElsewhereTakesTheSpinnerDown()
+    {
+        using var server = new TestServer();
+        using var first = Register(server, "13800000001", "secret1");
+        first.Name();
+        first.Do("wait 1.5", "touch 540 960").WaitFor("[scene] new_guide_level");
+        using (var other = new GameRun(server))
+        {
+            other.ScreenWith("forgetPas_btn [button]");
+            other.Do("click forgetPas_btn");
+            WithCode(other, "13800000001", "secret2", "resetPas_btn");
+            other.WaitFor("\"blindPhone\":1");
+        }
+        first.WaitFor("\"failType\":\"1\"");
+        first.Do("wait 1");
+        Assert.DoesNotContain("waitForLoading", first.Screen());
+    }
+
+    [Fact]
     public void TheWelcomeBackPanelsSwitchAccountOrBind()
     {
         using var server = new TestServer();
