@@ -179,6 +179,10 @@ public class NewRank : MonoBehaviour,IRecieveFromServer
     void Update()
     {
         SolveTimeout();
+        if (checkFirstGetEvent != null)
+        {
+            checkFirstGetEvent();
+        }
         if (checkTimeoutEvent != null)
         {
             checkTimeoutEvent();
@@ -531,7 +535,7 @@ public class NewRank : MonoBehaviour,IRecieveFromServer
             DrawItem(Rank_Rk_Gb);
             Rank_Rk_Gb.objLoading.SetActive(false);
             Rank_Rk_Gb.blDrawFinished = true;
-            if (blRankings)
+            if (blRankings && blGlobal)
             {
                 SetSelfRankMsg(Rank_Rk_Gb);
             }
@@ -826,7 +830,7 @@ public class NewRank : MonoBehaviour,IRecieveFromServer
             checkFirstGetEvent -= state.CheckFirstGetDetail;
             checkTimeoutEvent -= state.CheckTimeout;
         }
-        else if (state.blResendFail)
+        else if (state.blResendFail && !state.blCheckReciveTimeout)
         {
             state.blCheckReciveTimeout = true;
         }

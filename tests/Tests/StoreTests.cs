@@ -186,6 +186,7 @@ public class StoreTests
         game.Do("click btnNational");
         Assert.Contains("Rank_Rk_Nt_loading", game.Screen());
         board = game.ScreenWith("Rank_Rk_Nt_ImgReconnect [button]");
+        Assert.Equal(4, Count(game.Output, "send ： [\"rank\",{\"rankType\":\"nationalGoldPerWeek\"}]")); // asked again 3 times for a first pack
         game.WaitFor("\"rankType\":\"nationalGoldPerWeek\"");
         game.Do("wait 1");
         Assert.DoesNotContain("Rank_Rk_Nt_Items\n        prfRankItem", game.Screen());
