@@ -78,6 +78,8 @@ public class RankedWorld : MonoBehaviour,IRecieveFromServer {
     public Text txID;
     public Image ImgIDPhoto;
     private int rankNum;
+    //每种排行榜中自己的排名，切回已加载的排行榜时显示
+    private Dictionary<enuRanklist, int> selfRankNums = new Dictionary<enuRanklist, int>();
 
     /// <summary>
     /// 用于判断应该播放哪个动画
@@ -267,6 +269,7 @@ public class RankedWorld : MonoBehaviour,IRecieveFromServer {
         else
         {
             SendCurRankState();
+            selfRankNums.TryGetValue(curRankState, out rankNum);
             SetSelfRankMsg();
         }
     }
@@ -400,6 +403,30 @@ public class RankedWorld : MonoBehaviour,IRecieveFromServer {
         }
         return false;
     }
+    //请求失败：丢弃已收到的包，恢复该排行榜的发送条件，切回时重新请求
+    private void ResetSend()
+    {
+        switch (tagEnumRk)
+        {
+            case enuRanklist.leagueGoldPerWeek:
+                blSendLeague = true;
+                break;
+            case enuRanklist.nationalGoldPerWeek:
+                blSendNational = true;
+                break;
+            case enuRanklist.goldPerWeek:
+                blSendRankings = true;
+                break;
+            case enuRanklist.endlessWeek:
+                blSendEndless = true;
+                break;
+        }
+        if (GetList() != null)
+        {
+            GetList().Clear();
+        }
+        tagEnumRk = enuRanklist.None;
+    }
     //设置当前的排行榜
     private void SetCurRankState()
     {
@@ -477,19 +504,21 @@ public class RankedWorld : MonoBehaviour,IRecieveFromServer {
             else
             {
                     Debug.Log("排行榜的jd解析错误");
+                    ResetSend();
             }
         }catch(System.Exception e)
         {
                 Debug.LogError("RankedWorld解析失败 " + e);
+                ResetSend();
         }
     }
     //清空字符串
     private void ClearAllLisrContent()
     {
-        RanklistData.listGlobalData_Rk_Lg = listData_Rk_Lg;
-        RanklistData.listGlobalData_Rk_Nt = listData_Rk_Nt;
-        RanklistData.listGlobalData_Rk_Gb = listData_Rk_Gb;
-        RanklistData.listGlobalData_Ed_Gb = listData_Ed_Gb;
+        RanklistData.listGlobalData_Rk_Lg = new List<RankingListData>(listData_Rk_Lg);
+        RanklistData.listGlobalData_Rk_Nt = new List<RankingListData>(listData_Rk_Nt);
+        RanklistData.listGlobalData_Rk_Gb = new List<RankingListData>(listData_Rk_Gb);
+        RanklistData.listGlobalData_Ed_Gb = new List<RankingListData>(listData_Ed_Gb);
         listData_Rk_Lg.Clear();
         listData_Rk_Nt.Clear();
         listData_Rk_Gb.Clear();
@@ -504,7 +533,7 @@ public class RankedWorld : MonoBehaviour,IRecieveFromServer {
     /// <returns></returns>
     bool GetAllRanklis(RankingListWorldData rkDate, RankingListData[] arrList)
     {
-        switch (curRankState)
+        switch (tagEnumRk)
         {
             case enuRanklist.None:
                 break;
@@ -788,6 +817,7 @@ public class RankedWorld : MonoBehaviour,IRecieveFromServer {
                 StartCoroutine(SetRankPhoto(list[i]["touxiang"].transform.GetChild(0).gameObject, data[i].icon));
             }
         }
+                selfRankNums[tagEnumRk] = rankNum;
                 SetSelfRankMsg();
                 tagEnumRk = enuRanklist.None;//将tagEnumRk恢复成空
 
