@@ -442,9 +442,13 @@ public class WWWCharacter : MonoBehaviour
             string filePath = GetFileUrl() + "/" + folderName + "/" + typeName + "/" + item.Key + ".png";
             WWW www = new WWW(item.Value);
             yield return www;
-            while (!www.isDone || www.error != null)
+            while (!www.isDone)
             {
                 yield return null;
+            }
+            if (www.error != null)
+            {
+                continue;
             }
             Texture2D texture2D = www.texture;
             byte[] bytes = texture2D.EncodeToPNG();
@@ -477,6 +481,11 @@ public class WWWCharacter : MonoBehaviour
     private IEnumerator UpdateImage(string typeName, string path)
     {
         string data = LoadFile(path);
+        //下载失败且本地没有该表时无图可更新
+        if (data == null)
+        {
+            yield break;
+        }
         Dictionary<string, string> newUrlList = new Dictionary<string, string>();
         switch (typeName)
         {
@@ -595,70 +604,93 @@ public class WWWCharacter : MonoBehaviour
     {
         WWW wwwjson = new WWW(url);
         yield return wwwjson;
-        while (!wwwjson.isDone || wwwjson.error != null)
+        while (!wwwjson.isDone)
         {
             yield return null;
         }
         //创建文件保存json数据
-        yield return StartCoroutine(CreadFile(GetFileUrl(), name, wwwjson.text));
+        if (wwwjson.error == null)
+        {
+            yield return StartCoroutine(CreadFile(GetFileUrl(), name, wwwjson.text));
+        }
     }
     //游戏首次开启读取服务器数据
     private IEnumerator UpdataStore()
     {
         WWW wwwjson = new WWW(versionUrl);
-        while (!wwwjson.isDone || wwwjson.error != null)
+        while (!wwwjson.isDone)
         {
             yield return null;
         }
         //创建文件保存json数据
-        yield return StartCoroutine(CreadFile(GetFileUrl(), versionFileName, wwwjson.text));
+        if (wwwjson.error == null)
+        {
+            yield return StartCoroutine(CreadFile(GetFileUrl(), versionFileName, wwwjson.text));
+        }
         Debug.Log("versionUrl***********" + wwwjson.text);
 
 
         WWW wwwjsons = new WWW(avatarInfoUrl);
         yield return wwwjsons;
-        while (!wwwjsons.isDone || wwwjsons.error != null)
+        while (!wwwjsons.isDone)
         {
             yield return null;
         }
         //创建文件保存json数据
-        yield return StartCoroutine(CreadFile(GetFileUrl(), avatarInfoFileName, wwwjsons.text));
+        if (wwwjsons.error == null)
+        {
+            yield return StartCoroutine(CreadFile(GetFileUrl(), avatarInfoFileName, wwwjsons.text));
+        }
         Debug.Log("avatarInfoUrl***********" + wwwjsons.text);
 
         WWW wwwjsonss = new WWW(bulletDiamondInfoUrl);
         yield return wwwjsonss;
-        while (!wwwjsonss.isDone || wwwjsonss.error != null)
+        while (!wwwjsonss.isDone)
         {
             yield return null;
         }
         //创建文件保存json数据
-        yield return StartCoroutine(CreadFile(GetFileUrl(), bulletDiamondInfoFileName, wwwjsonss.text));
+        if (wwwjsonss.error == null)
+        {
+            yield return StartCoroutine(CreadFile(GetFileUrl(), bulletDiamondInfoFileName, wwwjsonss.text));
+        }
         Debug.Log("bulletDiamondInfoUrl***********" + wwwjsonss.text);
         WWW wwwjsonsss = new WWW(bulletGoldInfoUrl);
         yield return wwwjsonsss;
-        while (!wwwjsonsss.isDone || wwwjsonsss.error != null)
+        while (!wwwjsonsss.isDone)
         {
             yield return null;
         }
         //创建文件保存json数据
-        yield return StartCoroutine(CreadFile(GetFileUrl(), bulletGoldInfoFileName, wwwjsonsss.text));
+        if (wwwjsonsss.error == null)
+        {
+            yield return StartCoroutine(CreadFile(GetFileUrl(), bulletGoldInfoFileName, wwwjsonsss.text));
+        }
         Debug.Log("bulletGoldInfoUrl***********" + wwwjsonsss.text);
 
 
         WWW wwwjsonssss = new WWW(cannonDiamondInfoUrl);
         yield return wwwjsonssss;
-        while (!wwwjsonssss.isDone || wwwjsonssss.error != null)
+        while (!wwwjsonssss.isDone)
         {
             yield return null;
         }
         //创建文件保存json数据
-        yield return StartCoroutine(CreadFile(GetFileUrl(), cannonDiamondInfoFileName, wwwjsonssss.text));
+        if (wwwjsonssss.error == null)
+        {
+            yield return StartCoroutine(CreadFile(GetFileUrl(), cannonDiamondInfoFileName, wwwjsonssss.text));
+        }
         Debug.Log("cannonDiamondInfoUrl***********" + wwwjsonssss.text);
         WWW wwwjsonsssss = new WWW(cannonGoldInfoUrl);
         yield return wwwjsonsssss;
-        while (!wwwjsonsssss.isDone || wwwjsonsssss.error != null)
+        while (!wwwjsonsssss.isDone)
         {
             yield return null;
+        }
+        //创建文件保存json数据
+        if (wwwjsonsssss.error == null)
+        {
+            yield return StartCoroutine(CreadFile(GetFileUrl(), cannonGoldInfoFileName, wwwjsonsssss.text));
         }
         Debug.Log("cannonGoldInfoUrl***********" + wwwjsonsssss.text);
 

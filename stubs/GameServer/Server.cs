@@ -43,6 +43,7 @@ namespace GameServer
         public int RankBoardSize = 100;
         public bool RankPacksReversed = false;
         public int RankDelayMs = 0;
+        public List<string> Missing = new List<string>();   // HTTP paths answered 404 (files gone from the server)
         public List<Notice> Notices = new List<Notice> { new Notice("Welcome", "This is the local stand-in server.", "2024-01-01") };
         public List<Notice> Activities = new List<Notice> { new Notice("Weekly board", "Win matches to climb the weekly gold board.", "2024-01-01") };
     }
@@ -421,6 +422,7 @@ namespace GameServer
         (int, string, byte[]) HttpContent(string path)
         {
             const string text = "text/plain; charset=utf-8", json = "application/json; charset=utf-8";
+            if (Settings.Missing.Contains(path)) return (404, text, Encoding.UTF8.GetBytes("not found"));
             if (path.StartsWith("/img/") && path.EndsWith(".png")) return (200, "image/png", Store.BlankPng);
             string last = path.Substring(path.LastIndexOf('/') + 1);
             switch (last)

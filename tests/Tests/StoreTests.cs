@@ -61,6 +61,24 @@ public class StoreTests
     }
 
     [Fact]
+    public void ATableOrPictureThatFailsToDownloadIsSkippedAndTheRestStillCome()
+    {
+        using var server = new TestServer(new ServerSettings { Missing = { "/bullet_Diamond_Info", "/img/Avatar/1001.png" } });
+        using var game = MenuTests.ToMenu(server);
+        string assets = Path.Combine(game.DataDir, "assets");
+        var wanted = Tables.Where(t => t != "BulletDiamondInfo").Select(t => Path.Combine(assets, "StoreData", t + ".txt"))
+            .Concat(Store.Items.Where(x => x.Id != 1001 && Folder(x) != "BulletDiamondInfo").Select(x => Path.Combine(assets, "Demo", Folder(x), x.Id + ".png")));
+        var clock = Stopwatch.StartNew();
+        while (!wanted.All(File.Exists))
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < 30, "the files after a failed one never came");
+            Thread.Sleep(50);
+        }
+        Assert.False(File.Exists(Path.Combine(assets, "StoreData", "BulletDiamondInfo.txt")));
+        Assert.DoesNotContain("EXCEPTION", game.Output);
+    }
+
+    [Fact]
     public void ABallBoughtWithGoldIsOwnedSelectedAndUsedByTheNextMatch()
     {
         using var server = new TestServer();
