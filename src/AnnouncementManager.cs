@@ -134,7 +134,12 @@ public class AnnouncementManager : MonoBehaviour
         {
             print(e);
         }
-        // If parsing threw, af still holds whatever it held before this request.
+        // If parsing threw, af still holds whatever it held before this request; with no notice list
+        // there, nothing new is shown.
+        if (af.notice == null)
+        {
+            yield break;
+        }
         Debug.Log(af.notice.Count);
         if (af.notice.Count > 0)
         {
@@ -165,6 +170,10 @@ public class AnnouncementManager : MonoBehaviour
         catch (Exception e)
         {
             print(e);
+        }
+        if (af.activity == null)
+        {
+            yield break;
         }
         Debug.Log(af.activity.Count);
         if (af.activity.Count > 0)

@@ -168,6 +168,15 @@ public class MenuTests
         screen = game.ScreenWith("txFestivalTitle \"Spring cup\"");
         Assert.Contains("txFestivalContent \"Win three matches.\"", screen);
         Assert.Contains("txFestivalDate \"2024-05-02\"", screen);
+
+        settings.Missing.AddRange(new[] { "/notice", "/activity" }); // failed downloads keep the texts shown before
+        game.Do("click btnAnnouncementClose", "click btnMydata").WaitFor("[scene] Network_ziji");
+        game.Do("click btnBack").WaitFor("[scene] Menu");
+        int from = game.Output.Length;
+        game.Do("click btnAnnouncement", "wait 2");
+        screen = game.ScreenWith("txNoticeTitle \"Maintenance\"");
+        Assert.Contains("txFestivalTitle \"Spring cup\"", screen);
+        Assert.DoesNotContain("EXCEPTION", game.Output.Substring(from));
     }
 
     [Fact]
