@@ -658,9 +658,8 @@ public static class GlobleData
 	//获取用户登录后的信息
 	public static UserData GetUpdateUserData(string fd)
 	{
-		JsonData jsonData = JsonMapper.ToObject(fd);
 		try {
-			
+			JsonData jsonData = JsonMapper.ToObject(fd);
 			// The whole string is mapped onto UserData; any mapping exception is logged and null
 			// is returned, so callers must check for null.
 			UserData data = JsonMapper.ToObject<UserData> (fd);

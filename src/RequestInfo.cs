@@ -33,7 +33,7 @@ public class RequestInfo : MonoBehaviour, IRecieveFromServer
         if (jd["err"].ToString() == "ok")
         {
             PlayerData.gold = int.Parse(jd["gold"].ToString());
-            PlayerData.roleId = jd["gold"].ToString();
+            PlayerData.roleId = jd["roleId"].ToString();
             PlayerData.sex = int.Parse(jd["sex"].ToString());
             PlayerData.battleCount = int.Parse(jd["battleCount"].ToString());
             PlayerData.maxScore = int.Parse(jd["maxScore"].ToString());
