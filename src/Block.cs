@@ -515,7 +515,10 @@ public class Block : MonoBehaviour, IDamageHandler, IOverRound,IRecieveFromServe
     public void FastDestroyLocal()
     {
         transform.GetChild(0).gameObject.SetActive(false);
-
+        if (GlobleData.netMode == 1)
+        {
+            NetManager.instance.UnRegisterFromServer(this, "block_event");
+        }
         GameManger.instance.BlueBlockEvent -= BlueBlock;
         GameManger.instance.BlueBulletEvent -= BlueBullet;
         GameManger.instance.RedBlockEvent -= RedBlock;
@@ -846,5 +849,14 @@ public class Block : MonoBehaviour, IDamageHandler, IOverRound,IRecieveFromServe
             Instantiate(baozha, transform.position + transform.forward, Quaternion.identity);
         }
         Time.timeScale = 1;
+    }
+
+    void OnDestroy()
+    {
+        // AttackMove stops with the block: a block destroyed during it ends its slow motion here.
+        if (isLastStep && Time.timeScale == 0.05f)
+        {
+            Time.timeScale = 1;
+        }
     }
 }
