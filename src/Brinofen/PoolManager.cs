@@ -78,6 +78,10 @@ namespace Brinofen
         /// <returns></returns>
         public GameObject Rent()
         {
+            if (waitTask.Count < 1)
+            {
+                Production(1);
+            }
             List<int> keys = new List<int>(waitTask.Keys);
             int key = keys[0];
             GameObject value = waitTask[key];
