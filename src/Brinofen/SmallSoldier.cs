@@ -187,6 +187,8 @@ namespace Brinofen
             prefab.GetComponent<AddHp>().SetNumber(nb);
             //回收打击数字的特效
             NewGameManger.instance.RecoveryPrefab(prefab.transform, 0.5f);
+            //恢复头像
+            time = 0.5f;
         }
 
         /// <summary>
@@ -405,6 +407,7 @@ namespace Brinofen
                     //消灭爆炸销毁
                     break;
             }
+            carryDeathMark = false;
             //回收自身
             transform.position = new Vector3(-20, -20, 0);
         }
