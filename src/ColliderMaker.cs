@@ -256,7 +256,7 @@ public class ColliderMaker : MonoBehaviour {
                 }
 
                 currentPos = FindLeftRight(currentPos, polys);
-                if (currentPos == upPoint)
+                if (currentPos == upPoint || currentPos == Vector2.one * 1000)
                 {
                     break;
                 }
@@ -265,7 +265,7 @@ public class ColliderMaker : MonoBehaviour {
                 lp.Enqueue(currentPos);
 
                 currentPos = FindUpDown(currentPos, polys);
-                if (currentPos == upPoint)
+                if (currentPos == upPoint || currentPos == Vector2.one * 1000)
                 {
                     break;
                 }
@@ -289,7 +289,7 @@ public class ColliderMaker : MonoBehaviour {
                     break;
                 }
                 currentPos = FindUpDown(currentPos, polys);
-                if (currentPos == rightPoint)
+                if (currentPos == rightPoint || currentPos == Vector2.one * 1000)
                 {
                     break;
                 }
@@ -298,7 +298,7 @@ public class ColliderMaker : MonoBehaviour {
                 lp.Enqueue(currentPos);
 
                 currentPos = FindRightLeft(currentPos, polys);
-                if (currentPos == rightPoint)
+                if (currentPos == rightPoint || currentPos == Vector2.one * 1000)
                 {
                     break;
                 }
@@ -322,7 +322,7 @@ public class ColliderMaker : MonoBehaviour {
                     break;
                 }
                 currentPos = FindRightLeft(currentPos, polys);
-                if (currentPos == downPoint)
+                if (currentPos == downPoint || currentPos == Vector2.one * 1000)
                 {
                     break;
                 }
@@ -331,7 +331,7 @@ public class ColliderMaker : MonoBehaviour {
                 lp.Enqueue(currentPos);
 
                 currentPos = FindDownUp(currentPos, polys);
-                if (currentPos == downPoint)
+                if (currentPos == downPoint || currentPos == Vector2.one * 1000)
                 {
                     break;
                 }
@@ -356,7 +356,7 @@ public class ColliderMaker : MonoBehaviour {
                 }
 
                 currentPos = FindDownUp(currentPos, polys);
-                if (currentPos == leftPoint)
+                if (currentPos == leftPoint || currentPos == Vector2.one * 1000)
                 {
                     break;
                 }
@@ -365,7 +365,7 @@ public class ColliderMaker : MonoBehaviour {
                 lp.Enqueue(currentPos);
 
                 currentPos = FindLeftRight(currentPos, polys);
-                if (currentPos == leftPoint)
+                if (currentPos == leftPoint || currentPos == Vector2.one * 1000)
                 {
                     break;
                 }
