@@ -423,7 +423,7 @@ public class ComputerAlInput : MonoBehaviour
     //反射点修正
     public Vector2 JudgeNormal(Vector2 pos, Vector2 nor)
     {
-        Vector2 newNormal = Vector2.zero;
+        Vector2 newNormal = pos + nor * 0.01f;
         if (nor.x != 0 && nor.y == 0)
         {
             if (nor.x > 0)
@@ -574,7 +574,7 @@ public class ComputerAlInput : MonoBehaviour
     }
     private Vector2 CorrectingPos(Vector2 pos, Vector2 nor)
     {
-        Vector2 newNormal = Vector2.zero;
+        Vector2 newNormal = pos + nor * 0.01f;
         if (nor.x != 0 && nor.y == 0)
         {
             if (nor.x > 0)
