@@ -1104,7 +1104,7 @@ public class GameManger : MonoBehaviour,IRecieveFromServer
 		}
 		for (int i = 0; i < bulletGoldInfo.bulletGoldList.Count; i++) {
 			if (bulletGoldInfo.bulletGoldList [i].id == ballId) {
-				canHp = bulletGoldInfo.bulletGoldList [i].hp;
+				ballHp = bulletGoldInfo.bulletGoldList [i].hp;
 			}
 		}
 		for (int i = 0; i < cannonDiamondInfo.cannonDiamondList.Count; i++) {
