@@ -759,7 +759,7 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
     /// <param name="desCamp"></param>
     public void DestroyAll(Camp desCamp)
     {
-        Collider2D[] cs = Physics2D.OverlapBoxAll(Vector2.zero, Vector2.one * 5, 0);
+        Collider2D[] cs = Physics2D.OverlapBoxAll(Vector2.zero, Vector2.one * 9, 0);
         for (int i = 0; i < cs.Length; i++)
         {
             if (cs[i].tag == "Block")
