@@ -1625,7 +1625,7 @@ public class NewGameManger : MonoBehaviour,IRecieveFromServer
                         List<int> random = GetRandomValue(0, vList.Count, spwanNumber - nsList.Count);
                         for(int i=0;i< random.Count;i++)
                         {
-                            rlist.Add(vList[random[i]]);
+                            rlist.Add(SpwanPoints.FindIndex(p => (int)p.x == vList[random[i]]));
                         }
 
                     }
@@ -1650,7 +1650,7 @@ public class NewGameManger : MonoBehaviour,IRecieveFromServer
                 if(GlobleData.siteNumber == GoldSite.Zreo && troopNumber == MxCamp.CAMP_RED)
                 {
                     hp = (int)Mathf.Ceil(GetSoldierHp(troopNumber) / 2) + 1;
-                    maxHp = (int)Mathf.Ceil((currentRoundNumber+extraRound) / 2 * maxPowerOfRound);
+                    maxHp = (int)Mathf.Ceil((currentRoundNumber+extraRound) / 2f * maxPowerOfRound);
                 }
                 else
                 {
