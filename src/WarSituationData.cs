@@ -14,8 +14,9 @@ using UnityEngine;
 public class WarSituationData
 	{
 		/// <summary>
-		/// Prop name fragments. An object is filed under the first fragment its name contains, and
-		/// that fragment becomes its key in prop.
+		/// Prop name fragments. An object is filed under the first fragment its name contains, a
+		/// division bullet prop under its own rather than the bullet prop's, and that fragment
+		/// becomes its key in prop.
 		/// </summary>
 		private string addBulletName = "BulletProp";
 
@@ -102,7 +103,7 @@ public class WarSituationData
 			for (int i = 0; i < propObj.Count; i++)
 			{
 				GameObject gameObject = propObj[i];
-				if (gameObject.name.Contains(addBulletName))
+				if (gameObject.name.Contains(addBulletName) && !gameObject.name.Contains(divisionBulletName))
 				{
 					// Dictionary.Add throws if a second object matches the same kind.
 					prop.Add(addBulletName, gameObject.transform.position);
@@ -260,8 +261,8 @@ public class WarSituationData
 					list5.Add(list[j]);
 				}
 			}
-			// Prefers list4, then list5, then any free top-row column. A cannon with positive x
-			// takes the smallest candidate, otherwise the largest.
+			// Prefers list4, then list5, then any free top-row column, else column 0. A cannon with
+			// positive x takes the smallest candidate, otherwise the largest.
 			int x = 0;
 			if (list4.Count > 0)
 			{
@@ -271,7 +272,7 @@ public class WarSituationData
 			{
 				x = ((!(startingPoint.x > 0f)) ? list5[list5.Count - 1] : list5[0]);
 			}
-			else
+			else if (list.Count > 0)
 			{
 				x = ((!(startingPoint.x > 0f)) ? list[list.Count - 1] : list[0]);
 			}
