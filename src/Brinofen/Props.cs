@@ -243,7 +243,8 @@ namespace Brinofen
             {
                 return;
             }
-            for (int i = 0; i < list.Count; i++)
+            //每个号码最多查一遍：选中的小兵已死，就从头查下一个号码
+            for (int i = 0, tries = 0; i < list.Count && tries <= NewGameManger.instance.randomList.Count; i++)
             {
                 if (nm >= NewGameManger.instance.randomList.Count)
                 {
@@ -263,7 +264,16 @@ namespace Brinofen
                     else
                     {
                         nm++;
+                        i = -1;
+                        tries++;
                     }
+                }
+                else if (i == list.Count - 1)
+                {
+                    //号码的小兵已不在列表里
+                    nm++;
+                    i = -1;
+                    tries++;
                 }
             }
         }

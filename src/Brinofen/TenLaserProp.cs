@@ -24,15 +24,15 @@ namespace Brinofen
             NewGameManger.instance.PlaySound(NewGameManger.instance.jiguangAud, 1);
             TriggerEvent(camp, vtLength, vtHeight);
             TriggerEvent(camp, htLength, htHeight);
-            PlayAnim(Obj, Ani, "jiguang_beem_shizi");
+            PlayAnim(ref Obj, ref Ani, "jiguang_beem_shizi");
         }
 
         private void OnEnable()
         {
-            ClearData(Obj, Ani);
-            ClearData(Obj, Ani);
+            ClearData(ref Obj, ref Ani);
+            ClearData(ref Obj, ref Ani);
         }
-        private void ClearData(GameObject obj, Animator ani)
+        private void ClearData(ref GameObject obj, ref Animator ani)
         {
             if (obj != null)
             {
@@ -80,7 +80,7 @@ namespace Brinofen
             }
         }
         //播放动画
-        private void PlayAnim(GameObject obj, Animator ani, string es)
+        private void PlayAnim(ref GameObject obj, ref Animator ani, string es)
         {
             if (ani == null)
             {

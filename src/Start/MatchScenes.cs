@@ -73,7 +73,6 @@ public static partial class Boot
         var go = new GameObject(name);
         if (name == "PF_+999") go.AddComponent<AddHp>();
         if (name.StartsWith("jiguang_beem")) Anim("beem", go);
-        if (name == "jiguang_beem_shizi") go.AddComponent<HideObj>();
         return go;
     }).transform;
 
