@@ -313,7 +313,7 @@ public class Cannon : MonoBehaviour,IRecieveFromServer
                 }
                 else
                 {
-                    StartCoroutine(MoveUp(-5f));
+                    StartCoroutine(MoveUp(5f));
                 }
             }
             else
@@ -427,7 +427,7 @@ public class Cannon : MonoBehaviour,IRecieveFromServer
                         if (camp == Camp.Blue)
                         {
                             isReady = false;
-                            StartCoroutine(MoveDown(5f));
+                            StartCoroutine(MoveDown(-5f));
                         }
                     }
                 }

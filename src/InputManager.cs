@@ -284,12 +284,12 @@ public class InputManager : MonoBehaviour, IRecieveFromServer
 
     public void ExitInputBlue()
     {
-        if(GlobleData.netMode == 1 )
-        {
-            GameManger.instance.blueClock.enabled = false;
-        }
         if (finalDir.y > 0 && (finalDir.y / Mathf.Abs(finalDir.x)) > 0.15)
         {
+            if(GlobleData.netMode == 1 )
+            {
+                GameManger.instance.blueClock.enabled = false;
+            }
             GameManger.instance.roundOver = false;
             Vector2 v = finalDir.normalized;
             if (isOnline)

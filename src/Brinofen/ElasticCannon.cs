@@ -450,7 +450,7 @@ namespace Brinofen
                 }
                
             }
-            Vector3 intPos = new Vector3(transform.position.x, transform.position.y- posDeviation, transform.position.x);
+            Vector3 intPos = new Vector3(transform.position.x, transform.position.y- posDeviation, transform.position.z);
             // Shots leave 0.1 s apart with the same direction and hp; e.g. five shots take 0.5 s,
             // then 0.5 s more pass before Retreat.
             for (int i = 0; i < bulletNumber; i++)
