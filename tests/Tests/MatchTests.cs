@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -69,17 +70,20 @@ public class MatchTests
     static bool registered;
     static int number;
 
+    static void Register()
+    {
+        if (registered) return;
+        registered = true;
+        Boot.Register();
+        var keep = new GameObject("DontDestroy");
+        keep.AddComponent<NetManager>();
+        UnityEngine.Object.DontDestroyOnLoad(keep);
+    }
+
     /// <summary>The battle scene of a match against the computer in a room, held before its first turn (the start banners stopped).</summary>
     static NewGameManger Board(GoldSite room = GoldSite.Zreo)
     {
-        if (!registered)
-        {
-            registered = true;
-            Boot.Register();
-            var keep = new GameObject("DontDestroy");
-            keep.AddComponent<NetManager>();
-            UnityEngine.Object.DontDestroyOnLoad(keep);
-        }
+        Register();
         GlobleData.computer = Computer.Computer_idiot;
         GlobleData.siteNumber = room;
         UserGameData Gear(int id, string role) => new UserGameData { roleId = id, role = role, nickyname = role, cannonId = 4001, cannonCount = 1, ballId = 2001, ballHp = 15 };
@@ -200,25 +204,99 @@ public class MatchTests
         Until(() => Player.CurrentScene == "Network_GameOver");
     }
 
-    [Fact]
-    public void TheBotTakesAReachableExtraShotInTheSecondRoomAndDefendsItsLastRowInTheFourth()
+    static void BotShoots(NewGameManger m)
     {
-        NewGameManger m = Board(GoldSite.One);
-        m.propList.Add(m.InstantiationPrefab("BulletProp", new Vector3(2, 1, 0), Quaternion.identity));
         m.RedCollisionOpen();
         m.redcannon.Forward();
         Until(() => m.redcannon.state == CannonState.OPERATION);
         m.computerInput.ComputerAttack();
         Until(() => m.redcannon.state == CannonState.END);
+    }
+
+    [Fact]
+    public void TheBotTakesAReachableExtraShotInTheSecondRoomDefendsItsLastRowInTheFourthAndShootsWithItsFrontRowFull()
+    {
+        NewGameManger m = Board(GoldSite.One);
+        m.propList.Add(m.InstantiationPrefab("BulletProp", new Vector3(2, 1, 0), Quaternion.identity));
+        BotShoots(m);
         Assert.Equal(2, m.GetRedBulletNumber());
 
         m = Board(GoldSite.Three);
         Soldier danger = Put(m, MxCamp.CAMP_BLUE, 2, 3, 5);
-        m.RedCollisionOpen();
-        m.redcannon.Forward();
-        Until(() => m.redcannon.state == CannonState.OPERATION);
-        m.computerInput.ComputerAttack();
-        Until(() => m.redcannon.state == CannonState.END);
+        BotShoots(m);
         Assert.True(Hp(danger) < 5);
+
+        m = Board(GoldSite.Three);
+        for (int x = -3; x <= 3; x++) Put(m, MxCamp.CAMP_RED, x, 3, 5);
+        BotShoots(m);
+    }
+
+    [Fact]
+    public void TheBotsSoldiersInTheFirstRoomEnterInFrontOfBlueSoldiersOnItsFrontRowWhenTooFewColumnsAreFree()
+    {
+        NewGameManger m = Board();
+        for (int x = -3; x <= 3; x++) Put(m, MxCamp.CAMP_BLUE, x, 3, 1);
+        (m.singleProbability, m.doubleProbability, m.tribleProbability, m.quadraProbability) = (0, 0, 0, 1);
+        List<Vector2> spawnRow = Enumerable.Range(-3, 7).Select(x => new Vector2(x, 4)).ToList();
+        for (int i = 0; i < 3; i++)
+        {
+            List<Soldier> red = m.Spawn(MxCamp.CAMP_RED, m.GetGameData().redRole, spawnRow, "RedBulletCollider");
+            Assert.Equal(4, red.Select(s => s.GetPos().x).Distinct().Count());
+        }
+    }
+
+    [Fact]
+    public void TheRandomHurtPropHitsTheNextLiveSoldierOfTheDrawAndTheCrossLaserKeepsOneBeamUntilItIsSpawnedAgain()
+    {
+        NewGameManger m = Board();
+        m.BlueCollisionOpen();
+        Soldier first = Put(m, MxCamp.CAMP_RED, -2, 2, 1), second = Put(m, MxCamp.CAMP_RED, 2, 2, 4);
+        Fire(m.bluecannon, -2, Vector3.up);
+        Assert.DoesNotContain(first, m.redSoldier);
+        // the draw of the round, whose first soldier fell before the shot reached the prop
+        m.randomList.AddRange(new[] { first.GetNumber(), second.GetNumber() });
+        m.InstantiationPrefab("RandomHurtProp", new Vector3(3, -2, 0), Quaternion.identity).GetComponent<Brinofen.Prop>().Event(null, MxCamp.CAMP_BLUE);
+        Assert.Equal(3, Hp(second));
+
+        m.propList.Add(m.InstantiationPrefab("TenLaserProp", Vector3.zero, Quaternion.identity));
+        Fire(m.bluecannon, 0, Vector3.up);
+        for (int i = 0; i < 50; i++) Player.Frame();
+        Assert.NotNull(GameObject.Find("jiguang_beem_shizi(Clone)001"));
+        Assert.Null(GameObject.Find("jiguang_beem_shizi(Clone)002"));
+        m.InstantiationPrefab("TenLaserProp", Vector3.zero, Quaternion.identity);
+        Assert.Null(GameObject.Find("jiguang_beem_shizi(Clone)001"));
+    }
+
+    // ---- the old two-player board (GameManger), loaded in this process ----
+
+    static MapManager OldBoard()
+    {
+        Register();
+        Player.Load("MainDouble");
+        Player.Frame();
+        return GameManger.instance.GetComponent<MapManager>();
+    }
+
+    [Fact]
+    public void AtTheEndEveryBlockOfTheLoserFallsFromTheEdgesAndTheSpawnRowsToo()
+    {
+        MapManager map = OldBoard();
+        foreach (var (x, y) in new[] { (3, 2), (-3, 0), (0, 4), (1, -3) }) map.SpwanBlockWithData(0, x, y, 5, 8);
+        map.SpwanBlockWithData(1, -3, -4, 5, 8);
+        Player.Frame();
+        GameManger.instance.DestroyAllBlock(Camp.Blue);
+        Player.Frame();
+        Assert.Empty(map.allRedBlock);
+        Assert.NotEmpty(map.allBlueBlock);
+    }
+
+    [Fact]
+    public void TheColliderOutlineOfABlockGroupWithANotchStaysOnTheBoard()
+    {
+        OldBoard();
+        ColliderMaker maker = new GameObject("ColliderMaker").AddComponent<ColliderMaker>();
+        maker.MathPolyColiider(new List<Vector2> { new Vector2(0, 1), new Vector2(1, 0), new Vector2(1, 1), new Vector2(2, 0), new Vector2(3, 0), new Vector2(3, 1) });
+        Assert.NotNull(GameObject.Find("PolyCollider"));
+        Assert.DoesNotContain(Physics2D.RaycastAll(new Vector2(2, 3), Vector2.up, 0.1f, 1 << 8), h => h.collider.name == "PolyCollider");
     }
 }

@@ -97,14 +97,16 @@ public class OldModeTests
         Assert.Contains("score\t999", game.Prefs);
     }
 
-    [Fact]
-    public void ABallThatTheStoreGivesOneBounceScoresAtMostOnceAShot()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ABallThatTheStoreGivesOneBounceScoresAtMostOnceAShot(bool gold)
     {
-        string data = Device("StoreBullet\t3001");
+        string data = Device("StoreBullet\t" + (gold ? 2002 : 3001));
         string store = Directory.CreateDirectory(Path.Combine(data, "assets", "StoreData")).FullName;
-        File.WriteAllText(Path.Combine(store, "BulletDiamondInfo.txt"),
-            "{\"version\":\"1\",\"bullet_Diamond\":[{\"bulletDiamindId\":3001,\"hp\":1,\"price\":0,\"show\":\"\",\"level\":1,\"picture\":\"\"}]}");
-        File.WriteAllText(Path.Combine(store, "BulletGoldInfo.txt"), "{\"version\":\"1\",\"bullet_Gold\":[]}");
+        string ball = "[{\"" + (gold ? "bulletGoldId\":2002" : "bulletDiamindId\":3001") + ",\"hp\":1,\"price\":0,\"show\":\"\",\"level\":1,\"picture\":\"\"}]";
+        File.WriteAllText(Path.Combine(store, "BulletDiamondInfo.txt"), "{\"version\":\"1\",\"bullet_Diamond\":" + (gold ? "[]" : ball) + "}");
+        File.WriteAllText(Path.Combine(store, "BulletGoldInfo.txt"), "{\"version\":\"1\",\"bullet_Gold\":" + (gold ? ball : "[]") + "}");
         File.WriteAllText(Path.Combine(store, "CannonDiamondInfo.txt"), "{\"version\":\"1\",\"cannon_Diamond\":[]}");
         File.WriteAllText(Path.Combine(store, "CannonGoldInfo.txt"), "{\"version\":\"1\",\"cannon_Gold\":[]}");
         using GameRun game = Offline(data);
