@@ -354,7 +354,7 @@ public class SelectDoubleScript : MonoBehaviour
             currentblueFaceId--;
         }
         BlueReplaceFace(haveInt[currentblueFaceId]);
-        GlobleData.blueCharacter = (Character)(currentblueFaceId);
+        GlobleData.blueCharacter = (Character)(haveInt[currentblueFaceId] - 1001);
         #endregion
     }
 
@@ -373,7 +373,7 @@ public class SelectDoubleScript : MonoBehaviour
             currentblueFaceId = 0;
         }
         BlueReplaceFace(haveInt[currentblueFaceId]);
-        GlobleData.blueCharacter = (Character)(currentblueFaceId);
+        GlobleData.blueCharacter = (Character)(haveInt[currentblueFaceId] - 1001);
         #endregion
     }
 
@@ -392,7 +392,7 @@ public class SelectDoubleScript : MonoBehaviour
             currentRedFaceId--;
         }
         RedReplaceFace(haveInt[currentRedFaceId]);
-        GlobleData.redCharacter = (Character)(currentRedFaceId);
+        GlobleData.redCharacter = (Character)(haveInt[currentRedFaceId] - 1001);
         #endregion
     }
 
@@ -411,7 +411,7 @@ public class SelectDoubleScript : MonoBehaviour
             currentRedFaceId = 0;
         }
         RedReplaceFace(haveInt[currentRedFaceId]);
-        GlobleData.redCharacter = (Character)(currentRedFaceId);
+        GlobleData.redCharacter = (Character)(haveInt[currentRedFaceId] - 1001);
         #endregion
     }
 

@@ -275,7 +275,7 @@ public class SelectSingleScript : MonoBehaviour
             currentblueFaceId--;
         }
         BlueReplaceFace(haveInt[currentblueFaceId]);
-        GlobleData.blueCharacter = (Character)(currentblueFaceId);
+        GlobleData.blueCharacter = (Character)(haveInt[currentblueFaceId] - 1001);
     }
 
     public void BlueRight()
@@ -290,7 +290,7 @@ public class SelectSingleScript : MonoBehaviour
             currentblueFaceId = 0;
         }
         BlueReplaceFace(haveInt[currentblueFaceId]);
-        GlobleData.blueCharacter = (Character)(currentblueFaceId);
+        GlobleData.blueCharacter = (Character)(haveInt[currentblueFaceId] - 1001);
     }
 
     public void RoleDataHandler()

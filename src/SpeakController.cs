@@ -106,7 +106,7 @@ public class SpeakController : MonoBehaviour, IOverRound
         if (GameManger.instance.isOver) return;
         if(GameManger.instance.gamemode != GameMode.Single)
         {
-            if (redState == RedState.NormalRed && redState == RedState.SuccessRed) return;
+            if (redState == RedState.NormalRed || redState == RedState.SuccessRed) return;
         }
         redState = RedState.NormalRed;
         NormalRed();

@@ -70,7 +70,7 @@ public class SpeakManager : MonoBehaviour
     {
         state = State.dagerous;
         SetAllFalse();
-        Show(success);
+        Show(dangerous);
         if (audD)
         {
             try
@@ -93,7 +93,7 @@ public class SpeakManager : MonoBehaviour
     {
         state = State.success;
         SetAllFalse();
-        Show(dangerous);
+        Show(success);
         ani.SetTrigger("OnTalk");
     }
 

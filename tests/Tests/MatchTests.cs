@@ -70,7 +70,8 @@ public class MatchTests
     static bool registered;
     static int number;
 
-    static void Register()
+    /// <summary>The start's scenes registered in this process and the kept NetManager, once for the in-process tests.</summary>
+    internal static void InProcess()
     {
         if (registered) return;
         registered = true;
@@ -83,7 +84,7 @@ public class MatchTests
     /// <summary>The battle scene of a match against the computer in a room, held before its first turn (the start banners stopped).</summary>
     static NewGameManger Board(GoldSite room = GoldSite.Zreo)
     {
-        Register();
+        InProcess();
         GlobleData.computer = Computer.Computer_idiot;
         GlobleData.siteNumber = room;
         UserGameData Gear(int id, string role) => new UserGameData { roleId = id, role = role, nickyname = role, cannonId = 4001, cannonCount = 1, ballId = 2001, ballHp = 15 };
@@ -95,7 +96,7 @@ public class MatchTests
         return m;
     }
 
-    static void Until(Func<bool> done, float seconds = 30)
+    internal static void Until(Func<bool> done, float seconds = 30)
     {
         for (int i = 0; i < seconds / 0.02f && !done(); i++) Player.Frame();
         Assert.True(done());
@@ -271,7 +272,7 @@ public class MatchTests
 
     static MapManager OldBoard()
     {
-        Register();
+        InProcess();
         Player.Load("MainDouble");
         Player.Frame();
         return GameManger.instance.GetComponent<MapManager>();

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 /// <summary>The endless single game and the local two-player game (GameManger), offline and online.</summary>
@@ -147,5 +148,37 @@ public class OldModeTests
             }
         }
         throw new Xunit.Sdk.XunitException("no blocks met");
+    }
+
+    // ---- the old modes' screens, loaded in this process as the game enters them ----
+
+    /// <summary>Steps frames until the scene is the current one.</summary>
+    static void Until(string scene) => MatchTests.Until(() => Player.CurrentScene == scene);
+
+    [Fact]
+    public void OnlineTheTwoPlayerPickPlaysTheHeroinesShownAndTheirBubblesSayWhatTheControllerSays()
+    {
+        MatchTests.InProcess();
+        GlobleData.isOffLineMode = false;
+        GlobleData.userData.avatars = new[] { 1001, 1003 };
+        Player.Load("SelectDouble");
+        AudioManager audio = new GameObject("AudioManager").AddComponent<AudioManager>();
+        audio.audioSource = audio.GetComponent<AudioSource>();
+        Player.Frame();
+        Player.Command("click Blue/Right");
+        Player.Command("click Red/Left");
+        Player.Command("click Blue/Ready");
+        Player.Command("click Red/Ready");
+        Until("MainDouble");
+        MatchTests.Until(() => GameObject.Find("BlueSpeak/Victoria") != null && GameObject.Find("RedSpeak/Victoria") != null);
+        SpeakManager blue = GameObject.Find("BlueSpeak/Victoria").GetComponent<SpeakManager>();
+        SpeakManager red = GameObject.Find("RedSpeak/Victoria").GetComponent<SpeakManager>();
+        MatchTests.Until(() => blue.normal.localPosition.x == 0 && red.normal.localPosition.x == 0);
+        SpeakController.instance.OnDangerousBlue();
+        SpeakController.instance.OnSuccessRed();
+        Assert.Equal((0f, 100f), (blue.dangerous.localPosition.x, blue.success.localPosition.x));
+        Assert.Equal((0f, 100f), (red.success.localPosition.x, red.dangerous.localPosition.x));
+        UnityEngine.Object.Destroy(audio.gameObject);
+        Player.Frame();
     }
 }
