@@ -175,9 +175,9 @@ using LitJson;
 
     private void OnDestroy()
     {
-        if (GameManger.instance.gamemode == GameMode.Single)
+        if (mode == GameMode.Single)
         {
-            NetManager.instance.RegisterFromServer(this, "continue_endless_rsp");
+            NetManager.instance.UnRegisterFromServer(this, "report_endless_rsp");
         }
     }
 

@@ -59,7 +59,7 @@ public class SingerGameOverActive : MonoBehaviour, IRecieveFromServer
     {
         if (!GlobleData.isOffLineMode)
         {
-            NetManager.instance.RegisterFromServer(this, "get_endlessbenefit_rsp");
+            NetManager.instance.UnRegisterFromServer(this, "get_endlessbenefit_rsp");
         }
     }
     void Update()
@@ -67,10 +67,6 @@ public class SingerGameOverActive : MonoBehaviour, IRecieveFromServer
     }
     public void EveryDayActive(SingleData data)
     {
-        if (data.score > fourState)
-        {
-            return;
-        }
         juhuaObj.SetActive(false);
         if (!activeObj.activeSelf)
         {
@@ -95,7 +91,7 @@ public class SingerGameOverActive : MonoBehaviour, IRecieveFromServer
         float totalTime = 0;
         if (data.todayEndlessScore != 0)
         {
-            totalTime = (float)data.score / fourState;
+            totalTime = Mathf.Clamp01((float)data.score / fourState);
         }
 
         List<float> pos = GoldPos();

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using GameServer;
 using UnityEngine;
 using Xunit;
 
@@ -73,6 +74,30 @@ public class OldModeTests
         game.WaitFor("get_endlessbenefit_rsp\",{\"err\":\"ok\"");
         Assert.Equal(new[] { true, true, false, false }, server.Server.Users.Single().EndlessClaimed);
         game.Do("click Menu").WaitFor("[scene] Menu");
+    }
+
+    [Fact]
+    public void EndlessOnlinePlaysTheHeroineShownAndRunsTheLineFullForAScorePastTheLastStage()
+    {
+        using var server = new TestServer(new ServerSettings { EndlessStages = new[] { 20, 50, 100, 400 } });
+        using var game = new GameRun(server, Device("NewMan\tfalse"));
+        game.ScreenWith("guestLogin_btn [button]");
+        game.Do("click guestLogin_btn");
+        game.Name();
+        User user = server.Server.Users.Single();
+        user.Avatars.Add(1003);
+        user.TodayEndlessScore = 300;
+        game.Do("wait 1.5", "touch 540 960").WaitFor("\"avatars\":[1001,1003]");
+        game.Do("wait 1", "click btnEndless").WaitFor("[scene] SelectSingle");
+        game.Do("click Blue/Right");
+        Assert.Contains("blueRoleText \"维多利亚\"", game.Screen());
+        game.Do("click Blue/Ready").WaitFor("[scene] MainSingle");
+        Assert.Contains("BlueSpeak\n    Victoria\n", game.Screen());
+        TouchUntil(game, "[scene] SingerGameover");
+        game.ScreenWith("activeObj");
+        string score = Regex.Match(game.Output, "report_endless_rsp\",\\{[^}]*\"score\":(\\d+)").Groups[1].Value;
+        Assert.True(int.Parse(score) > 200);
+        game.ScreenWith("num \"" + score + "\"");
     }
 
     [Fact]
@@ -180,5 +205,27 @@ public class OldModeTests
         Assert.Equal((0f, 100f), (red.success.localPosition.x, red.dangerous.localPosition.x));
         UnityEngine.Object.Destroy(audio.gameObject);
         Player.Frame();
+    }
+
+    [Fact]
+    public void TheEndlessGameOverOnlineLetsGoOfTheServersAnswersWhenItCloses()
+    {
+        MatchTests.InProcess();
+        GlobleData.isOffLineMode = false;
+        Player.Load("MainSingle");
+        Player.Frame();
+        Application.LoadLevelAdditive("SingerGameover");
+        MatchTests.Until(() => GameObject.Find("SingerGameover/Restart") != null);
+        GameOverScript over = GameObject.Find("SingerGameover").GetComponent<GameOverScript>();
+        Player.Frame();
+        Assert.Contains(over, NetManager.funcDict["report_endless_rsp"]);
+        Assert.Contains(over.active, NetManager.funcDict["get_endlessbenefit_rsp"]);
+        Player.Command("click Restart");
+        Until("SelectSingle");
+        Assert.DoesNotContain(over, NetManager.funcDict["report_endless_rsp"]);
+        Assert.DoesNotContain(over.active, NetManager.funcDict["get_endlessbenefit_rsp"]);
+        Player.Frame();
+        Player.Command("click Blue/Ready");
+        Until("MainSingle");
     }
 }
