@@ -147,6 +147,7 @@ public class NetGameOver : MonoBehaviour, IRecieveFromServer
         {
             blueRdGold.text = "+" + gs.rewards;
             blueExpText.text = "" + gs.winerExp;
+            endGold = GlobleData.userData.gold + gs.rewards;
         }
         else
         {

@@ -300,4 +300,23 @@ public class MatchTests
         Assert.NotNull(GameObject.Find("PolyCollider"));
         Assert.DoesNotContain(Physics2D.RaycastAll(new Vector2(2, 3), Vector2.up, 0.1f, 1 << 8), h => h.collider.name == "PolyCollider");
     }
+
+    [Fact]
+    public void AWinnerWhoPlaysAgainBeforeHisGoldHasCountedUpKeepsItWithTheReward()
+    {
+        InProcess();
+        GlobleData.userData.roleId = 1;
+        GlobleData.userData.gold = 10000;
+        GlobleData.siteNumber = GoldSite.Zreo;
+        UserGameData Gear(int id, string role) => new UserGameData { roleId = id, role = role, nickyname = role };
+        GlobleData.onlineGame = new OnlineGameData { roomId = 1, roomType = "Single", maxGold = 500, blueB = Gear(1, "roleA"), redA = Gear(2, "roleB") };
+        Player.Load("Network_GameOver");
+        Player.Frame();
+        NetGameOver.instance.OnRecieve("{\"err\":\"ok\",\"roomId\":1,\"winnerId\":1,\"loserId\":-1,\"gold\":500,\"rewards\":1000,\"winerExp\":60,"
+            + "\"loserExp\":40,\"cost\":0,\"roomTypeId\":1,\"ifShowBenefit\":0,\"winCountList\":[1,0,0,0,0,0,0,0,0]}");
+        Player.Command("click btnOnceMore");
+        Assert.Equal(11000, GlobleData.userData.gold);
+        Player.Frame();
+        Assert.Equal("Network_connect", Player.CurrentScene);
+    }
 }
