@@ -198,7 +198,7 @@ public class StoreScript : MonoBehaviour
 
     private void OnBLeft()
     {
-        if (posBallIndex > 3)
+        if (posBallIndex > 0)
         {
             try
             {
@@ -222,8 +222,8 @@ public class StoreScript : MonoBehaviour
 
             }
             bulletList.position
-                = new Vector3(-5, chataterList.position.y, 0f);
-            posBallIndex = 8;
+                = new Vector3(-5, bulletList.position.y, 0f);
+            posBallIndex = 5;
         }
 
     }
@@ -253,7 +253,7 @@ public class StoreScript : MonoBehaviour
             {
 
             }
-            bulletList.position = new Vector3(0, chataterList.position.y, 0f);
+            bulletList.position = new Vector3(0, bulletList.position.y, 0f);
 
             posBallIndex = 0;
         }

@@ -223,6 +223,8 @@ public class StoreTests
         Assert.Contains("gNumber \"200\"", game.Screen());
         Assert.Contains("NowBall\tball3", game.Prefs);
         Assert.Contains("Gold\t200", game.Prefs);
+        game.Do("click jiantou (3)", "show BulletList");
+        Assert.Equal("0.00, 0.00", game.WaitForMatch(@"\[place\] BulletList at \((.*?)\)").Groups[1].Value);
         game.Do("click <").WaitFor("[scene] Menu");
     }
 }
