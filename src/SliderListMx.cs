@@ -43,9 +43,11 @@ public class SliderListMx : MonoBehaviour
         if (number == 0)
         {
             btnLeftObj.SetActive(false);
+            btnRightObj.SetActive(true);
         }
         else if (number == objList.Count - 1)
         {
+            btnLeftObj.SetActive(true);
             btnRightObj.SetActive(false);
         }
         else
@@ -109,7 +111,7 @@ public class SliderListMx : MonoBehaviour
                 for (int i = 0; i < objList.Count; i++)
                 {
                     GameObject obj = objList[i];
-                    obj.transform.position = objList[i].transform.position;
+                    obj.transform.position = targetPosList[i];
                     if (i == number)
                     {
                         obj.transform.localScale = changeSize;
