@@ -92,7 +92,7 @@ public class AudioManager : MonoBehaviour {
         AudioListener.pause = false;
         aud.volume = m_value;
         //延期播放Audio
-        InvokeRepeating("DeStrQueue", 0, audioPlayerDelay);
+        InvokeRepeating("DeStrQueue", 0, Mathf.Max(audioPlayerDelay, Time.fixedDeltaTime));
     }
 
     void DeStrQueue()
@@ -157,6 +157,7 @@ public class AudioManager : MonoBehaviour {
             nowAudio = clip;
             aud.Stop();
             aud.clip = clip;
+            aud.volume = value;
             aud.Play();
         }
     }
