@@ -12,7 +12,7 @@ using System.IO;
 using System.Text;
 using UnityEngine;
 
-public class MultiLanguageManager : MonoBehaviour, EventMachine<IEventHandler>
+public class MultiLanguageManager : EventMachine<IEventHandler>
 	{
 		private static MultiLanguageManager instance = new MultiLanguageManager();
 
