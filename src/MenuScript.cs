@@ -396,7 +396,7 @@ public class MenuScript : MonoBehaviour,IRecieveFromServer {
                     str = str + "th";
                     break;
             }
-            txRankNum.text = PlayerData.lastRankNum.ToString();
+            txRankNum.text = str;
             objRankReward.SetActive(true);
             StartCoroutine(SetNum.SetNumByAdding(PlayerData.rankRewardMoney, 0.4f, txRankReward, string.Empty, 0));
         }

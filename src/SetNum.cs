@@ -13,7 +13,7 @@ public  class SetNum {
 				yield break;
 			}
 			while(baseNum < targetNum){
-				baseNum += add;
+				baseNum += add * Time.deltaTime / Time.fixedDeltaTime;
 				if(baseNum > targetNum){
 					targetText.text = preStr + Convert.ToInt32(targetNum);
 					break;
@@ -26,7 +26,7 @@ public  class SetNum {
 			float add = 1f * (targetNum - baseNum) / temp;
 			targetText.text = preStr + Convert.ToInt32(baseNum);
 			while(targetNum < baseNum){
-				baseNum += add;
+				baseNum += add * Time.deltaTime / Time.fixedDeltaTime;
 				if(baseNum < targetNum){
 					targetText.text = preStr + Convert.ToInt32(targetNum);
 					break;

@@ -119,7 +119,6 @@ public class ItemCannonDiamondUi:StoreItemData<CannonDiamond>
             }
 
         }
-        GetComponent<Animator>().Play("New State");
 
     }
 

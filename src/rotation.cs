@@ -20,6 +20,7 @@ public class rotation : MonoBehaviour {
 
 
 	public void clickOn(){
+		CancelInvoke();
 		InvokeRepeating ("rotate", 0, 0.0167f);
 	}
 

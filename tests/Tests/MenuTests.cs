@@ -90,7 +90,7 @@ public class MenuTests
         }
         using var again = ToMenu(server, data);
         string popup = again.ScreenWith("txRankReward \"5000\"");
-        Assert.Contains("txRankNum \"2\"", popup);
+        Assert.Contains("txRankNum \"2nd\"", popup);
         Assert.DoesNotContain("objMiniXiaoyouxi", popup);
     }
 
