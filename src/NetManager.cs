@@ -391,9 +391,11 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
                 continue;
             }
             
+            // One read may hold several messages: the bytes after a message go round again (more).
+            for (bool more = true; more; )
             try
             {
-
+                more = false;
                 if (ifStartTemp)
                 {
                     byte[] byte_4 = new byte[4];
@@ -412,6 +414,11 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
                         ifStartTemp = false;
                         Array.Copy(recvData, 0, Data, curLength, recvLen);
                         curLength += recvLen;
+                    }else
+                    {
+                        // The first of several messages: taken below as the end of a message.
+                        ifStartTemp = false;
+                        more = true;
                     }
                 }else
                 {
@@ -462,6 +469,12 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
                             ifStartTemp = false;
                             Array.Copy(leftByte, 0, Data, 0, leftLength);
                             curLength += leftLength;
+                        }else
+                        {
+                            // Several messages left: read again as a read of their own.
+                            recvData = leftByte;
+                            recvLen = leftLength;
+                            more = true;
                         }
                         
                     }

@@ -27,6 +27,7 @@ namespace GameServer
         public double OnlineRewardSeconds = 60;
         public int OnlineReward = 200;
         public int SendSpacingMs = 60;
+        public int JoinFramesMs = 0; // frames queued within that time go out joined, cut in two writes inside the second (as TCP may join and split them)
         public int LostRelays = 0;   // battle steps the relay loses on the way to the opponent (a bad network), counted down
         public int StartGold = 10000;
         public int StartDiamond = 100;
@@ -244,10 +245,28 @@ namespace GameServer
                 {
                     var wait = TimeSpan.FromMilliseconds(Settings.SendSpacingMs) - (clock.Elapsed - last);
                     if (wait > TimeSpan.Zero) await Task.Delay(wait, token);
-                    int sent = 0;
-                    while (sent < frame.Length) sent += c.Socket.Send(frame, sent, frame.Length - sent, SocketFlags.None);
+                    var bytes = new List<byte>(frame);
+                    int cut = frame.Length;
+                    string names = name;
+                    if (Settings.JoinFramesMs > 0)
+                    {
+                        await Task.Delay(Settings.JoinFramesMs, token);
+                        while (c.Out.Reader.TryRead(out var next))
+                        {
+                            if (cut == bytes.Count) cut += next.Frame.Length / 2;
+                            bytes.AddRange(next.Frame);
+                            names += " " + next.Name;
+                        }
+                    }
+                    byte[] all = bytes.ToArray();
+                    for (int sent = 0; sent < all.Length;)
+                    {
+                        if (sent == cut) await Task.Delay(Settings.JoinFramesMs, token);
+                        int end = sent < cut ? cut : all.Length;
+                        sent += c.Socket.Send(all, sent, end - sent, SocketFlags.None);
+                    }
                     last = clock.Elapsed;
-                    Say($"tcp#{c.Id} -> {name}");
+                    Say($"tcp#{c.Id} -> {names}");
                 }
             }
             catch (Exception) { }

@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using GameServer;
 using Xunit;
 
 public class StartTests
@@ -47,5 +48,18 @@ public class StartTests
         server.Server.DetachSession(server.Server.Users.Single().RoleId);
         game.WaitFor("send : [\"login_CN\"");
         game.WaitFor("\"err\":\"ok\"");
+    }
+
+    /// <summary>The server sends the rank packs at once: they arrive joined in reads that also end inside a message.</summary>
+    [Fact]
+    public void MessagesThatArriveJoinedOrSplitAreEachHandled()
+    {
+        using var server = new TestServer(new ServerSettings { JoinFramesMs = 50, RankPackSize = 1 });
+        foreach (string name in new[] { "Alpha", "Bravo", "Charlie" }) StoreTests.Player(server, name, 1000);
+        using var game = MatchTests.Guest(server, 2);
+        game.Do("click btnRank").WaitFor("[scene] Rank");
+        string board = game.ScreenWith("objFourthAndHigher \"4\"");
+        foreach (string name in new[] { "Alpha", "Bravo", "Charlie", server.Server.Users.Single(u => u.Online).NickName })
+            Assert.Contains("ID_TXT \"" + name + "\"", board);
     }
 }

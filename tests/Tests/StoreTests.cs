@@ -147,7 +147,7 @@ public class StoreTests
     }
 
     /// <summary>Another player on the server: logged in and named over its own connection.</summary>
-    static void Player(TestServer server, string name, int weeklyGold, int endlessScore = 0)
+    internal static void Player(TestServer server, string name, int weeklyGold, int endlessScore = 0)
     {
         using (var tcp = new TcpClient("127.0.0.1", server.Server.TcpPort))
         {
