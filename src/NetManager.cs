@@ -33,6 +33,7 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
     public bool useLocalServer = false;
 
     private string serverIp;
+    private string serverIp_2;
     private int port;
     private int port_2;
 
@@ -189,6 +190,7 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
 
                     serverIp = ip_1;
                     port = port_1;
+                    serverIp_2 = ip_2;
                     this.port_2 = port_2;
 
                 }
@@ -205,7 +207,7 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
 
                 }catch 
                 {
-                    ip = IPAddress.Parse(serverIp);
+                    ip = IPAddress.Parse(serverIp_2);
                     iep = new IPEndPoint(ip, this.port_2);
                     connectThread = new Thread(new ThreadStart(SocketReceive));
                     connectThread.Start();
@@ -369,7 +371,12 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
 
         bool ifStartTemp = true;
 
-        SocketConnet();
+        // The first server unreachable: the second one of the hosts list.
+        if (!SocketConnet() && serverIp_2 != null)
+        {
+            iep = new IPEndPoint(IPAddress.Parse(serverIp_2), port_2);
+            SocketConnet();
+        }
 
         byte[] Data = new byte[1024 * 30];
 

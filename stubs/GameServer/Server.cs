@@ -28,6 +28,7 @@ namespace GameServer
         public int OnlineReward = 200;
         public int SendSpacingMs = 60;
         public int JoinFramesMs = 0; // frames queued within that time go out joined, cut in two writes inside the second (as TCP may join and split them)
+        public string FirstHost = null; // the first line of hosts.txt ("IP PORT"); null names this server
         public int LostRelays = 0;   // battle steps the relay loses on the way to the opponent (a bad network), counted down
         public int StartGold = 10000;
         public int StartDiamond = 100;
@@ -449,7 +450,7 @@ namespace GameServer
                 case "serverState.txt": return (200, text, Encoding.UTF8.GetBytes("run"));
                 case "version.txt": return (200, text, Encoding.UTF8.GetBytes("11"));
                 case "hosts.txt":
-                case "hostsTest.txt": return (200, text, Encoding.UTF8.GetBytes($"127.0.0.1 {TcpPort}\n127.0.0.1 {TcpPort}"));
+                case "hostsTest.txt": return (200, text, Encoding.UTF8.GetBytes($"{Settings.FirstHost ?? "127.0.0.1 " + TcpPort}\n127.0.0.1 {TcpPort}"));
                 case "notice":
                 case "activity": return (200, json, Announcements());
             }

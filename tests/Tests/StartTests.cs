@@ -50,6 +50,15 @@ public class StartTests
         game.WaitFor("\"err\":\"ok\"");
     }
 
+    [Fact]
+    public void TheSecondServerOfTheHostsListServesWhenTheFirstIsUnreachable()
+    {
+        using var server = new TestServer(new ServerSettings { FirstHost = "127.0.0.1 1" });
+        using var game = new GameRun(server);
+        game.ScreenWith("guestLogin_btn [button]");
+        game.Do("click guestLogin_btn").WaitFor("receive : [\"login_rsp\"");
+    }
+
     /// <summary>The server sends the rank packs at once: they arrive joined in reads that also end inside a message.</summary>
     [Fact]
     public void MessagesThatArriveJoinedOrSplitAreEachHandled()
