@@ -123,7 +123,9 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
 
         int bundleVersion = MyVersion.versionCode;
         string sV = versionTxt.text;
-        int SVcode = int.Parse(sV);
+        int SVcode;
+        // No version (offline, or the download failed): not connected, the callers show the network error.
+        if (!int.TryParse(sV, out SVcode)) yield break;
 
 
         if (bundleVersion <= SVcode)

@@ -227,6 +227,7 @@ public class MenuTests
     public void OfflineTheMenuOpensTheOfflineChooser()
     {
         using var game = GameRun.Offline();
+        Assert.DoesNotContain("EXCEPTION", game.Output);
         string screen = game.ScreenWith("btnBattle");
         foreach (string dead in new[] { "btnEndless", "btnStore", "btnRank", "btnMydata", "btnBottle", "btnAnnouncement" })
             Assert.Contains(dead + " [button off]", screen);
