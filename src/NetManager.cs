@@ -269,7 +269,7 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
     List<string> msgList = new List<string>();
     private void DistributionMessage(string str)
     {
-        msgList.Add(str);
+        lock (msgList) msgList.Add(str);
     }
 
     IEnumerator DistributionMessageFormList()
@@ -280,7 +280,8 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
         {
             while (msgList.Count > 0)
             {
-                string json = msgList[0];
+                string json;
+                lock (msgList) json = msgList[0];
                 string funcName = string.Empty;
                 string funcValue = null;
 
@@ -312,7 +313,7 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
                         waitforSend.Enqueue(new WaitForSend(irs[i], funcValue));
                     }
                 }
-                msgList.RemoveAt(0);
+                lock (msgList) msgList.RemoveAt(0);
             }
             yield return new WaitForSeconds(0.1f);
         }
@@ -382,7 +383,8 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
 
         byte[] Data = new byte[1024 * 30];
 
-        while (true)
+        // A new connection (InitSocket) or SocketQuit ends this thread: one thread reads the socket.
+        while (connectThread == Thread.CurrentThread)
         {
             recvData = new byte[1024 * 30];
             try
