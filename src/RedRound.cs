@@ -88,7 +88,10 @@ public class RedRound : State, IRecieveFromServer, IEventHandler
         NewGameManger.instance.insideMsg.RemoveEventListener(NewGameManger.instance.GetGameData().redA.role);
         NewGameManger.instance.redcannon.state = Brinofen.CannonState.READLY;
         NewGameManger.instance.redOcclusion.SetActive(true);
-        NetManager.instance.DeleteFromServer(this, "transfer_cannon");
+        if (NetManager.instance != null)
+        {
+            NetManager.instance.DeleteFromServer(this, "transfer_cannon");
+        }
         NewGameManger.instance.CloseDrop();
         NewGameManger.instance.ClearCombos();
     }
@@ -214,7 +217,7 @@ public class RedRound : State, IRecieveFromServer, IEventHandler
                     if (JudgeHaveTask("forward"))
                     {
                         // CannonHandler returns null on bad JSON. Index 2 is then not recorded,
-                        // and the same payload is parsed again on the next frame.
+                        // and the payload is dropped, so Monitor asks for the step again.
                         CannonPos cnp = CannonHandler(currentOperationData["forward"]);
                         if (cnp != null)
                         {
@@ -244,6 +247,10 @@ public class RedRound : State, IRecieveFromServer, IEventHandler
                             initTime = 5;
                             time = initTime;
                             NewGameManger.instance.CloseDrop();
+                        }
+                        else
+                        {
+                            currentOperationData.Remove("forward");
                         }
 
                     }
@@ -316,6 +323,10 @@ public class RedRound : State, IRecieveFromServer, IEventHandler
                             initTime = 3;
                             time = initTime;
                             NewGameManger.instance.CloseDrop();
+                        }
+                        else
+                        {
+                            currentOperationData.Remove("launch");
                         }
                     }
                     else

@@ -82,7 +82,7 @@ public class MatchTests
     }
 
     /// <summary>The battle scene of a match against the computer in a room, held before its first turn (the start banners stopped).</summary>
-    static NewGameManger Board(GoldSite room = GoldSite.Zreo)
+    internal static NewGameManger Board(GoldSite room = GoldSite.Zreo)
     {
         InProcess();
         GlobleData.computer = Computer.Computer_idiot;

@@ -112,4 +112,36 @@ public class OnlineTests
         stayer.Do("click btnDone").WaitFor("[scene] Network_GameOver");
         Assert.Equal(RoleId(stayer), server.Server.Rooms.Last().WinnerId);
     }
+
+    /// <summary>The opponent's turn on the battle scene loaded in this process (see MatchTests), without a network manager as its
+    /// Init allows: a forward step it cannot read is dropped, so the step sent again runs; leaving the turn clears it up.</summary>
+    [Fact]
+    public void TheOpponentsTurnTakesAStepSentAgainAfterOneItCouldNotReadAndEndsWithoutANetworkManager()
+    {
+        NewGameManger m = MatchTests.Board();
+        NetManager net = NetManager.instance;
+        NetManager.instance = null;
+        try
+        {
+            var round = new RedRound();
+            round.Init();
+            round.ComeEvent(null);
+            round.state = RoundState.ROUND_CANNON_FORWARD;
+            string Forward(string bullets) => "{\"gameState\":\"game\",\"roundState\":1,\"roleState\":\"roleB\",\"action\":\"forward\",\"state\":\"normal\",\"bulletNumber\":"
+                + bullets + ",\"data\":{\"state\":\"normal\",\"px\":1,\"py\":0,\"pz\":0}}";
+            m.OnRecieve(Forward("\"1\""));
+            round.OnUpdate();
+            m.OnRecieve(Forward("1"));
+            round.OnUpdate();
+            Assert.Equal(RoundState.ROUND_CANNON_LAUNCH, round.state);
+
+            m.redCombosNumber = 3;
+            round.LeaveEvent(null);
+            Assert.Equal(0, m.redCombosNumber);
+        }
+        finally
+        {
+            NetManager.instance = net;
+        }
+    }
 }
