@@ -21,11 +21,33 @@ public class TransferServer : MonoBehaviour
         t.Start();
     }
 
+    // Stops listening and closes the clients, so that the port is free for the next start.
+    void OnDestroy()
+    {
+        tcpServer.Close();
+        lock (clientList)
+        {
+            foreach (var client in clientList)
+            {
+                client.Close();
+            }
+        }
+    }
+
     void ReceiveClient()
     {
         while (true)
         {
-            Socket client = tcpServer.Accept();
+            Socket client;
+            try
+            {
+                client = tcpServer.Accept();
+            }
+            catch (System.Exception)
+            {
+                // The listening socket was closed (OnDestroy): the accept thread ends.
+                return;
+            }
             Client c = new Client(client, this);
             lock (clientList)
             {
@@ -82,13 +104,22 @@ public class Client
     {
         while (true)
         {
-            if (clientSocket.Poll(10, SelectMode.SelectRead) && clientSocket.Available == 0)
+            int count;
+            try
             {
-                clientSocket.Close();
-                break;
-            }
+                if (clientSocket.Poll(10, SelectMode.SelectRead) && clientSocket.Available == 0)
+                {
+                    clientSocket.Close();
+                    break;
+                }
 
-            int count = clientSocket.Receive(data);
+                count = clientSocket.Receive(data);
+            }
+            catch (System.Exception)
+            {
+                // Reset by the peer, or closed by the relay: ended as a closed connection.
+                count = 0;
+            }
             if (count <= 0)
             {
                 clientSocket.Close();
@@ -104,7 +135,20 @@ public class Client
 
     public void SendData(byte[] data)
     {
-        clientSocket.Send(data);
+        try
+        {
+            clientSocket.Send(data);
+        }
+        catch (System.Exception)
+        {
+            // The peer is gone: closed, so the relay drops it (Connneted) and the sender goes on.
+            clientSocket.Close();
+        }
+    }
+
+    public void Close()
+    {
+        clientSocket.Close();
     }
 
     public bool Connneted

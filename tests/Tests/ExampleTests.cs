@@ -103,7 +103,7 @@ public class ExampleTests
     }
 
     [Fact]
-    public void TheTransferServerRelaysWhatOneClientSendsToTheOthers()
+    public void TheTransferServerRelaysToTheOtherClientsDropsOneThatResetsAndStopsWithItsScene()
     {
         using var server = new TestServer();
         using var game = new GameRun(server, null, 10, ("GAME_TOOLS", "TransferServer"));
@@ -118,6 +118,28 @@ public class ExampleTests
             Assert.Equal("hello", Encoding.UTF8.GetString(got, 0, other.GetStream().Read(got)));
         }
         Assert.Equal(0, clients[0].Available);
+
+        // one client drops abruptly (a reset) while another streams: the relay drops it and goes on
+        for (int i = 0; i < 2000; i++)
+        {
+            if (i == 1000) clients[1].Client.Close(0);
+            clients[0].GetStream().Write(new byte[100]);
+        }
+        Thread.Sleep(300);
+        clients[0].GetStream().Write(Encoding.UTF8.GetBytes("end"));
+        var seen = new StringBuilder();
+        var buffer = new byte[1024];
+        clients[2].GetStream().ReadTimeout = 5000;
+        for (int n; !seen.ToString().EndsWith("end") && (n = clients[2].GetStream().Read(buffer)) > 0;)
+            seen.Append(Encoding.UTF8.GetString(buffer, 0, n));
+        Assert.EndsWith("end", seen.ToString());
+
+        // leaving the tool's scene stops the relay: its clients are closed and its port is free again
+        game.ScreenWith("guestLogin_btn [button]");
+        game.Do("click guestLogin_btn").Name();
+        game.Do("wait 1.5", "touch 540 960").WaitFor("[scene] new_guide_level");
+        Assert.True(clients[0].Client.Poll(5000000, SelectMode.SelectRead), "the relay kept its client");
+        Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", 5566));
         foreach (TcpClient c in clients) c.Dispose();
     }
 }
