@@ -29,14 +29,14 @@ public class ErrorSystem : MonoBehaviour {
         {
             using (System.IO.StreamWriter sw = new System.IO.StreamWriter(outPath, true, System.Text.Encoding.UTF8))
             {
-                sw.WriteLine(writeTxt.Dequeue());
+                lock (writeTxt) sw.WriteLine(writeTxt.Dequeue());
             }
         }
     }
 
     private void LogHandler(string logStr, string stackTrace, LogType type)
     {
-        writeTxt.Enqueue(logStr);
+        lock (writeTxt) writeTxt.Enqueue(logStr);
 
         if (type == LogType.Error || type == LogType.Exception)
         {
@@ -55,7 +55,7 @@ public class ErrorSystem : MonoBehaviour {
             else
                 text += ", " + objs[i].ToString();
         }
-        lines.Enqueue(text);
+        lock (lines) lines.Enqueue(text);
     }
 
     void OnGUI()
@@ -63,7 +63,7 @@ public class ErrorSystem : MonoBehaviour {
         GUI.color = Color.red;
         for (int i = 0; i < lines.Count; i++)
         {
-            GUILayout.Label(lines.Dequeue());
+            lock (lines) GUILayout.Label(lines.Dequeue());
         }
     }
 }

@@ -19,6 +19,16 @@ public class TcpDetction : MonoBehaviour, IRecieveFromServer
         StartCoroutine(TCPTest());
     }
 
+    void OnDestroy()
+    {
+        NetManager.instance.DeleteFromServer(this, "login_rsp");
+        NetManager.instance.DeleteFromServer(this, "rolo_rsp");
+        NetManager.instance.DeleteFromServer(this, "rank_rsp");
+        NetManager.instance.DeleteFromServer(this, "match_rsp");
+        NetManager.instance.DeleteFromServer(this, "enter_room_rsp");
+        NetManager.instance.DeleteFromServer(this, "report_rsp");
+    }
+
     IEnumerator TCPTest()
     {
         yield return StartCoroutine(NetManager.instance.InitSocket());
