@@ -861,11 +861,11 @@ public static class GlobleData
 			roleId  = roleId + UnityEngine.Random.Range(1,999);
 				}
 		userGameData.roleId = roleId;
-		int index1 = UnityEngine.Random.Range (0, lastNames.Length);
-		int index2 = UnityEngine.Random.Range (0, firstNames.Length);
+		int lastNameIndex = UnityEngine.Random.Range (0, lastNames.Length);
+		int firstNameIndex = UnityEngine.Random.Range (0, firstNames.Length);
 		// Surname first, then given name; both indices are drawn over the full array length, so
 		// every entry can be picked.
-		userGameData.nickyname = lastNames[index1] + firstNames[index2] ;
+		userGameData.nickyname = lastNames[lastNameIndex] + firstNames[firstNameIndex] ;
 
 		FalseEquipment (ref userGameData.ballId, ref userGameData.ballHp, ref userGameData.cannonId, ref userGameData.cannonCount);
 
@@ -895,13 +895,13 @@ public static class GlobleData
 			bulletHpInfo.Add (item.id, item.hp);
 		}
 		//做一个炮台的子弹数表格
-		Dictionary<int ,int> cannonCount1 = new Dictionary<int, int> ();
+		Dictionary<int ,int> cannonCountInfo = new Dictionary<int, int> ();
 		// Maps cannon id to bullet count, built the same way as the bullet map.
 		foreach (var item in cannonDiamonds.cannonDiamondList) {
-			cannonCount1.Add (item.id, item.bulletCount);
+			cannonCountInfo.Add (item.id, item.bulletCount);
 		}
 		foreach (var item in cannonGolds.cannonGoldList) {
-			cannonCount1.Add (item.id, item.bulletCount);
+			cannonCountInfo.Add (item.id, item.bulletCount);
 		}
 		
 		// Element 0 is the ball id and element 1 is the cannon id, the order GetCtData builds.
@@ -912,7 +912,7 @@ public static class GlobleData
 			ballId = ctData [0];
 			cannonId = ctData [1];
 			ballHp = 	bulletHpInfo[ballId] ;
-			cannonCount = cannonCount1[cannonId];
+			cannonCount = cannonCountInfo[cannonId];
 			
 		} catch (Exception e) {
 			Debug.LogError("错误"+e);
