@@ -468,9 +468,9 @@ public class WWWCharacter : MonoBehaviour
         }
         yield return new WaitForSeconds(0.5f);
 
-        var svKe1 = new List<string>(serviceData.Keys);
+        var imageKeys = new List<string>(serviceData.Keys);
 
-        for (int i = 0; i < svKe1.Count; i++)
+        for (int i = 0; i < imageKeys.Count; i++)
         {
             yield return StartCoroutine(UpdateImage(svKe[i], GetFileUrl() + "StoreData/" + svKe[i] + ".txt"));
             yield return null;
@@ -630,69 +630,69 @@ public class WWWCharacter : MonoBehaviour
         Debug.Log("versionUrl***********" + wwwjson.text);
 
 
-        WWW wwwjsons = new WWW(avatarInfoUrl);
-        yield return wwwjsons;
-        while (!wwwjsons.isDone)
+        WWW wwwAvatar = new WWW(avatarInfoUrl);
+        yield return wwwAvatar;
+        while (!wwwAvatar.isDone)
         {
             yield return null;
         }
         //创建文件保存json数据
-        if (wwwjsons.error == null)
+        if (wwwAvatar.error == null)
         {
-            yield return StartCoroutine(CreadFile(GetFileUrl(), avatarInfoFileName, wwwjsons.text));
+            yield return StartCoroutine(CreadFile(GetFileUrl(), avatarInfoFileName, wwwAvatar.text));
         }
-        Debug.Log("avatarInfoUrl***********" + wwwjsons.text);
+        Debug.Log("avatarInfoUrl***********" + wwwAvatar.text);
 
-        WWW wwwjsonss = new WWW(bulletDiamondInfoUrl);
-        yield return wwwjsonss;
-        while (!wwwjsonss.isDone)
+        WWW wwwBulletDiamond = new WWW(bulletDiamondInfoUrl);
+        yield return wwwBulletDiamond;
+        while (!wwwBulletDiamond.isDone)
         {
             yield return null;
         }
         //创建文件保存json数据
-        if (wwwjsonss.error == null)
+        if (wwwBulletDiamond.error == null)
         {
-            yield return StartCoroutine(CreadFile(GetFileUrl(), bulletDiamondInfoFileName, wwwjsonss.text));
+            yield return StartCoroutine(CreadFile(GetFileUrl(), bulletDiamondInfoFileName, wwwBulletDiamond.text));
         }
-        Debug.Log("bulletDiamondInfoUrl***********" + wwwjsonss.text);
-        WWW wwwjsonsss = new WWW(bulletGoldInfoUrl);
-        yield return wwwjsonsss;
-        while (!wwwjsonsss.isDone)
+        Debug.Log("bulletDiamondInfoUrl***********" + wwwBulletDiamond.text);
+        WWW wwwBulletGold = new WWW(bulletGoldInfoUrl);
+        yield return wwwBulletGold;
+        while (!wwwBulletGold.isDone)
         {
             yield return null;
         }
         //创建文件保存json数据
-        if (wwwjsonsss.error == null)
+        if (wwwBulletGold.error == null)
         {
-            yield return StartCoroutine(CreadFile(GetFileUrl(), bulletGoldInfoFileName, wwwjsonsss.text));
+            yield return StartCoroutine(CreadFile(GetFileUrl(), bulletGoldInfoFileName, wwwBulletGold.text));
         }
-        Debug.Log("bulletGoldInfoUrl***********" + wwwjsonsss.text);
+        Debug.Log("bulletGoldInfoUrl***********" + wwwBulletGold.text);
 
 
-        WWW wwwjsonssss = new WWW(cannonDiamondInfoUrl);
-        yield return wwwjsonssss;
-        while (!wwwjsonssss.isDone)
+        WWW wwwCannonDiamond = new WWW(cannonDiamondInfoUrl);
+        yield return wwwCannonDiamond;
+        while (!wwwCannonDiamond.isDone)
         {
             yield return null;
         }
         //创建文件保存json数据
-        if (wwwjsonssss.error == null)
+        if (wwwCannonDiamond.error == null)
         {
-            yield return StartCoroutine(CreadFile(GetFileUrl(), cannonDiamondInfoFileName, wwwjsonssss.text));
+            yield return StartCoroutine(CreadFile(GetFileUrl(), cannonDiamondInfoFileName, wwwCannonDiamond.text));
         }
-        Debug.Log("cannonDiamondInfoUrl***********" + wwwjsonssss.text);
-        WWW wwwjsonsssss = new WWW(cannonGoldInfoUrl);
-        yield return wwwjsonsssss;
-        while (!wwwjsonsssss.isDone)
+        Debug.Log("cannonDiamondInfoUrl***********" + wwwCannonDiamond.text);
+        WWW wwwCannonGold = new WWW(cannonGoldInfoUrl);
+        yield return wwwCannonGold;
+        while (!wwwCannonGold.isDone)
         {
             yield return null;
         }
         //创建文件保存json数据
-        if (wwwjsonsssss.error == null)
+        if (wwwCannonGold.error == null)
         {
-            yield return StartCoroutine(CreadFile(GetFileUrl(), cannonGoldInfoFileName, wwwjsonsssss.text));
+            yield return StartCoroutine(CreadFile(GetFileUrl(), cannonGoldInfoFileName, wwwCannonGold.text));
         }
-        Debug.Log("cannonGoldInfoUrl***********" + wwwjsonsssss.text);
+        Debug.Log("cannonGoldInfoUrl***********" + wwwCannonGold.text);
 
 
         yield return null;
