@@ -138,7 +138,7 @@ public class RankedWorld : MonoBehaviour,IRecieveFromServer {
             curTime = 0;
         }
     }
-    int temp2=1;
+    int lastPackCount=1;
     //判断是否发送排行榜请求
     void CheckFirstSend()
     {
@@ -555,7 +555,7 @@ public class RankedWorld : MonoBehaviour,IRecieveFromServer {
 
         if (rkDate.No == rkDate.packNum)//如果包序号和所有包的数量相同 则跳出 同时返回true来执行所有list的数据
         {
-            temp2++;
+            lastPackCount++;
             return true;
         }
         else
@@ -616,25 +616,25 @@ public class RankedWorld : MonoBehaviour,IRecieveFromServer {
     /// <summary>
     /// 设置容器容量大小
     /// </summary>
-    /// <param name="t"></param>
+    /// <param name="itemNum"></param>
     /// <param name="enuRk"></param>
-    void SetHeigh(int t,enuRanklist enuRk)
+    void SetHeigh(int itemNum,enuRanklist enuRk)
     {
         switch (enuRk)
         {
             case enuRanklist.None:
                 break;
             case enuRanklist.leagueGoldPerWeek:
-                rectTf_Rk_lg.sizeDelta = new Vector2(3.24f, (0.35f * (t + 1))+0.03f);
+                rectTf_Rk_lg.sizeDelta = new Vector2(3.24f, (0.35f * (itemNum + 1))+0.03f);
                 break;
             case enuRanklist.nationalGoldPerWeek:
-                rectTf_Rk_Nt.sizeDelta = new Vector2(3.24f, (0.35f * (t + 1))+0.03f);
+                rectTf_Rk_Nt.sizeDelta = new Vector2(3.24f, (0.35f * (itemNum + 1))+0.03f);
                 break;
             case enuRanklist.goldPerWeek:
-                rectTf_Rk_Gb.sizeDelta = new Vector2(3.24f, (0.35f * (t + 1))+0.03f);
+                rectTf_Rk_Gb.sizeDelta = new Vector2(3.24f, (0.35f * (itemNum + 1))+0.03f);
                 break;
             case enuRanklist.endlessWeek:
-                rectTf_Ed_Gb.sizeDelta = new Vector2(3.24f, (0.35f * (t + 1))+0.03f);
+                rectTf_Ed_Gb.sizeDelta = new Vector2(3.24f, (0.35f * (itemNum + 1))+0.03f);
                 break;
             default:
                 break;
