@@ -197,10 +197,10 @@ public class NewRank : MonoBehaviour,IRecieveFromServer
     #region Event
     private void OnGUI()
     {
-        GUIStyle a = new GUIStyle();
-        a.normal.background = null;    //设置背景填充  
-        a.normal.textColor = new Color(1, 0, 0);   //设置字体颜色  
-        a.fontSize = 10;       //字体大小  
+        GUIStyle redText = new GUIStyle();
+        redText.normal.background = null;    //设置背景填充  
+        redText.normal.textColor = new Color(1, 0, 0);   //设置字体颜色  
+        redText.fontSize = 10;       //字体大小  
     }
     /// <summary>
     /// 发送测试报文
@@ -627,8 +627,8 @@ public class NewRank : MonoBehaviour,IRecieveFromServer
     }
     void SetHeigh(RankState state)
     {
-        RectTransform d = state.objDrawPosition.transform as RectTransform;
-        d.sizeDelta = new Vector2(3.24f, 0.35f * (state.listData.Count + 1) + 0.03f);
+        RectTransform rectTf = state.objDrawPosition.transform as RectTransform;
+        rectTf.sizeDelta = new Vector2(3.24f, 0.35f * (state.listData.Count + 1) + 0.03f);
     }
     void LoadIDPhoto()
     {
