@@ -29,12 +29,11 @@ public class StoreItemData<T>:MonoBehaviour where T:Data{
     /// <param name="transform">Transform.</param>
     public Dictionary<string, GameObject> GetSubobject(Transform transform)
     {
-        Dictionary<string, GameObject> str = new Dictionary<string, GameObject>();
-        Transform tran = transform;
-        foreach (Transform tf in tran)
+        Dictionary<string, GameObject> dic = new Dictionary<string, GameObject>();
+        foreach (Transform tf in transform)
         {
-            str.Add(tf.gameObject.name,tf.gameObject);
+            dic.Add(tf.gameObject.name,tf.gameObject);
         }
-        return str;
+        return dic;
     }
 }
