@@ -25,7 +25,7 @@ using LitJson;
     private Text loserName;
 
     private Text winName;
-    private Sprite winC;
+    private Sprite winFace;
     private string winName_str;
 
     public Sprite red;
@@ -124,25 +124,25 @@ using LitJson;
             {
                 winBack.sprite = blue;
                 winObj.SetActive(true);
-                GlobleData.GetWinCamp(ref winName_str, ref winC);
+                GlobleData.GetWinCamp(ref winName_str, ref winFace);
 
                 winName.text = winName_str;
-                winCharacter.sprite = winC;
+                winCharacter.sprite = winFace;
             }
             else//Red
             {
                 winBack.sprite = red;
                 failObj.SetActive(true);
                 string loserStr=string.Empty;
-                Sprite lo = null;
-                Sprite lhak = null;
-                Sprite lhuu = null;
-                Sprite lhel = null;
+                Sprite normal = null;
+                Sprite combo = null;
+                Sprite dangerous = null;
+                Sprite success = null;
 
-                GlobleData.GetCharacter(Camp.Blue, ref loserStr, ref lo, ref lhak, ref lhuu, ref lhel);
+                GlobleData.GetCharacter(Camp.Blue, ref loserStr, ref normal, ref combo, ref dangerous, ref success);
 
                 loserName.text = loserStr;
-                loserCharacter.sprite = lhuu;
+                loserCharacter.sprite = dangerous;
             }
         }
         else

@@ -30,28 +30,28 @@ public class NetGameOverAnim : MonoBehaviour
     /// </summary>
     public void DataHandler()
     {
-        string spriteNameb = string.Empty;
-        Sprite blueHeadb = null;
-        Sprite bluewinb = null;
-        Sprite bluelossb = null;
-        Sprite blueCryb = null;
-        GlobleData.GetCharacter(Camp.Blue, ref spriteNameb, ref blueHeadb, ref bluewinb, ref bluelossb, ref blueCryb);
-        blueExpression.Add(blueHeadb);
-        blueExpression.Add(bluewinb);
-        blueExpression.Add(bluelossb);
-        blueExpression.Add(blueCryb);
-        string spriteNamer = string.Empty;
-        Sprite redHeadb = null;
-        Sprite redwinb = null;
-        Sprite redlossb = null;
-        Sprite redCryb = null;
-        GlobleData.GetCharacter(Camp.Red, ref spriteNamer, ref redHeadb, ref redwinb, ref redlossb, ref redCryb);
-        redExpression.Add(redHeadb);
-        redExpression.Add(redwinb);
-        redExpression.Add(redlossb);
-        redExpression.Add(redCryb);
-        blueRoleName.text = spriteNameb;
-        redRoleName.text = spriteNamer;
+        string blueCharacterName = string.Empty;
+        Sprite blueNormal = null;
+        Sprite blueCombo = null;
+        Sprite blueDangerous = null;
+        Sprite blueSuccess = null;
+        GlobleData.GetCharacter(Camp.Blue, ref blueCharacterName, ref blueNormal, ref blueCombo, ref blueDangerous, ref blueSuccess);
+        blueExpression.Add(blueNormal);
+        blueExpression.Add(blueCombo);
+        blueExpression.Add(blueDangerous);
+        blueExpression.Add(blueSuccess);
+        string redCharacterName = string.Empty;
+        Sprite redNormal = null;
+        Sprite redCombo = null;
+        Sprite redDangerous = null;
+        Sprite redSuccess = null;
+        GlobleData.GetCharacter(Camp.Red, ref redCharacterName, ref redNormal, ref redCombo, ref redDangerous, ref redSuccess);
+        redExpression.Add(redNormal);
+        redExpression.Add(redCombo);
+        redExpression.Add(redDangerous);
+        redExpression.Add(redSuccess);
+        blueRoleName.text = blueCharacterName;
+        redRoleName.text = redCharacterName;
         //默认显示图片
         redImage.sprite = redExpression[0];
         blueImage.sprite = blueExpression[0];

@@ -48,11 +48,11 @@ public class SingerGameOverActive : MonoBehaviour, IRecieveFromServer
             showEndUi.Play("wujin_gameover_donghua");
         }
 
-        string a = null; Sprite b = null; Sprite c = null; Sprite d = null; Sprite e = null;
+        string characterName = null; Sprite normal = null; Sprite combo = null; Sprite dangerous = null; Sprite success = null;
 
-        GlobleData.GetCharacter(Camp.Blue, ref a, ref b, ref c, ref d, ref e);
+        GlobleData.GetCharacter(Camp.Blue, ref characterName, ref normal, ref combo, ref dangerous, ref success);
 
-        head.sprite = b;
+        head.sprite = normal;
 
     }
     void OnDestroy()
