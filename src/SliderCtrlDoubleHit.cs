@@ -48,7 +48,7 @@ public class SliderCtrlDoubleHit : MonoBehaviour, IDragHandler, IBeginDragHandle
 		objParent = transform.GetComponent<Transform>().gameObject;
 		GetObjHandler();
 		ObjPosHandler();
-		targetNumber = (int)GlobleData.ObjTagat();
+		targetNumber = GlobleData.ObjTagat();
 		GetRuleObj();
 	}
 
@@ -62,21 +62,21 @@ public class SliderCtrlDoubleHit : MonoBehaviour, IDragHandler, IBeginDragHandle
 
 	void TargetPosHandle()
 	{
-		float temp = -objList[targetNumber].transform.position.x;
-		List<Vector3> temp2 = new List<Vector3>();
+		float offset = -objList[targetNumber].transform.position.x;
+		List<Vector3> targetPosList = new List<Vector3>();
 		foreach (var item in objList)
 		{
-			temp2.Add(new Vector3(item.transform.position.x + temp, item.transform.position.y, item.transform.position.z));
+			targetPosList.Add(new Vector3(item.transform.position.x + offset, item.transform.position.y, item.transform.position.z));
 		}
 		for (int i = 0; i < objList.Count; i++)
 		{
 
 			GameObject obj = objList[i];
 
-			obj.transform.position = Vector3.Lerp(obj.transform.position, temp2[i], Time.deltaTime * moveSpeed);
+			obj.transform.position = Vector3.Lerp(obj.transform.position, targetPosList[i], Time.deltaTime * moveSpeed);
 			if (i == targetNumber)
 			{
-				if (Mathf.Abs(obj.transform.position.x - temp2[i].x) < objInterval)
+				if (Mathf.Abs(obj.transform.position.x - targetPosList[i].x) < objInterval)
 				{
 					obj.transform.localScale = Vector3.Lerp(obj.transform.localScale, changeSize, Time.deltaTime * moveSpeed);
 					continue;
@@ -243,7 +243,7 @@ public class SliderCtrlDoubleHit : MonoBehaviour, IDragHandler, IBeginDragHandle
 		listMatchPoolBool.Clear();
 		for (int i = 0; i < arrUnlockValues.Length; i++)
 		{
-			if ((int)GlobleData.userData.level >= arrUnlockValues[i])
+			if (GlobleData.userData.level >= arrUnlockValues[i])
 			{
 				listMatchPoolBool.Add(true);
 				listMatchPoolItem[i].GetComponent<Button>().enabled = true;
