@@ -54,25 +54,25 @@ public class MultiLanguageManager : EventMachine<IEventHandler>
 		public void SequentialSwitching()
 		{
 			// Moves to the next code and wraps at the end: ch goes to en, and en back to ch. An
-			// unknown current code leaves num at 0 and so moves to en.
-			int num = 0;
+			// unknown current code leaves index at 0 and so moves to en.
+			int index = 0;
 			for (int i = 0; i < languageType.Count; i++)
 			{
 				if (languageType[i] == currentLanguage)
 				{
-					num = i;
+					index = i;
 					break;
 				}
 			}
-			if (num >= languageType.Count - 1)
+			if (index >= languageType.Count - 1)
 			{
-				num = 0;
+				index = 0;
 			}
 			else
 			{
-				num++;
+				index++;
 			}
-			SwitchLanguage(languageType[num]);
+			SwitchLanguage(languageType[index]);
 		}
 
 		public void SwitchLanguage(string type)
@@ -83,8 +83,7 @@ public class MultiLanguageManager : EventMachine<IEventHandler>
 
 		public string GetFileUrl()
 		{
-			string text = Application.persistentDataPath + "/assets/";
-			return text;
+			return Application.persistentDataPath + "/assets/";
 		}
 
 		public Sprite GetImagerSprite(string type)
@@ -140,12 +139,12 @@ public class MultiLanguageManager : EventMachine<IEventHandler>
 			try
 			{
 				streamReader = new StreamReader(path, Encoding.Default);
-				string value;
+				string line;
 				// ReadLine strips line breaks, so lines are joined with no separator. An
 				// IOException is logged and null is returned.
-				while ((value = streamReader.ReadLine()) != null)
+				while ((line = streamReader.ReadLine()) != null)
 				{
-					stringBuilder.Append(value.ToString());
+					stringBuilder.Append(line.ToString());
 				}
 				streamReader.Close();
 				return stringBuilder.ToString();

@@ -26,8 +26,8 @@ public class TextInit : MonoBehaviour
 
         baseFont.RequestCharactersInTexture(chineseTxt);//所有要进行动态创建的文字  
 
-        Texture text = baseFont.material.mainTexture;
-        Debug.LogError(string.Format("texture:{0}   {1}", text.width, text.height));
+        Texture texture = baseFont.material.mainTexture;
+        Debug.LogError(string.Format("texture:{0}   {1}", texture.width, texture.height));
     }
 
 }
