@@ -101,7 +101,7 @@ public class SingerGameOverActive : MonoBehaviour, IRecieveFromServer
             yield return new WaitForSeconds(1);
             showLine.Play("line_move_001");
             yield return new WaitForSeconds(.01f);
-            List<Animator> words = new List<Animator>();
+            List<Animator> reachedGolds = new List<Animator>();
             List<int> discardNumber = new List<int>();
             int p = 0;
             while (true)
@@ -113,7 +113,7 @@ public class SingerGameOverActive : MonoBehaviour, IRecieveFromServer
                     {
                         getGlod[p].Play("gold_scale_change_001");
                         discardNumber.Add(p);
-                        words.Add(getGlod[p]);
+                        reachedGolds.Add(getGlod[p]);
                     }
                     p++;
                 }
@@ -133,11 +133,11 @@ public class SingerGameOverActive : MonoBehaviour, IRecieveFromServer
                 {
                     if (!getGoldObj.activeSelf)
                     {
-                        if (number > words.Count - 1)
+                        if (number > reachedGolds.Count - 1)
                         {
                             break;
                         }
-                        words[number].Play("line_move_gold_open_001");
+                        reachedGolds[number].Play("line_move_gold_open_001");
                         int stageNumber = discardNumber[number];
                         int benefitScore = 0;
                         switch (stageNumber)
