@@ -147,13 +147,13 @@ public class WarSituationData
 		private void OperationInit()
 		{
 			int height = Screen.height;
-			// Integer divisions drop remainders. On 1080x1920, num is 480, blockWidthRange 154 and
-			// blockHightRange 137.
-			int num = height / 4;
+			// Integer divisions drop remainders. On 1080x1920, quarterHeight is 480, blockWidthRange
+			// 154 and blockHightRange 137.
+			int quarterHeight = height / 4;
 			int width = Screen.width;
-			redOperationRangeMin = new Vector2(0f, height - num);
+			redOperationRangeMin = new Vector2(0f, height - quarterHeight);
 			redOperationRangeMax = new Vector2(width, height / 2);
-			blueOperationRangeMin = new Vector2(0f, num);
+			blueOperationRangeMin = new Vector2(0f, quarterHeight);
 			blueOperationRangeMax = new Vector2(width, height / 2);
 			blockWidthRange = width / 7;
 			blockHightRange = height / 14;
@@ -163,11 +163,11 @@ public class WarSituationData
 		{
 			// Shifts grid coordinates -3..3 to 1..7, then takes the centre of that cell. On
 			// 1080x1920, grid (0,0) gives x = 4*154 - 77 = 539 and y = 4*137 + 480 - 68.5 = 959.5.
-			float x = pos.x + 4f;
-			float num = pos.y + 4f;
-			float x2 = x * blockWidthRange - blockWidthRange / 2f;
-			float y = num * blockHightRange + blueOperationRangeMin.y - blockHightRange / 2f;
-			return new Vector3(x2, y);
+			float column = pos.x + 4f;
+			float row = pos.y + 4f;
+			float x = column * blockWidthRange - blockWidthRange / 2f;
+			float y = row * blockHightRange + blueOperationRangeMin.y - blockHightRange / 2f;
+			return new Vector3(x, y);
 		}
 
 		public bool GetIsReflectionDone()
@@ -197,13 +197,13 @@ public class WarSituationData
 				{
 					if (soldier != null)
 					{
-						int num = 0;
-						int num2 = 0;
-						int num3 = 0;
-						int num4 = 0;
-						soldier.GetHp(ref num, ref num2);
-						oneList[j].GetHp(ref num3, ref num4);
-						if (num >= num3)
+						int bestHp = 0;
+						int bestMaxHp = 0;
+						int otherHp = 0;
+						int otherMaxHp = 0;
+						soldier.GetHp(ref bestHp, ref bestMaxHp);
+						oneList[j].GetHp(ref otherHp, ref otherMaxHp);
+						if (bestHp >= otherHp)
 						{
 							continue;
 						}
@@ -220,15 +220,15 @@ public class WarSituationData
 				}
 				Vector3 pos = soldier.GetPos();
 				// The lead grows with horizontal distance from the cannon. With the cannon at x 3
-				// and the soldier at (-2, 3), num5 is 0.5, y becomes 3.75 and the aim x is -3.5,
-				// one cell plus num5 beyond the soldier on the far side.
-				float num5 = Mathf.Abs(startingPoint.x - pos.x) / 10f;
-				float y = 3f + num5 / 2f + 0.5f;
+				// and the soldier at (-2, 3), lead is 0.5, y becomes 3.75 and the aim x is -3.5,
+				// one cell plus lead beyond the soldier on the far side.
+				float lead = Mathf.Abs(startingPoint.x - pos.x) / 10f;
+				float y = 3f + lead / 2f + 0.5f;
 				if (startingPoint.x > pos.x)
 				{
-					return ConversionPos(new Vector3(pos.x - num5 - 1f, y));
+					return ConversionPos(new Vector3(pos.x - lead - 1f, y));
 				}
-				return ConversionPos(new Vector3(pos.x + num5 + 1f, y));
+				return ConversionPos(new Vector3(pos.x + lead + 1f, y));
 			}
 			return Vector3.zero;
 		}
@@ -243,43 +243,42 @@ public class WarSituationData
 			}
 			// Free columns (no soldier standing there) in rows 3, 2 and 1, each sorted ascending
 			// by NoPos.
-			List<int> list = NoPos(allPos, one);
-			List<int> list2 = NoPos(allPos, two);
-			List<int> list3 = NoPos(allPos, three);
-			List<int> list4 = new List<int>();
-			List<int> list5 = new List<int>();
-			// list4 gets columns free in all three rows; list5 gets those free in rows 3 and 2 but
-			// blocked in row 1.
-			for (int j = 0; j < list.Count; j++)
+			List<int> freeOne = NoPos(allPos, one);
+			List<int> freeTwo = NoPos(allPos, two);
+			List<int> freeThree = NoPos(allPos, three);
+			List<int> freeInAll = new List<int>();
+			List<int> freeInOneAndTwo = new List<int>();
+			// freeInAll gets columns free in all three rows; freeInOneAndTwo gets those free in
+			// rows 3 and 2 but blocked in row 1.
+			for (int j = 0; j < freeOne.Count; j++)
 			{
-				if (list2.Contains(list[j]) && list3.Contains(list[j]))
+				if (freeTwo.Contains(freeOne[j]) && freeThree.Contains(freeOne[j]))
 				{
-					list4.Add(list[j]);
+					freeInAll.Add(freeOne[j]);
 				}
-				else if (list2.Contains(list[j]))
+				else if (freeTwo.Contains(freeOne[j]))
 				{
-					list5.Add(list[j]);
+					freeInOneAndTwo.Add(freeOne[j]);
 				}
 			}
-			// Prefers list4, then list5, then any free top-row column, else column 0. A cannon with
-			// positive x takes the smallest candidate, otherwise the largest.
+			// Prefers freeInAll, then freeInOneAndTwo, then any free top-row column, else column 0.
+			// A cannon with positive x takes the smallest candidate, otherwise the largest.
 			int x = 0;
-			if (list4.Count > 0)
+			if (freeInAll.Count > 0)
 			{
-				x = ((!(startingPoint.x > 0f)) ? list4[list4.Count - 1] : list4[0]);
+				x = ((!(startingPoint.x > 0f)) ? freeInAll[freeInAll.Count - 1] : freeInAll[0]);
 			}
-			else if (list5.Count > 0)
+			else if (freeInOneAndTwo.Count > 0)
 			{
-				x = ((!(startingPoint.x > 0f)) ? list5[list5.Count - 1] : list5[0]);
+				x = ((!(startingPoint.x > 0f)) ? freeInOneAndTwo[freeInOneAndTwo.Count - 1] : freeInOneAndTwo[0]);
 			}
-			else if (list.Count > 0)
+			else if (freeOne.Count > 0)
 			{
-				x = ((!(startingPoint.x > 0f)) ? list[list.Count - 1] : list[0]);
+				x = ((!(startingPoint.x > 0f)) ? freeOne[freeOne.Count - 1] : freeOne[0]);
 			}
 			// Example: cannon x 2 with candidates [-1, 0] picks -1, giving grid point (-3, 3.5)
 			// before conversion.
-			Vector3 pos = new Vector3((float)x + (0f - startingPoint.x), 3.5f);
-			return ConversionPos(pos);
+			return ConversionPos(new Vector3((float)x + (0f - startingPoint.x), 3.5f));
 		}
 
 		private void AddList(ref List<Vector3> all, List<Vector3> list)
@@ -296,16 +295,16 @@ public class WarSituationData
 		/// </summary>
 		private List<int> NoPos(List<int> allPos, List<Soldier> list)
 		{
-			List<int> list2 = new List<int>(allPos);
+			List<int> free = new List<int>(allPos);
 			for (int i = 0; i < list.Count; i++)
 			{
 				int item = (int)list[i].GetPos().x;
-				if (list2.Contains(item))
+				if (free.Contains(item))
 				{
-					list2.Remove(item);
+					free.Remove(item);
 				}
 			}
-			return QueueList(list2);
+			return QueueList(free);
 		}
 
 		public List<int> QueueList(List<int> list)
@@ -313,31 +312,31 @@ public class WarSituationData
 			// Shell sort: the gap halves from Count/2 down to 1, and each pass is an insertion
 			// sort over elements that gap apart. Sorts ascending in place and returns the same
 			// list.
-			for (int num = list.Count / 2; num > 0; num /= 2)
+			for (int inc = list.Count / 2; inc > 0; inc /= 2)
 			{
-				for (int i = num; i < list.Count; i++)
+				for (int i = inc; i < list.Count; i++)
 				{
-					int num2 = list[i];
-					int num3 = i - num;
-					while (num3 >= 0)
+					int temp = list[i];
+					int j = i - inc;
+					while (j >= 0)
 					{
-						if (list[num3] > num2)
+						if (list[j] > temp)
 						{
-							list[num3 + num] = list[num3];
+							list[j + inc] = list[j];
 							// Once the shift reaches the first slot of its gap chain, nothing is
 							// left to compare, so the value is placed there.
-							if (num3 < num)
+							if (j < inc)
 							{
-								list[num3] = num2;
+								list[j] = temp;
 								break;
 							}
 						}
 						else
 						{
-							list[num3 + num] = num2;
+							list[j + inc] = temp;
 							break;
 						}
-						num3 -= num;
+						j -= inc;
 					}
 				}
 			}
@@ -404,21 +403,21 @@ public class WarSituationData
 			// hits that prop first.
 			if (prop.ContainsKey(addBulletName))
 			{
-				Vector3 vector = prop[addBulletName];
-				RaycastHit2D raycastHit2D = Beam(startingPoint, new Vector2(vector.x, vector.y));
-				if (raycastHit2D && raycastHit2D.collider.name.Contains(addBulletName) && raycastHit2D.collider.CompareTag("Prop"))
+				Vector3 propPos = prop[addBulletName];
+				RaycastHit2D hit = Beam(startingPoint, new Vector2(propPos.x, propPos.y));
+				if (hit && hit.collider.name.Contains(addBulletName) && hit.collider.CompareTag("Prop"))
 				{
-					float num = Mathf.Abs(startingPoint.x - vector.x) / 10f;
-					// The lead scales with distance and prop height. Cannon x 0 and a prop at (2,
-					// 1) give num 0.2 and num2 0.2*4/7, about 0.11, so the aim x is about 2.11.
-					float num2 = num * ((3f + vector.y) / 7f);
-					if (startingPoint.x > vector.x)
+					float distanceLead = Mathf.Abs(startingPoint.x - propPos.x) / 10f;
+					// The lead scales with distance and prop height. Cannon x 0 and a prop at (2, 1)
+					// give distanceLead 0.2 and lead 0.2*4/7, about 0.11, so the aim x is about 2.11.
+					float lead = distanceLead * ((3f + propPos.y) / 7f);
+					if (startingPoint.x > propPos.x)
 					{
-						endAnimPos = ConversionPos(new Vector3(vector.x - num2, vector.y, vector.z));
+						endAnimPos = ConversionPos(new Vector3(propPos.x - lead, propPos.y, propPos.z));
 					}
 					else
 					{
-						endAnimPos = ConversionPos(new Vector3(vector.x + num2, vector.y, vector.z));
+						endAnimPos = ConversionPos(new Vector3(propPos.x + lead, propPos.y, propPos.z));
 					}
 					isSeek = false;
 					reflectionDone = true;
