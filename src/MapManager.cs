@@ -90,9 +90,9 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
         }
         for (int i = -3; i < 4; i++)
         {
-            for (int i2=-3;i2<4;i2++)
+            for (int j=-3;j<4;j++)
             {
-                mapPoints.Add(new Vector2(i, i2));
+                mapPoints.Add(new Vector2(i, j));
             }
             blueSpwanPoints.Add(new Vector2(i, -4));
             redSpwanPoints.Add(new Vector2(i, 4));
@@ -201,23 +201,23 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
 
         List<int> rands = GetRandomValue(0, redSpwanPoints.Count, num);
 
-        for (int i2 = 0; i2 < rands.Count; i2++)
+        for (int i = 0; i < rands.Count; i++)
         {
             int hp = 0;
-            int ra2 = Random.Range(0, 100);
-            if (ra2 < singlePowerProbability * 100)
+            int hpRa = Random.Range(0, 100);
+            if (hpRa < singlePowerProbability * 100)
             {
                 hp = GameManger.instance.round + extraRound;
             }
-            else if (ra2 < (singlePowerProbability + doublePowerProbability) * 100)
+            else if (hpRa < (singlePowerProbability + doublePowerProbability) * 100)
             {
                 hp = (GameManger.instance.round + extraRound) * 2;
             }
-            else if (ra2 < (singlePowerProbability + doublePowerProbability + triblePowerProbability) * 100)
+            else if (hpRa < (singlePowerProbability + doublePowerProbability + triblePowerProbability) * 100)
             {
                 hp = (GameManger.instance.round + extraRound) * 3;
             }
-            else if (ra2 < (singlePowerProbability + doublePowerProbability + triblePowerProbability + quadraPowerProbability) * 100)
+            else if (hpRa < (singlePowerProbability + doublePowerProbability + triblePowerProbability + quadraPowerProbability) * 100)
             {
                 hp = (GameManger.instance.round + extraRound) * 4;
             }
@@ -227,7 +227,7 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
             }
 
 
-            GameObject go = Instantiate(redBlock, redSpwanPoints[rands[i2]], Quaternion.identity);
+            GameObject go = Instantiate(redBlock, redSpwanPoints[rands[i]], Quaternion.identity);
 
             Block b = go.GetComponent<Block>();
 
@@ -283,23 +283,23 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
         //为新增加的方块随机可用位置
         List<int> rands = GetRandomValue(0, blueSpwanPoints.Count, num);
 
-        for (int i2 = 0; i2 < rands.Count; i2++)
+        for (int i = 0; i < rands.Count; i++)
         {
             int hp = 0;
-            int ra2 = Random.Range(0, 100);
-            if (ra2 < singlePowerProbability * 100)
+            int hpRa = Random.Range(0, 100);
+            if (hpRa < singlePowerProbability * 100)
             {
                 hp = GameManger.instance.round + extraRound;
             }
-            else if (ra2 < (singlePowerProbability + doublePowerProbability) * 100)
+            else if (hpRa < (singlePowerProbability + doublePowerProbability) * 100)
             {
                 hp = (GameManger.instance.round + extraRound) * 2;
             }
-            else if (ra2 < (singlePowerProbability + doublePowerProbability + triblePowerProbability) * 100)
+            else if (hpRa < (singlePowerProbability + doublePowerProbability + triblePowerProbability) * 100)
             {
                 hp = (GameManger.instance.round + extraRound) * 3;
             }
-            else if (ra2 < (singlePowerProbability + doublePowerProbability + triblePowerProbability + quadraPowerProbability) * 100)
+            else if (hpRa < (singlePowerProbability + doublePowerProbability + triblePowerProbability + quadraPowerProbability) * 100)
             {
                 hp = (GameManger.instance.round + extraRound) * 4;
             }
@@ -308,7 +308,7 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
                 hp = GameManger.instance.round + extraRound;
             }
 
-            GameObject go = Instantiate(blueBlock, blueSpwanPoints[rands[i2]], Quaternion.identity);
+            GameObject go = Instantiate(blueBlock, blueSpwanPoints[rands[i]], Quaternion.identity);
 
             Block b = go.GetComponent<Block>();
 
@@ -358,8 +358,8 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
             //添加属性模块
             List<SpawnMessage> prop = new List<SpawnMessage>();
             SpwanProp(ref prop);
-            TransferMessage tm3 = new TransferMessage() { msgName = "spawnProp", prefabList = prop };
-            NetManager.instance.SocketSend("transfer", JsonMapper.ToJson(tm3));
+            TransferMessage propTm = new TransferMessage() { msgName = "spawnProp", prefabList = prop };
+            NetManager.instance.SocketSend("transfer", JsonMapper.ToJson(propTm));
             GameManger.instance.OverNetRound();
         }
     }
@@ -383,8 +383,8 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
 
             List<SpawnMessage> prop = new List<SpawnMessage>();
             SpwanProp(ref prop);
-            TransferMessage tm3 = new TransferMessage() { msgName = "spawnProp", prefabList = prop };
-            NetManager.instance.SocketSend("transfer", JsonMapper.ToJson(tm3));
+            TransferMessage propTm = new TransferMessage() { msgName = "spawnProp", prefabList = prop };
+            NetManager.instance.SocketSend("transfer", JsonMapper.ToJson(propTm));
             GameManger.instance.OverNetRound();
         }
     }
@@ -455,8 +455,8 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
             int ra = Random.Range(0, 100);
             if (ra < addBulletProbability * 100)
             {
-                int ra2 = Random.Range(0, usePoints.Count);
-                Vector2 v = usePoints[ra2];
+                int index = Random.Range(0, usePoints.Count);
+                Vector2 v = usePoints[index];
                 usePoints.Remove(v);
                 Instantiate(addBulletProp, v, Quaternion.identity);
                 if (isOnline && GlobleData.isHost)
@@ -481,8 +481,8 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
                 int ra = Random.Range(0, 100);
                 if (ra < goldProbability * 100)
                 {
-                    int ra2 = Random.Range(0, usePoints.Count);
-                    Vector2 v = usePoints[ra2];
+                    int index = Random.Range(0, usePoints.Count);
+                    Vector2 v = usePoints[index];
                     usePoints.Remove(v);
                     Instantiate(goldProp, v, Quaternion.identity);
                 }
@@ -495,8 +495,8 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
             int ra = Random.Range(0, 100);
             if (ra < razer1Probability * 100)
             {
-                int ra2 = Random.Range(0, usePoints.Count);
-                Vector2 v = usePoints[ra2];
+                int index = Random.Range(0, usePoints.Count);
+                Vector2 v = usePoints[index];
                 usePoints.Remove(v);
                 Instantiate(RazerUpProp, v, Quaternion.identity);
                 if (isOnline && GlobleData.isHost)
@@ -518,8 +518,8 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
             int ra = Random.Range(0, 100);
             if (ra < razer0Probability * 100)
             {
-                int ra2 = Random.Range(0, usePoints.Count);
-                Vector2 v = usePoints[ra2];
+                int index = Random.Range(0, usePoints.Count);
+                Vector2 v = usePoints[index];
                 usePoints.Remove(v);
                 Instantiate(RazerLeftProp, v, Quaternion.identity);
                 if (isOnline && GlobleData.isHost)
@@ -547,8 +547,8 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
             int ra = Random.Range(0, 100);
             if (ra < springProbability * 100)
             {
-                int ra2 = Random.Range(0, usePoints.Count);
-                Vector2 v = usePoints[ra2];
+                int index = Random.Range(0, usePoints.Count);
+                Vector2 v = usePoints[index];
                 usePoints.Remove(v);
                 Instantiate(SpringProp, v, Quaternion.identity);
             }
@@ -708,22 +708,22 @@ public class MapManager : MonoBehaviour,IOverRound,IRecieveFromServer
         switch (index)
         {
             case 0:
-                GameObject go = Instantiate(redBlock, new Vector2(x, y), Quaternion.identity);
-                Block b1 = go.GetComponent<Block>();
-                b1.hp = hp;
-                b1.maxHp = maxHp;
-                b1.camp = Camp.Red;
-                b1.index = allRedBlock.Count;
-                allRedBlock.Add(b1);
+                GameObject redGo = Instantiate(redBlock, new Vector2(x, y), Quaternion.identity);
+                Block redB = redGo.GetComponent<Block>();
+                redB.hp = hp;
+                redB.maxHp = maxHp;
+                redB.camp = Camp.Red;
+                redB.index = allRedBlock.Count;
+                allRedBlock.Add(redB);
                 break;
             case 1:
-                GameObject go2 = Instantiate(blueBlock, new Vector2(x, y), Quaternion.identity);
-                Block b2 = go2.GetComponent<Block>();
-                b2.hp = hp;
-                b2.maxHp = maxHp;
-                b2.camp = Camp.Blue;
-                b2.index = allBlueBlock.Count;
-                allBlueBlock.Add(b2);
+                GameObject blueGo = Instantiate(blueBlock, new Vector2(x, y), Quaternion.identity);
+                Block blueB = blueGo.GetComponent<Block>();
+                blueB.hp = hp;
+                blueB.maxHp = maxHp;
+                blueB.camp = Camp.Blue;
+                blueB.index = allBlueBlock.Count;
+                allBlueBlock.Add(blueB);
                 break;
         }
 }
