@@ -52,10 +52,10 @@ public class PlayerInput : MonoBehaviour
     /// <param name="pos"></param>
     public void StayInputBlue(Vector3 pos)
     {
-        Vector3 vector1 = new Vector3((int)pos.x, (int)pos.y, 0);
-        Vector3 vector2 = Camera.main.WorldToScreenPoint(can.transform.position);
+        Vector3 touchPos = new Vector3((int)pos.x, (int)pos.y, 0);
+        Vector3 canPos = Camera.main.WorldToScreenPoint(can.transform.position);
 
-        Vector3 dir = vector1 - vector2;
+        Vector3 dir = touchPos - canPos;
         if (dir.y > 0 && dir.y / Mathf.Abs(dir.x) > 0.15)
         {
             dir.z = 0f;
