@@ -765,8 +765,8 @@ public class Block : MonoBehaviour, IDamageHandler, IOverRound,IRecieveFromServe
             {
                 if (!GameManger.instance.isOver && !isLast)
                 {
-                    var xuli1 = Instantiate(jujiao, transform);
-                    xuli1.transform.localPosition = Vector3.zero;
+                    var jujiaoObj = Instantiate(jujiao, transform);
+                    jujiaoObj.transform.localPosition = Vector3.zero;
                 }
                 isLast = true;
 
@@ -780,8 +780,8 @@ public class Block : MonoBehaviour, IDamageHandler, IOverRound,IRecieveFromServe
             {
                 if (!GameManger.instance.isOver && !isLast)
                 {
-                    var xuli1 = Instantiate(jujiao, transform);
-                    xuli1.transform.localPosition = Vector3.zero;
+                    var jujiaoObj = Instantiate(jujiao, transform);
+                    jujiaoObj.transform.localPosition = Vector3.zero;
                 }
                 isLast = true;
                 GameManger.instance.isLastStep = true;
@@ -824,8 +824,8 @@ public class Block : MonoBehaviour, IDamageHandler, IOverRound,IRecieveFromServe
     {
         try
         {
-            var xuli1 = Instantiate(xuli, transform);
-            xuli1.transform.localPosition = Vector3.zero;
+            var xuliObj = Instantiate(xuli, transform);
+            xuliObj.transform.localPosition = Vector3.zero;
         }
         catch
         {

@@ -121,7 +121,7 @@ public class ColliderMaker : MonoBehaviour {
 
             while (layerPoints.Count > 0)
             {
-                Queue<Vector2> layerPoints2 = new Queue<Vector2>();
+                Queue<Vector2> nextLayerPoints = new Queue<Vector2>();
 
                 for (int j = 0; j < layerPoints.Count; j--, j++)
                 {
@@ -130,7 +130,7 @@ public class ColliderMaker : MonoBehaviour {
 
                         if (Mathf.Abs(boxPoints[i].x - layerPoints[j].x) + Mathf.Abs(boxPoints[i].y - layerPoints[j].y) == 1)
                         {
-                            layerPoints2.Enqueue(boxPoints[i]);
+                            nextLayerPoints.Enqueue(boxPoints[i]);
                             boxPoints.RemoveAt(i);
                             i--;
                         }
@@ -139,9 +139,9 @@ public class ColliderMaker : MonoBehaviour {
                     layerPoints.RemoveAt(j);
                 }
 
-                while (layerPoints2.Count > 0)
+                while (nextLayerPoints.Count > 0)
                 {
-                    layerPoints.Add(layerPoints2.Dequeue());
+                    layerPoints.Add(nextLayerPoints.Dequeue());
                 }
             }
 

@@ -264,32 +264,32 @@ public class ComputerAlInput : MonoBehaviour
     {
         List<Vector3> allPos = new List<Vector3>(NewGameManger.instance.GetAllSoldierPos());
         List<Vector3> redSoldier = new List<Vector3>();
-        List<int> pos1 = new List<int>(pos);
+        List<int> freePos = new List<int>(pos);
         foreach (var item in allPos)
         {
-            if (item.y == 3f&&pos1.Contains((int)item.x))
+            if (item.y == 3f&&freePos.Contains((int)item.x))
             {
-                pos1.Remove((int)item.x);
+                freePos.Remove((int)item.x);
                 redSoldier.Add(item);
             }
         }
         int all = 0;
-        foreach (var item in pos1)
+        foreach (var item in freePos)
         {
             if (item >= 0)
             {
                 all++;
             }
         }
-        pos1 = QueueList(pos1);
-        int x1 = 0;
-        if (pos1.Count > 0)
+        freePos = QueueList(freePos);
+        int x = 0;
+        if (freePos.Count > 0)
         {
-            x1 = pos1[Random.Range(0, pos1.Count)];
+            x = freePos[Random.Range(0, freePos.Count)];
         }
         Vector3 tgPos;
         float selfPosX =NewGameManger.instance.redcannon.transform.position.x;
-        if (x1 == 0)
+        if (x == 0)
         {
             //中间
             if (selfPosX >= 0)
@@ -306,11 +306,11 @@ public class ComputerAlInput : MonoBehaviour
         {
             if (selfPosX >= 0)
             {
-                tgPos = new Vector3(x1 * 4 - selfPosX, -2, 0);
+                tgPos = new Vector3(x * 4 - selfPosX, -2, 0);
             }
             else
             {
-                tgPos = new Vector3(x1 * 4 + selfPosX, -2, 0);
+                tgPos = new Vector3(x * 4 + selfPosX, -2, 0);
             }
 
         }

@@ -334,23 +334,23 @@ public class NoviceGuidanceSolder : MonoBehaviour
     /// </summary>
     public void CheckPos()
     {
-        float pp1 = 0;
-        float pp2 = 0;
+        float focus = 0;
+        float bomb = 0;
         switch (id)
         {
             case MxCamp.CAMP_BLUE:
-                pp1 = 3f;
-                pp2 = 4;
+                focus = 3f;
+                bomb = 4;
                 break;
             case MxCamp.CAMP_RED:
-                pp1 = -3;
-                pp2 = -4;
+                focus = -3;
+                bomb = -4;
                 break;
             default:
                 break;
         }
 
-        if (transform.position.y == pp2)
+        if (transform.position.y == bomb)
         {
             NoviceGuidanceManager.instance.SpawnBlastPrfab(transform.position);
             if (transform.position.y > 0)
@@ -358,7 +358,7 @@ public class NoviceGuidanceSolder : MonoBehaviour
                 NoviceGuidanceManager.instance.BlueWinKoShow();
             }
         }
-        else if (transform.position.y == pp1)
+        else if (transform.position.y == focus)
         {
             NoviceGuidanceManager.instance.SpawnFocusingPrfab(transform.position);
         }

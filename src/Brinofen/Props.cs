@@ -43,11 +43,11 @@ namespace Brinofen
                 return;
             }
             NewGameManger.instance.RecoveryPrefab(NewGameManger.instance.InstantiationPrefab("daoju_jizhong_texiao", transform.position, Quaternion.identity).transform, 0.5f);
-            BulletCannon s1 = obj.GetComponent<BulletCannon>();
+            BulletCannon hitBullet = obj.GetComponent<BulletCannon>();
             GameObject nm = NewGameManger.instance.SpawnBullet(transform.position);
-            BulletCannon s2 = nm.GetComponent<BulletCannon>();
-            s2.Move(new Vector2(-s1.GetDirection().x, s1.GetDirection().y), s1.GetHp());
-            s2.SetUp(camp, s1.GetSkin());
+            BulletCannon splitBullet = nm.GetComponent<BulletCannon>();
+            splitBullet.Move(new Vector2(-hitBullet.GetDirection().x, hitBullet.GetDirection().y), hitBullet.GetHp());
+            splitBullet.SetUp(camp, hitBullet.GetSkin());
 
             //设置样式
             SpriteRenderer sp = nm.GetComponent<SpriteRenderer>();
