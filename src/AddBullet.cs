@@ -33,7 +33,7 @@ public class AddBullet : Prop
 
             try
             {
-                GameObject effObj = (GameObject)Instantiate(eff, new Vector3(transform.position.x, transform.position.y, -5), Quaternion.identity);
+                GameObject effObj = Instantiate(eff, new Vector3(transform.position.x, transform.position.y, -5), Quaternion.identity);
 
                 Transform tempTargetSphere = effObj.transform.Find("target Sphere");
 
