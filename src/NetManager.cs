@@ -181,14 +181,14 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
                     yield return www;
                     string s = www.text;
                     
-                    string[] str = s.Split('\n');
-                    string[] str1 = str[0].Split(' ');
-                    string[] str2 = str[1].Split(' ');
+                    string[] lines = s.Split('\n');
+                    string[] host_1 = lines[0].Split(' ');
+                    string[] host_2 = lines[1].Split(' ');
 
-                    string ip_1 = str1[0];
-                    int port_1 = int.Parse(str1[1]);
-                    string ip_2 = str2[0];
-                    int port_2 = int.Parse(str2[1]);
+                    string ip_1 = host_1[0];
+                    int port_1 = int.Parse(host_1[1]);
+                    string ip_2 = host_2[0];
+                    int port_2 = int.Parse(host_2[1]);
 
                     serverIp = ip_1;
                     port = port_1;
@@ -507,10 +507,10 @@ public class NetManager : MonoBehaviour,IRecieveFromServer
     public int bytesToInt(byte[] src, int offset)
     {
         int value;
-        value = (int)((src[offset] & 0xFF)
+        value = (src[offset] & 0xFF)
                 | ((src[offset + 1] & 0xFF) << 8)
                 | ((src[offset + 2] & 0xFF) << 16)
-                | ((src[offset + 3] & 0xFF) << 24));
+                | ((src[offset + 3] & 0xFF) << 24);
         return value;
     }
     /// <summary>
