@@ -189,8 +189,8 @@ public class BlueRound : State, IEventHandler
                 if (!allOperationData.ContainsKey(NewGameManger.instance.currentRoundNumber))
                 {
                     //存储当前指令对象
-                    Dictionary<string, string> t = new Dictionary<string, string>(currentOperationData);
-                    allOperationData.Add(NewGameManger.instance.currentRoundNumber, t);
+                    Dictionary<string, string> roundData = new Dictionary<string, string>(currentOperationData);
+                    allOperationData.Add(NewGameManger.instance.currentRoundNumber, roundData);
                 }
             }
         }

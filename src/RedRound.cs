@@ -296,8 +296,8 @@ public class RedRound : State, IRecieveFromServer, IEventHandler
                                     // direction is negated on every axis; for example ez 10 gives
                                     // 190 and dx 0.5 gives -0.5.
                                     Vector3 ep = new Vector3((float)cnp.ex, (float)cnp.ey, 180 + (float)cnp.ez);
-                                    Vector3 dt = new Vector3(-(float)cnp.dx, -(float)cnp.dy, -(float)cnp.dz);
-                                    NewGameManger.instance.redcannon.SetClickPos(ep, dt);
+                                    Vector3 dir = new Vector3(-(float)cnp.dx, -(float)cnp.dy, -(float)cnp.dz);
+                                    NewGameManger.instance.redcannon.SetClickPos(ep, dir);
                                     // ROUND_END is set only when the launch callback fires. Until
                                     // then the round sits in CANNON_LAUNCH with index 3 recorded
                                     // and does nothing.
@@ -441,7 +441,7 @@ public class RedRound : State, IRecieveFromServer, IEventHandler
         }
     }
 
-    void RecordEvent(string action, string dt)
+    void RecordEvent(string action, string data)
     {
         // end is stored once per round. The first time it arrives, the whole current round is
         // copied into allOperationData under the current round number, and repeats are ignored
@@ -450,13 +450,13 @@ public class RedRound : State, IRecieveFromServer, IEventHandler
         {
             if (!currentOperationData.ContainsKey(action))
             {
-                currentOperationData.Add(action, dt);
+                currentOperationData.Add(action, data);
                 if (!allOperationData.ContainsKey(NewGameManger.instance.currentRoundNumber))
                 {
                     // A copy is taken because Init clears currentOperationData at the start of the
                     // next round.
-                    Dictionary<string, string> fd = new Dictionary<string, string>(currentOperationData);
-                    allOperationData.Add(NewGameManger.instance.currentRoundNumber, fd);
+                    Dictionary<string, string> roundData = new Dictionary<string, string>(currentOperationData);
+                    allOperationData.Add(NewGameManger.instance.currentRoundNumber, roundData);
                 }
             }
             return;
@@ -464,11 +464,11 @@ public class RedRound : State, IRecieveFromServer, IEventHandler
         // For other actions the first payload received is kept; later duplicates are only logged.
         if (!currentOperationData.ContainsKey(action))
         {
-            currentOperationData.Add(action, dt);
+            currentOperationData.Add(action, data);
         }
         else
         {
-            Debug.LogError("已存在此任务" + dt);
+            Debug.LogError("已存在此任务" + data);
         }
     }
 
