@@ -103,42 +103,42 @@ public class NetWorkMapCtrl : MonoBehaviour {
         {
             case 0:
                 {
-                    GameObject obj = (GameObject)Instantiate(redBlock, new Vector2(x, y), Quaternion.identity);
-                    Block textOfB = obj.GetComponent<Block>();
-                    textOfB.hp = hp;
-                    textOfB.maxHp = maxHp;
-                    textOfB.camp = Camp.Red;
-                    allRedBlock.Add(textOfB);
+                    GameObject obj = Instantiate(redBlock, new Vector2(x, y), Quaternion.identity);
+                    Block block = obj.GetComponent<Block>();
+                    block.hp = hp;
+                    block.maxHp = maxHp;
+                    block.camp = Camp.Red;
+                    allRedBlock.Add(block);
                 }
                 break;
             case 1:
                 {
-                    GameObject obj = (GameObject)Instantiate(blueBlock, new Vector2(x, y), Quaternion.identity);
-                    Block textOfB = obj.GetComponent<Block>();
-                    textOfB.hp = hp;
-                    textOfB.maxHp = maxHp;
-                    textOfB.camp = Camp.Blue;
-                    allBlueBlock.Add(textOfB);
+                    GameObject obj = Instantiate(blueBlock, new Vector2(x, y), Quaternion.identity);
+                    Block block = obj.GetComponent<Block>();
+                    block.hp = hp;
+                    block.maxHp = maxHp;
+                    block.camp = Camp.Blue;
+                    allBlueBlock.Add(block);
                 }
                 break;
             case 2:
                 {
-                    GameObject obj = (GameObject)Instantiate(addBulletProp, new Vector2(x, y), Quaternion.identity);
+                    Instantiate(addBulletProp, new Vector2(x, y), Quaternion.identity);
                 }
                 break;
             case 3:
                 {
-                    GameObject obj = (GameObject)Instantiate(RazerUpProp, new Vector2(x, y), Quaternion.identity);
+                    Instantiate(RazerUpProp, new Vector2(x, y), Quaternion.identity);
                 }
                 break;
             case 4:
                 {
-                    GameObject obj = (GameObject)Instantiate(RazerLeftProp, new Vector2(x, y), Quaternion.identity);
+                    Instantiate(RazerLeftProp, new Vector2(x, y), Quaternion.identity);
                 }
                 break;
             case 5:
                 {
-                    GameObject obj = (GameObject)Instantiate(SpringProp, new Vector2(x, y), Quaternion.identity);
+                    Instantiate(SpringProp, new Vector2(x, y), Quaternion.identity);
                 }
                 break;
         }
