@@ -144,7 +144,7 @@ public class MultiLanguageManager : EventMachine<IEventHandler>
 				// IOException is logged and null is returned.
 				while ((line = streamReader.ReadLine()) != null)
 				{
-					stringBuilder.Append(line.ToString());
+					stringBuilder.Append(line);
 				}
 				streamReader.Close();
 				return stringBuilder.ToString();
